@@ -1,5 +1,3 @@
-using Integration.Infrastructure.PropertyChanged;
-
 namespace Integration.Controls
 {
     /// <summary>

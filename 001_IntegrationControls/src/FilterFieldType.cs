@@ -1,0 +1,11 @@
+namespace Integration.Controls
+{
+    public enum FilterFieldType
+    {
+        Text,
+        String,
+        Integer,
+        Double,
+        Date
+    }
+}

@@ -1,0 +1,9 @@
+namespace Integration.Controls
+{
+    public enum FilterFieldValueType
+    {
+        String,
+        Integer,
+        Double
+    }
+}

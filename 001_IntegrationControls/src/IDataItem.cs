@@ -1,0 +1,9 @@
+namespace Integration.Controls
+{
+    /// <summary>
+    /// The data item that a DataItemColumn shows.
+    /// </summary>
+    public interface IDataItem
+    {
+    }
+}

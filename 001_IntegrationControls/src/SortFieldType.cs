@@ -1,0 +1,10 @@
+namespace Integration.Controls
+{
+    public enum SortFieldType
+    {
+        Text,
+        Integer,
+        Double,
+        Date
+    }
+}

@@ -1,0 +1,10 @@
+namespace Integration.Controls
+{
+    public enum SortFieldValueType
+    {
+        String,
+        Integer,
+        Double,
+        Date
+    }
+}

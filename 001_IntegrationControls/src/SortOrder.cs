@@ -1,0 +1,9 @@
+namespace Integration.Controls
+{
+    public enum SortOrder
+    {
+        None,
+        Ascending,
+        Descending
+    }
+}
