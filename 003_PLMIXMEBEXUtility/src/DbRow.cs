@@ -28,6 +28,27 @@ namespace PLM.IXMEBEX.Utility
             }
         }
 
+        /// <summary>
+        /// With caseSensitive false the column name is matched ignoring case; a missing column
+        /// gives null either way.
+        /// </summary>
+        public string GetValue(string key, bool caseSensitive)
+        {
+            if (caseSensitive)
+            {
+                return GetValue(key);
+            }
+
+            foreach (KeyValuePair<string, string> attribute in AttributesList)
+            {
+                if (string.Compare(attribute.Key, key, true) == 0)
+                {
+                    return attribute.Value;
+                }
+            }
+            return null;
+        }
+
         public void SetValue(string key, string value)
         {
             // Adds the key or overwrites it, so setting a value never throws for a duplicate key.

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 
-namespace PLM.IXMEBEX.Utility
+namespace PLM.IXMEBEX.DataStructures.Common.SchemaMappings
 {
     /// <summary>
     /// One row of a list-type mapping, serialized to XML under the lowercase element names given on

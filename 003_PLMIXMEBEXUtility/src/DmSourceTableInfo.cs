@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
-namespace PLM.IXMEBEX.Utility
+namespace PLM.IXMEBEX.DataStructures.AccessSourceSchema_v15_2
 {
     /// <summary>
     /// Index or constraint description; the flags are separate booleans, so more than one can be

@@ -1,4 +1,3 @@
-using Integration.Controls.Forms;
 using Microsoft.Win32;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;

@@ -7,8 +7,6 @@ using System.Windows.Controls.Primitives;
 using Integration.Controls;
 
 using PLM.IXMEBEX.DataStructures.AccessSourceSchema_v15_2;
-using PLM.IXMEBEX.DataStructures.Common;
-using PLM.IXMEBEX.DataStructures.Common.IXMEBEXTablesMapping;
 using PLM.IXMEBEX.DataStructures.Common.SchemaMappings;
 
 namespace PLM.IXMEBEX.Utility

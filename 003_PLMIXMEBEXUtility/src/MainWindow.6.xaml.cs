@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Net.NetworkInformation;
 using System.Windows.Markup;
 using Integration.Controls;
-using PLM.IXMEBEX.Utility.RecordsCollections;
 
 
 namespace PLM.IXMEBEX.Utility { 

@@ -1,9 +1,6 @@
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using Microsoft.Win32;
-using PLM.IXMEBEX.Utility.ClassObjects;
-using PLM.IXMEBEX.Utility.GeneralCode;
-using PLM.IXMEBEX.Utility.Properties;
 using System.IO.Compression;
 using System.Windows;
 using System.Windows.Controls;

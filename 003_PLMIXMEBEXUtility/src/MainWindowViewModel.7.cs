@@ -1,8 +1,6 @@
 using PLM.IXMEBEX.Utility.FunctionLibrary;
 
 using Integration.Controls;
-using Integration.Controls.SimpleDataGridControl;
-using Integration.DocTools.OpenXml;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -15,7 +13,6 @@ using System.Windows.Controls;
 using System.Xml.Linq;
 using static PLM.IXMEBEX.Utility.FunctionLibrary.ApplicationFunctions;
 using DocumentFormat.OpenXml.Office2010.Word;
-using Integration.Controls.COM;
 
 namespace PLM.IXMEBEX.Utility
 {

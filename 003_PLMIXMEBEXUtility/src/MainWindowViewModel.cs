@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using Integration.Controls;
-using static PLM.IXMEBEX.Utility.CreateLegacyDataModel;
+using CreateLegacyDataModel = PLM.IXMEBEX.Utility;
 
 namespace PLM.IXMEBEX.Utility
 {

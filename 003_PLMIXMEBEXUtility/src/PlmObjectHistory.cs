@@ -5,7 +5,7 @@ namespace PLM.IXMEBEX.Utility
 	/// <summary>
 	/// Others is the default for history entries that are neither an upgrade nor a downgrade.
 	/// </summary>
-	public enum RevisionOperation { Others, Upgrade, Downgrade };
+	public enum RevisionOperation { Others, Upgrade, Downgrade, CheckIn, CheckOut, UndoCheckIn, UndoCheckOut, Obsolete, Activate };
 	public class PlmObjectHistory
 	{
 		public string ObjectType;
