@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace PLM.IXMEBEX.Analyzer
+{
+    public partial class App : Application
+    {
+    }
+}
