@@ -606,7 +606,7 @@ namespace Integration.Controls
 
             List<RowData> sortedItemsList = null;
 
-            if (TableData.OwningTable.SortOrder == SortOrderType.Ascending)
+            if (TableData.OwningTable.SortOrder == SortOrder.Ascending)
             {
                 sortedItemsList = Children.OrderBy(tmpRowdata => tmpRowdata.SortFieldValue).ToList();
             }
