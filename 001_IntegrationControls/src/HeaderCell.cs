@@ -245,7 +245,7 @@ namespace Integration.Controls
         void SetDefaultFilterCondition()
         {
             var defaultFilterConditionItem = this.Column.GetDefaultFilterCondition();
-            this.FilterConditionItem = defaultFilterConditionItem;
+            this.FilterConditionItem = this.Column.FilterConditionItem = defaultFilterConditionItem;
             if (defaultFilterConditionItem != null)
             {
                 (this.FilterControlImageButton as ImageButton).ImageSourcePath =  defaultFilterConditionItem.ImagePath2;
@@ -275,7 +275,7 @@ namespace Integration.Controls
             if (item != null)
             {
                 (this.FilterControlImageButton as ImageButton).ImageSourcePath = item.ImagePath2;
-                this.FilterConditionItem = item;
+                this.FilterConditionItem = this.Column.FilterConditionItem = item;
             }
             this.FilterControlImageButtonPopUp.IsOpen = false;
         }
@@ -440,7 +440,9 @@ namespace Integration.Controls
                     if (col != this.Column)
                     {
                         col.SortOrder = SortOrder.None;
-                        col.HeaderCell.SortingSymbol.SortOrder = SortOrder.None;
+                        // A header that was never in view has no template, so no symbol to reset.
+                        if (col.HeaderCell != null && col.HeaderCell.SortingSymbol != null)
+                            col.HeaderCell.SortingSymbol.SortOrder = SortOrder.None;
                     }
                 }
                 this.Column.SortOrder = sortingSymbol.SortOrder;

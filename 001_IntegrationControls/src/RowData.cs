@@ -699,7 +699,7 @@ namespace Integration.Controls
                         continue;
                     }
 
-                    if (column.FilterFieldType == FilterFieldType.String)
+                    if (column.FilterFieldType == FilterFieldType.String || column.FilterFieldType == FilterFieldType.Text)
                     {
                         string colvalue = propertyInfo.GetValue(DataItem, null) as string;
                         // Text is compared after converting to upper case, so matching ignores
@@ -869,21 +869,21 @@ namespace Integration.Controls
                         }
                         else if (type2 == FilterConditionType.LessThan)
                         {
-                            if (colvalue >= fiilternumber)
+                            if (colvalue < fiilternumber)
                                 continue;
                             else
                                 return false;
                         }
                         else if (type2 == FilterConditionType.GreaterThan)
                         {
-                            if (colvalue <= fiilternumber)
+                            if (colvalue > fiilternumber)
                                 continue;
                             else
                                 return false;
                         }
                         else if (type2 == FilterConditionType.LessThanOrEquals)
                         {
-                            if (colvalue > fiilternumber)
+                            if (colvalue <= fiilternumber)
                                 continue;
                             else
                                 return false;
@@ -997,21 +997,21 @@ namespace Integration.Controls
 
                                 if (type2 == FilterConditionType.LessThan)
                                 {
-                                    if (coldate >= filterdate)
+                                    if (coldate < filterdate)
                                         continue;
                                     else
                                         return false;
                                 }
                                 else if (type2 == FilterConditionType.LessThanOrEquals)
                                 {
-                                    if (coldate > filterdate)
+                                    if (coldate <= filterdate)
                                         continue;
                                     else
                                         return false;
                                 }
                                 else if (type2 == FilterConditionType.GreaterThan)
                                 {
-                                    if (coldate <= filterdate)
+                                    if (coldate > filterdate)
                                         continue;
                                     else
                                         return false;

@@ -736,7 +736,7 @@ namespace Integration.Controls
 
         /// <summary>
         /// Realizes one row outside the measure pass and inserts it into Children at the count of
-        /// realized rows that come before it in GetAllRows order.
+        /// realized rows that come before it in GetValidRows order, the order of Children.
         /// </summary>
         internal Row GenerateRow(RowData rowdata)
         {
@@ -789,7 +789,7 @@ namespace Integration.Controls
             //Corrected calculation of index where the row is to be inserted
             TableDisplayData displaydata = OwningTable.DisplayData;
             List<RowData> rowslist = new List<RowData>();
-            displaydata.GetAllRows(ref rowslist);
+            displaydata.GetValidRows(ref rowslist);
 
             int index = 0;
             foreach (RowData rowdat in rowslist)

@@ -154,7 +154,7 @@ namespace Integration.Controls
                     (_itemsSource as INotifyCollectionChanged).CollectionChanged -= OnItemsSource_CollectionChanged;
                 }
 
-                CommitEdit();
+                CommitEdit(true);
                 bool hadSelection = CurrentRowDATA != null;
                 CurrentRowDATA = null;
                 CurrentColumn = null;
@@ -195,7 +195,7 @@ namespace Integration.Controls
             // The current row went with its item: the selection is cleared.
             if (CurrentRowDATA != null && DisplayData.GetDataItemRowData(CurrentRowDATA.DataItem) != CurrentRowDATA)
             {
-                EditingCell = null;
+                CommitEdit(false);
                 CurrentRowDATA = null;
                 CurrentColumn = null;
                 OnItemsSelectionChanged(new List<object>());
@@ -236,7 +236,7 @@ namespace Integration.Controls
             // header remove and insert a column and keep the cells: HeaderCell moves them.)
             if (e.Action == NotifyCollectionChangedAction.Reset)
             {
-                CommitEdit();
+                CommitEdit(true);
                 CurrentColumn = null;
                 foreach (UIElement element in RowsPresenter.Children)
                 {
@@ -566,7 +566,7 @@ namespace Integration.Controls
             if (rowData == CurrentRowDATA && cell.Column == CurrentColumn)
                 return;
 
-            CommitEdit();
+            CommitEdit(true);
 
             bool rowChanged = rowData != CurrentRowDATA;
             if (rowChanged)
@@ -596,7 +596,7 @@ namespace Integration.Controls
 
         public void UnselectAll()
         {
-            CommitEdit();
+            CommitEdit(true);
             SetRowsSelection(false);
             CurrentRowDATA = null;
             CurrentColumn = null;
@@ -639,17 +639,17 @@ namespace Integration.Controls
         }
 
         /// <summary>
-        /// Writes the edit of EditingCell back (its column's commit sets NewValue), and lets the
-        /// cell show its normal element again.
+        /// Writes the edit of EditingCell back (its column's commit sets NewValue) unless the edited
+        /// item is gone, and lets the cell show its normal element again.
         /// </summary>
-        private void CommitEdit()
+        private void CommitEdit(bool writeBack)
         {
             Cell cell = EditingCell;
             EditingCell = null;
             if (cell == null || cell.Column == null)
                 return;
 
-            if (!cell.IsReadOnly)
+            if (writeBack && !cell.IsReadOnly)
             {
                 if (cell.Column.IsValidValue(cell))
                 {
