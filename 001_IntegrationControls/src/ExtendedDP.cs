@@ -63,7 +63,7 @@ namespace Integration.Controls
             _popup.PlacementTarget = dpTextBox;
             _popup.Placement = PlacementMode.Bottom;
             _popup.Child = popupBorder;
-            panel.Children.Add(_popup);
+            panel.Children.Insert(0, _popup);
 
             openButton.SetBinding(ToggleButton.IsCheckedProperty, new System.Windows.Data.Binding("IsOpen") { Source = _popup, Mode = System.Windows.Data.BindingMode.TwoWay });
 
