@@ -271,7 +271,7 @@ namespace Integration.Controls
             }
 
             Type itemType = GetItemType(_itemsSource);
-            if (itemType == null || itemType == _autoColumnsType)
+            if (itemType == null || (itemType == _autoColumnsType && Columns.Count > 0))
                 return;
 
             _autoColumns.Clear();
