@@ -685,6 +685,7 @@ namespace PLM.IXMEBEX.Utility
         private void SettingsTab_AddNewButton_Click(object sender, RoutedEventArgs e)
         {
             MigSetting newSetting = new MigSetting();
+            newSetting.RecordStatus = RecordStatus.New;
             ViewModel.MigSettingsColl.Add(newSetting);
         }
         
@@ -692,7 +693,11 @@ namespace PLM.IXMEBEX.Utility
         {
             if (SettingsTab_SelectedMigSetting != null)
             {
-                ViewModel.MigSettingsColl.Remove(SettingsTab_SelectedMigSetting);
+                // A stored setting stays listed, marked Deleted, until the save deletes it.
+                if (SettingsTab_SelectedMigSetting.RecordStatus == RecordStatus.New)
+                    ViewModel.MigSettingsColl.Remove(SettingsTab_SelectedMigSetting);
+                else
+                    SettingsTab_SelectedMigSetting.RecordStatus = RecordStatus.Deleted;
                 SettingsTab_SelectedMigSetting = null;
             }
         }

@@ -832,7 +832,7 @@ namespace PLM.IXMEBEX.Utility
 
                 // The row is matched on route, step and the old command text together. A change to
                 // SystemCmdText in the grid therefore makes the update match nothing.
-                sqlCommand = "UPDATE MIG_CORRECT_EO_RT_SYS_CMD SET NEW_SYSTEM_CMD_TEXT = @newSysCmd WHERE ROUTE_ID = @routeId AND STEP_ID = @stepId AND SYSTEM_CMD_TEXT = @sysCmdText ";
+                sqlCommand = "UPDATE MIG_CORRECT_RT_SYS_CMD SET NEW_SYSTEM_CMD_TEXT = @newSysCmd WHERE ROUTE_ID = @routeId AND STEP_ID = @stepId AND SYSTEM_CMD_TEXT = @sysCmdText ";
 
                 foreach (MigRouteSystem obj in MigRouteSysCommandColl)
                 {
@@ -950,9 +950,9 @@ namespace PLM.IXMEBEX.Utility
 
                 #region GET ROUTE SYS CMD MAPPING INFO
 
-                // DISTINCT makes rows identical in all four selected columns appear once in the
+                // DISTINCT makes rows identical in all five selected columns appear once in the
                 // grid.
-                sqlCommand = "SELECT distinct ROUTE_ID, STEP_ID, SYSTEM_CMD_TEXT, NEW_SYSTEM_CMD_TEXT FROM MIG_CORRECT_EO_RT_SYS_CMD ORDER BY ROUTE_ID, STEP_ID, SYSTEM_CMD_TEXT";
+                sqlCommand = "SELECT distinct EO_ID, ROUTE_ID, STEP_ID, SYSTEM_CMD_TEXT, NEW_SYSTEM_CMD_TEXT FROM MIG_CORRECT_EO_RT_SYS_CMD ORDER BY ROUTE_ID, STEP_ID, SYSTEM_CMD_TEXT";
 
                 routeSysCmdMapList = DBConnMgr.QueryDB(sqlConnection, sqlTransaction, sqlCommand);
 
@@ -983,6 +983,7 @@ namespace PLM.IXMEBEX.Utility
 
                 MigEORouteSystem routeSys = new MigEORouteSystem();
 
+                routeSys.EOID = dbRow.AttributesList["EO_ID"];
                 routeSys.RouteID = routeId;
                 routeSys.StepID = stepId;
                 routeSys.SystemCmdText = sysCmdText;

@@ -126,7 +126,7 @@ namespace PLM.IXMEBEX.Utility
                 SqlTransaction sqlTransaction = sqlCon.BeginTransaction(IsolationLevel.ReadCommitted);
 
                 string sql = string.Empty;
-                sql = $"SELECT distinct ROUTE_ID, STEP_TYPE, STEP_ID, NEW_STEP_ID FROM MIG_CORRECT_EO_ROUTE_STEP ORDER BY ROUTE_ID, STEP_TYPE, STEP_ID";
+                sql = $"SELECT distinct EO_ID, ROUTE_ID, STEP_TYPE, STEP_ID, NEW_STEP_ID FROM MIG_CORRECT_EO_ROUTE_STEP ORDER BY ROUTE_ID, STEP_TYPE, STEP_ID";
                 lstDbRows = DBConnMgr.QueryDB(sqlCon, sqlTransaction, sql);
                 sqlTransaction.Commit();
                 sqlTransaction = null;
@@ -149,6 +149,7 @@ namespace PLM.IXMEBEX.Utility
                 var newStepId = dbRow.AttributesList["NEW_STEP_ID"];
 
                 MigEORouteStep migRouteStepObj = new MigEORouteStep();
+                migRouteStepObj.EOID = dbRow.AttributesList["EO_ID"];
                 migRouteStepObj.RouteID = routeId;
                 migRouteStepObj.StepType = stepType;
                 migRouteStepObj.StepID = stepId;
@@ -180,10 +181,9 @@ namespace PLM.IXMEBEX.Utility
                     {
                         SqlCommand sqlComm = new SqlCommand(sql, sqlCon, sqlTransaction);
                         sqlComm.Parameters.Add("@newStepId", SqlDbType.VarChar).Value = obj.NewStepID;
-                        // The EO_ID filter is bound to RouteID, so a row is matched only where its
-                        // EO_ID equals its ROUTE_ID; rows marked modified that match nothing keep
-                        // their NewlyModified status and are sent again on the next save.
-                        sqlComm.Parameters.Add("@eoId", SqlDbType.VarChar).Value = obj.RouteID;
+                        // Rows marked modified that match nothing keep their NewlyModified status
+                        // and are sent again on the next save.
+                        sqlComm.Parameters.Add("@eoId", SqlDbType.VarChar).Value = obj.EOID;
                         sqlComm.Parameters.Add("@routeId", SqlDbType.VarChar).Value = obj.RouteID;
                         sqlComm.Parameters.Add("@stepId", SqlDbType.VarChar).Value = obj.StepID;
 

@@ -286,14 +286,14 @@ namespace PLM.IXMEBEX.Utility
 				foreach (MappingRule mappingRule in this.MappingRulesColl)
 				{
 					cmd2 = cmd;
-					if (mappingRule.RecordStatus == RecordStatus.ToDelete)
+					if (mappingRule.RecordStatus == RecordStatus.Deleted)
 					{
 						SqlCommand cmd_block = new SqlCommand(cmd2, conn, tran);
 						cmd_block.Parameters.Add("@zz_id", System.Data.SqlDbType.VarChar).Value = mappingRule.ZZ_ID;
 						cmd_block.CommandType = System.Data.CommandType.Text;
 						cmd_block.ExecuteNonQuery();
 						// The status is reset before the rule leaves the collection, so no stale
-						// ToDelete state remains on the object.
+						// Deleted state remains on the object.
 						mappingRule.RecordStatus = RecordStatus.Unchanged;
 						MappingRulesToRemoveColl.Add(mappingRule);
 					}

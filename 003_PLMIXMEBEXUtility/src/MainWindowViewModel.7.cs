@@ -792,6 +792,9 @@ namespace PLM.IXMEBEX.Utility
                     if (row.RecordStatus.Equals(RecordStatus.New))
                     {
                         sqlQuery = insertRowSql;
+                        // A rule not stored yet ("-1") takes the next zz_id after the largest in use.
+                        if (row.ZZID == "-1")
+                            row.ZZID = (++max_zz_id).ToString();
                     }
                     else if (row.RecordStatus.Equals(RecordStatus.Modified))
                     {

@@ -431,11 +431,11 @@ namespace PLM.IXMEBEX.Utility
                     MigSecRulesConditionColl.Remove(migSecurityRuleCondition);
                 }
 
-                // Only NewlyAdded and Modified rows produce a command. NotModified rows are
+                // Only New and Modified rows produce a command. NotModified rows are
                 // skipped, and so are rows just reset after deletion.
                 foreach (MigSecurityRuleCondition migSecurityRuleCondition in MigSecRulesConditionColl)
                 {
-                    if (migSecurityRuleCondition.RecordStatus == RecordStatus.NewlyAdded)
+                    if (migSecurityRuleCondition.RecordStatus == RecordStatus.New)
                         sqlQuery = sqlQueryInsert;
                     else if (migSecurityRuleCondition.RecordStatus == RecordStatus.Modified)
                         sqlQuery = sqlQueryUpdate;

@@ -188,7 +188,7 @@ CurrentVaultCmd.CommandType = CommandType.StoredProcedure;
 CurrentVaultCmd.Parameters.Add(new SqlParameter("@Path", this.ThumbnailImagesDirectory));
 CurrentVaultCmd.Parameters.Add(new SqlParameter("@FromDate", fromDate));
 CurrentVaultCmd.Parameters.Add(new SqlParameter("@ToDate", toDate));
-CurrentVaultCmd.Parameters.Add(new SqlParameter("@ReGenerate", false));
+CurrentVaultCmd.Parameters.Add(new SqlParameter("@ReGenerate", overwrite));
 CurrentVaultCmd.ExecuteNonQuery();
 SqlDataAdapter adapter = new SqlDataAdapter(); 
 DataTable DocProps = new DataTable();
@@ -327,8 +327,50 @@ MigSettingsColl.Add(item);
 		}
 MigSettingsColl.Count();
 }
+		/// <summary>
+		/// Writes MigSettingsColl back to MIG_SETTINGS in one transaction, keyed by NAME: rows
+		/// marked Deleted are deleted, New rows inserted and every other row updated, so an edit is
+		/// saved whatever status it left on its row. Statuses change and deleted rows leave the
+		/// collection only once the transaction is committed.
+		/// </summary>
 		public void SaveMigSettingsInfoToDB()
 {
+SqlConnection GetActiveProjectConnection = null;
+GetActiveProjectConnection = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom));
+try
+{
+GetActiveProjectConnection.Open();
+SqlTransaction myTrans = GetActiveProjectConnection.BeginTransaction(IsolationLevel.ReadCommitted);
+List<MigSetting> savedItems = new List<MigSetting>();
+foreach (MigSetting item in MigSettingsColl)
+{
+	string sqlText = string.Empty;
+	if (item.RecordStatus == RecordStatus.Deleted)
+		sqlText = @"DELETE FROM MIG_SETTINGS WHERE NAME = @name";
+	else if (item.RecordStatus == RecordStatus.New)
+		sqlText = @"INSERT INTO MIG_SETTINGS (NAME, VALUE, COMMENTS) VALUES (@name, @value, @comments)";
+	else
+		sqlText = @"UPDATE MIG_SETTINGS SET VALUE = @value, COMMENTS = @comments WHERE NAME = @name";
+	SqlCommand cmd = new SqlCommand(sqlText, GetActiveProjectConnection, myTrans);
+	cmd.Parameters.Add("@name", SqlDbType.VarChar).Value = (object)item.Name ?? DBNull.Value;
+	cmd.Parameters.Add("@value", SqlDbType.VarChar).Value = (object)item.Value ?? DBNull.Value;
+	cmd.Parameters.Add("@comments", SqlDbType.VarChar).Value = (object)item.Comments ?? DBNull.Value;
+	cmd.ExecuteNonQuery();
+	savedItems.Add(item);
+}
+myTrans.Commit(); 
+myTrans = null;
+GetActiveProjectConnection.Close(); 
+GetActiveProjectConnection = null;
+foreach (MigSetting item in savedItems)
+{
+	if (item.RecordStatus == RecordStatus.Deleted)
+		MigSettingsColl.Remove(item);
+	item.RecordStatus = RecordStatus.Unchanged;
+}
+}
+catch (Exception ex)
+{ MessageBox.Show(ex.Message); }
 }
 		public void ReadDataDump()
 {

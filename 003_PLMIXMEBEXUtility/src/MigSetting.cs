@@ -5,7 +5,7 @@ namespace PLM.IXMEBEX.Utility
 	/// <summary>
 	/// A name and value setting grouped by Category. Fields start empty, never null.
 	/// </summary>
-	public class MigSetting : NotifyPropertyChangedBase
+	public class MigSetting : BasePropertyChanged
 	{
 		#region Properties
 
