@@ -1,3 +1,5 @@
+using System;
+using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -55,6 +57,24 @@ namespace PLMIXMEBEX.Tests
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void GeneratedClassHasNotifyingPropertyPerAttribute()
+        {
+            ClassInfo classInfo = new ClassInfo();
+            classInfo.ClassName = "Roles";
+            classInfo.BaseClassType = typeof(Integration.Controls.BasePropertyChanged);
+            classInfo.AttributesList.Add(new AttributeInfo { AttributeName = "Role", AttributeType = typeof(string), IsVirtual = true });
+            classInfo.GenerateClass();
+
+            object item = Activator.CreateInstance(classInfo.ClassType);
+            string changed = null;
+            ((INotifyPropertyChanged)item).PropertyChanged += (sender, e) => changed = e.PropertyName;
+            classInfo.ClassType.GetProperty("Role").SetValue(item, "GA");
+
+            Assert.Equal("GA", classInfo.ClassType.GetProperty("Role").GetValue(item));
+            Assert.Equal("Role", changed);
         }
     }
 }
