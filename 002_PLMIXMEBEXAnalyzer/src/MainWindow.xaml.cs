@@ -47,7 +47,6 @@ namespace PLM.IXMEBEX.Analyzer
             this.Username_TextBox.Text = ViewModel.SettingsManager.CustomSourceDB_User;
             this.UserPassword_TextBox.Password = ViewModel.Password;
             this.Database_TextBox.Text = ViewModel.SettingsManager.CustomSourceDB_Database;
-            InitializeTablesColumns();
             this.ComponentsTable.ItemsSource = ViewModel.ComponentsColl;
 
             // bind ModifiedListTypes
