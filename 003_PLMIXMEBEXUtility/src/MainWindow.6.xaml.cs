@@ -12,7 +12,7 @@ namespace PLM.IXMEBEX.Utility {
 	/// <summary>
 	/// MainWindow
 	/// </summary>
-	public partial class MainWindow : Window, IComponentConnector {
+	public partial class MainWindow : Window {
 
 		#region >>>>>>>>>>>>>>>>>>>>>>  MASK Table <<<<<<<<<<<<<<<<<<<<<<<<<<<< 	
 		//---------------   MASK Segments Tab  -----------------------------------------------------

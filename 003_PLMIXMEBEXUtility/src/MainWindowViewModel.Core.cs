@@ -194,7 +194,7 @@ namespace PLM.IXMEBEX.Utility
 
         public SettingsManager SettingsManager { get; } = new SettingsManager();
         public DBConnMgr DBConnMgr { get; }
-        public IXMEBEXTablesManager IXMEBEXTablesManager { get; }
+        public IxmebexTablesManager IXMEBEXTablesManager { get; }
 
         #endregion
 
@@ -205,7 +205,7 @@ namespace PLM.IXMEBEX.Utility
         public MainWindowViewModel()
         {
             DBConnMgr = new DBConnMgr(SettingsManager);
-            IXMEBEXTablesManager = new IXMEBEXTablesManager();
+            IXMEBEXTablesManager = new IxmebexTablesManager(DBConnMgr);
         }
 
         #region Initialize
