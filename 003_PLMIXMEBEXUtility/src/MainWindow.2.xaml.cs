@@ -276,6 +276,8 @@ namespace PLM.IXMEBEX.Utility
             FolderTypesCorrectionTable.ItemsSource = ViewModel.MigFolderTypeColl;
             RouteSystemCorrectionTable.ItemsSource = ViewModel.MigRouteSysCommandColl;
             EORouteSystemCorrectionTable.ItemsSource = ViewModel.MigEORouteSysCommandColl;
+            RouteStepDataCorrectionTable.ItemsSource = ViewModel.MigRouteStepColl;
+            EORouteStepDataCorrectionTable.ItemsSource = ViewModel.MigEORouteStepColl;
             // tctable is bound to a window-owned subset collection, while tctableinfo further down
             // binds directly to a view-model collection.
             tctable.ItemsSource = TcTablesTab_SubsetColl;

@@ -423,6 +423,16 @@ namespace PLM.IXMEBEX.Utility {
 		private void PreChecksTab_ValidateAsciiFileNames_Click(object sender, RoutedEventArgs e) {
 			ViewModel.ValidateAsciiFileNames();
 		}
+
+		/// <summary>
+		/// Checks the revision history of items, documents and folders; each type with improper
+		/// history goes to its own EXPORT_DATA_DUMPS\<TYPE>_IMPROPER_HISTORY.xlsx.
+		/// </summary>
+		private void PreChecksTab_AnalyzeObjectRevisionsButton_Click(object sender, RoutedEventArgs e) {
+			foreach (string objectType in new string[] { "ITEM", "DOC", "FOLDER" })
+				new ObjectRevisionsValidator().AnalyzePlmObjects(ViewModel.DBConnMgr, objectType);
+			MessageBox.Show("Object revisions analysed.");
+		}
 		#endregion   << *General* METHODS >>> // TEMp
 
 

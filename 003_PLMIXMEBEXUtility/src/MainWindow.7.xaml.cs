@@ -349,6 +349,8 @@ namespace PLM.IXMEBEX.Utility
         internal Button PreChecksTab_SavePreCheckButton;
         internal Button PreChecksTab_PerformPreChecksButton;
         internal Button PreChecksTab_ResetPreChecksButton;
+        internal Button PreChecksTab_ValidateAsciiFileNamesButton;
+        internal Button PreChecksTab_AnalyzeObjectRevisionsButton;
         internal Integration.Controls.Table PreChecksTable;
         internal TabItem TabItem_PreconvOperations;
         internal Button PreConversionsTab_AddNewOperationButton;
@@ -361,7 +363,10 @@ namespace PLM.IXMEBEX.Utility
         internal TabItem TabItem_ExportAsXML;
         internal Button ExportTab_ExportRolesAndRoleActionsButton;
         internal Button ExportTab_ExportPremissionsForPreferencesButton;
+        internal Button ExportTab_ExportMappingRulesButton;
         internal Button ExportTab_ExportMaskDefinitionButton;
+        internal Button ExportTab_ExportSyncRulesButton;
+        internal Button ExportTab_ExportSecurityRulesButton;
         internal Button ExportTab_ExportTextDataAsXMLButton;
         internal DatePicker ThumbNailImages_FromDate_DatePicker;
         internal DatePicker ThumbNailImages_ToDate_DatePicker;
@@ -694,8 +699,8 @@ namespace PLM.IXMEBEX.Utility
             TabItem_Customized = NewTabItem(Customized_TabControl);
 
             // Pre-loaded data
-            buttonSddRoles = NewButton(null);
-            buttonSddMasks = NewButton(null);
+            buttonSddRoles = NewButton(ButtonSddRoles_Click);
+            buttonSddMasks = NewButton(ButtonSddMasks_Click);
             sddTable = NewTable(null);
             TabItem_PreLoadedData = NewTabItem(StackRows(ButtonBar(buttonSddRoles, buttonSddMasks), sddTable));
 
@@ -863,10 +868,11 @@ namespace PLM.IXMEBEX.Utility
             PreChecksTab_SavePreCheckButton = NewButton(PreChecksTab_SavePreCheckButton_Click);
             PreChecksTab_PerformPreChecksButton = NewButton(PreChecksTab_PerformPreChecksButton_Click);
             PreChecksTab_ResetPreChecksButton = NewButton(PreChecksTab_ResetPreChecksButton_Click);
+            PreChecksTab_ValidateAsciiFileNamesButton = NewButton(PreChecksTab_ValidateAsciiFileNames_Click);
             PreChecksTable = NewTable(null);
             TabItem_PreChecks_I = NewTabItem(StackRows(
                 ButtonBar(PreChecksTab_AddPreCheckButton, PreChecksTab_UndoPreCheckButton, PreChecksTab_SavePreCheckButton,
-                    PreChecksTab_PerformPreChecksButton, PreChecksTab_ResetPreChecksButton),
+                    PreChecksTab_PerformPreChecksButton, PreChecksTab_ResetPreChecksButton, PreChecksTab_ValidateAsciiFileNamesButton),
                 PreChecksTable));
 
             // Pre-conversion operations
@@ -886,17 +892,22 @@ namespace PLM.IXMEBEX.Utility
             // Export as XML
             ExportTab_ExportRolesAndRoleActionsButton = NewButton(ExportTab_ExportRolesAndRoleActionsButton_Click);
             ExportTab_ExportPremissionsForPreferencesButton = NewButton(ExportTab_ExportPremissionsForPreferencesButton_Click);
+            ExportTab_ExportMappingRulesButton = NewButton(ExportTab_ExportMappingRulesButton_Click);
             ExportTab_ExportMaskDefinitionButton = NewButton(ExportTab_ExportMaskDefinitionButton_Click);
+            ExportTab_ExportSyncRulesButton = NewButton(ExportTab_ExportSyncRulesButton_Click);
+            ExportTab_ExportSecurityRulesButton = NewButton(ExportTab_ExportSecurityRulesButton_Click);
             ExportTab_ExportTextDataAsXMLButton = NewButton(ExportTab_ExportTextDataAsXMLButton_Click);
             ThumbNailImages_FromDate_DatePicker = new DatePicker();
             ThumbNailImages_ToDate_DatePicker = new DatePicker();
             ThumbnailImages_Regenerate_CheckBox = NewCheckBox(null);
             ExportTab_ExportThumbnailImagesButton = NewButton(ExportTab_ExportThumbnailImagesButton_Click);
             TabItem_ExportAsXML = NewTabItem(StackRows(
-                ButtonBar(ExportTab_ExportRolesAndRoleActionsButton, ExportTab_ExportPremissionsForPreferencesButton, ExportTab_ExportMaskDefinitionButton, ExportTab_ExportTextDataAsXMLButton),
+                ButtonBar(ExportTab_ExportRolesAndRoleActionsButton, ExportTab_ExportPremissionsForPreferencesButton, ExportTab_ExportMappingRulesButton, ExportTab_ExportMaskDefinitionButton,
+                    ExportTab_ExportSyncRulesButton, ExportTab_ExportSecurityRulesButton, ExportTab_ExportTextDataAsXMLButton),
                 ButtonBar(ThumbNailImages_FromDate_DatePicker, ThumbNailImages_ToDate_DatePicker, ThumbnailImages_Regenerate_CheckBox, ExportTab_ExportThumbnailImagesButton)));
 
-            TabItem_PreChecks_II = new TabItem();
+            PreChecksTab_AnalyzeObjectRevisionsButton = NewButton(PreChecksTab_AnalyzeObjectRevisionsButton_Click);
+            TabItem_PreChecks_II = NewTabItem(StackRows(ButtonBar(PreChecksTab_AnalyzeObjectRevisionsButton)));
 
             // Target system tables
             tctableinfo = NewTable(TcTablesInfoTab_ItemsSelectionChanged);
