@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Integration.Controls;
 using PLM.IXMEBEX.Utility;
 using Xunit;
@@ -119,6 +120,58 @@ namespace PLMIXMEBEX.Tests
             finally
             {
                 Directory.Delete(baseDirectory, true);
+            }
+        }
+
+        [Fact]
+        public void TabsInfoSavedFromTheGeneralTabIsLoadedAgain()
+        {
+            string baseDirectory = NewBaseDirectory();
+            try
+            {
+                MainWindowViewModel viewModel = new MainWindowViewModel();
+                viewModel.BaseDirectory = baseDirectory;
+                viewModel.Initialize();
+                viewModel.TabsInfoListColl.Add(new TabInfo { Name = "Database", Description = "Connection details" });
+                viewModel.SaveTabsInfoAsXML();
+
+                MainWindowViewModel reloaded = new MainWindowViewModel();
+                reloaded.BaseDirectory = baseDirectory;
+                reloaded.Initialize();
+
+                TabInfo tabInfo = (TabInfo)reloaded.TabsInfoListColl.Single();
+                Assert.Equal("Database", tabInfo.Name);
+                Assert.Equal("Connection details", tabInfo.Description);
+            }
+            finally
+            {
+                Directory.Delete(baseDirectory, true);
+            }
+        }
+
+        [Fact]
+        public void HelpLinesFromTheCsvAreSavedAsTheHelpDocument()
+        {
+            // ContextualHelpManager works in App.config's BaseDirectory, which the test host leaves
+            // unset: the working directory, where the build also copies Documentation.xml.
+            string documentation = File.Exists("Documentation.xml") ? File.ReadAllText("Documentation.xml") : null;
+            File.WriteAllText("TextHelp.csv", "Database,Connection details, one per database\n\nNo topic\n");
+            try
+            {
+                ContextualHelpManager manager = new ContextualHelpManager();
+                manager.ReadTextHelpFile();
+                manager.GenerateAndSaveTextHelpXAML();
+
+                XElement document = XDocument.Load("Documentation.xml").Root;
+                Assert.Equal("FlowDocument", document.Name.LocalName);
+                Assert.Equal(new[] { "Database", "Connection details, one per database", "No topic", "" }, document.Elements().Select(p => p.Value));
+                Assert.Equal("Bold", (string)document.Elements().First().Attribute("FontWeight"));
+            }
+            finally
+            {
+                File.Delete("TextHelp.csv");
+                if (documentation != null)
+                    File.WriteAllText("Documentation.xml", documentation);
             }
         }
     }
