@@ -4,7 +4,7 @@ namespace PLM.IXMEBEX.Utility
 {public class PreConvOperation : NotifyPropertyChangedBase 
 	{
 		private int _order; 
-		private string _operation; 
+		private string _operation=""; 
 		private string _details=""; 
 		private string _status=""; 
 		private string _storedProcedure="";
