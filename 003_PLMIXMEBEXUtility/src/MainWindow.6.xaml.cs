@@ -12,7 +12,7 @@ namespace PLM.IXMEBEX.Utility {
 	/// <summary>
 	/// MainWindow
 	/// </summary>
-	public partial class MainWindow : Window, IComponentConnector {
+	public partial class MainWindow : Window {
 
 		#region >>>>>>>>>>>>>>>>>>>>>>  MASK Table <<<<<<<<<<<<<<<<<<<<<<<<<<<< 	
 		//---------------   MASK Segments Tab  -----------------------------------------------------
@@ -422,6 +422,16 @@ namespace PLM.IXMEBEX.Utility {
 		#region >>  *General* METHODS  <<< TEMP 
 		private void PreChecksTab_ValidateAsciiFileNames_Click(object sender, RoutedEventArgs e) {
 			ViewModel.ValidateAsciiFileNames();
+		}
+
+		/// <summary>
+		/// Checks the revision history of items, documents and folders; each type with improper
+		/// history goes to its own EXPORT_DATA_DUMPS\<TYPE>_IMPROPER_HISTORY.xlsx.
+		/// </summary>
+		private void PreChecksTab_AnalyzeObjectRevisionsButton_Click(object sender, RoutedEventArgs e) {
+			foreach (string objectType in new string[] { "ITEM", "DOC", "FOLDER" })
+				new ObjectRevisionsValidator().AnalyzePlmObjects(ViewModel.DBConnMgr, objectType);
+			MessageBox.Show("Object revisions analysed.");
 		}
 		#endregion   << *General* METHODS >>> // TEMp
 
