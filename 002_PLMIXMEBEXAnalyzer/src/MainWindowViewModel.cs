@@ -27,10 +27,10 @@ namespace PLM.IXMEBEX.Analyzer
 
         public const string SettingsFileName = "settings.xml";
         public const string ComponentsFileName = "Components.xml";
-        public const string SQLComponentsDirectoryName = "SQL";
+        public const string SQLComponentsDirectoryName = "SQLComponents";
         public const string PreChecksFileName = "PreChecks.xml";
-        public const string StandardSourceListValuesFileName = "StandardSourceListValues.xml";
-        public const string StandardSourceTableFieldsFileName = "StandardSourceTableFields.xml";
+        public const string StandardSourceListValuesFileName = "SourceListValues.xml";
+        public const string StandardSourceTableFieldsFileName = "SourceTableFields.xml";
         public const string ResultsFileName = "AnalysisResults.xml";
 
         public SettingsManager SettingsManager;
@@ -99,7 +99,7 @@ namespace PLM.IXMEBEX.Analyzer
             _uiContext = SynchronizationContext.Current;
 
             SettingsManager = new SettingsManager(Path.Combine(DataDirectory, SettingsFileName));
-            SettingsManager.ReadFromXML();
+            SettingsManager.ReadFromXML(SettingsManager.FilePath);
             Password = SettingsManager.CustomSourceDB_Password;
             DBConnMgr = new DBConnMgr(SettingsManager);
 

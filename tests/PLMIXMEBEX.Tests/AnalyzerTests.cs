@@ -9,6 +9,7 @@ using PLM.IXMEBEX.Analyzer.DataModel;
 using PLM.IXMEBEX.Analyzer.Models;
 using PLM.IXMEBEX.Utility;
 using Xunit;
+using MainWindowViewModel = PLM.IXMEBEX.Analyzer.MainWindowViewModel;
 
 namespace PLMIXMEBEX.Tests
 {
