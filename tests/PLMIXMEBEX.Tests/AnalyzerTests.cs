@@ -73,6 +73,28 @@ namespace PLMIXMEBEX.Tests
         }
 
         [Fact]
+        public void InitializeLoadsTheComponentsAndPreChecksFiles()
+        {
+            Directory.CreateDirectory(_dataDirectory);
+            new XElement("Components",
+                new XElement("Component", new XAttribute("Order", "2"), new XAttribute("Type", "Stored Procedure"), new XAttribute("Name", "MIG_USERS_Sp"),
+                    new XAttribute("IgnoreComponent", "True"), new XAttribute("Directory", "Procs"), new XAttribute("Filename", "MIG_USERS_Sp.sql"))).Save(Path.Combine(_dataDirectory, MainWindowViewModel.ComponentsFileName));
+            new XElement("PreChecks",
+                new XElement("PreCheck", new XAttribute("Name", "Users"), new XAttribute("Details", "d"), new XAttribute("Status", ""))).Save(Path.Combine(_dataDirectory, MainWindowViewModel.PreChecksFileName));
+
+            MainWindowViewModel viewModel = new MainWindowViewModel { DataDirectory = _dataDirectory };
+            viewModel.Initialize();
+
+            Component component = Assert.IsType<Component>(Assert.Single(viewModel.ComponentsColl));
+            Assert.Equal(2, component.Order);
+            Assert.True(component.IgnoreComponent);
+            Assert.Equal(Path.Combine("Procs", "MIG_USERS_Sp.sql"), component.CPath);
+            PreCheck preCheck = Assert.IsType<PreCheck>(Assert.Single(viewModel.PreChecksColl));
+            Assert.Equal("Users", preCheck.Name);
+            Assert.Equal("", preCheck.StoredProcedure);
+        }
+
+        [Fact]
         public void ListTypesAreModifiedNewlyAddedOrMissingAgainstTheBaseline()
         {
             // The baseline in the format of the Utility's list export.
