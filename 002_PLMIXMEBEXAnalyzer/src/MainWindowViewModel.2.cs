@@ -68,6 +68,12 @@ namespace PLM.IXMEBEX.Analyzer
                 return;
             }
 
+            // The results of an earlier run go first, so a part that fails shows no stale rows.
+            foreach (ObservableCollection<object> collection in new ObservableCollection<object>[] { ModifiedListTypesColl, ModifiedListTypeDetailsColl, NewlyAddedListTypesColl, MissingListTypesColl, ModifiedTablesColl, ModifiedTablesDetailsColl, NewlyAddedTablesColl, MissingTablesColl, ComplexTopicsRecordsInfoColl, TextDataRecordsInfoColl, PrimeTablesRecordsInfoColl, UnsupportedObjectsRecordsInfoColl, HighAsciiTableFieldsColl, WorkflowAndBPSystemCommandsColl })
+            {
+                RefillCollection(collection, new object[0]);
+            }
+
             List<DbRow> objectDefRows = new List<DbRow>();
             List<DbRow> tableColumnRows = new List<DbRow>();
 
