@@ -4,7 +4,8 @@ using System.Collections.Generic;
 namespace PLM.IXMEBEX.Analyzer.DataModel
 {
 	/// <summary>
-	/// A list type (ZZ_UDCDTYPE.TYPE_NAME) found on one side only, with the attributes that refer to it.
+	/// A list type (ZZ_UDCDTYPE.TYPE_NAME) found on one side only, with the attributes that refer
+	/// to it.
 	/// </summary>
 	public class BaseListType : BasePropertyChanged
 	{

@@ -1,7 +1,8 @@
 namespace PLM.IXMEBEX.Analyzer.DataModel
 {
 	/// <summary>
-	/// A list type found in the database and in the standard baseline whose values differ; ValuesCount counts the database values.
+	/// A list type found in the database and in the standard baseline whose values differ;
+	/// ValuesCount counts the database values.
 	/// </summary>
 	public class ListType : BaseListType
 	{

@@ -3,7 +3,8 @@ using Integration.Controls;
 namespace PLM.IXMEBEX.Analyzer.DataModel
 {
 	/// <summary>
-	/// An OBJ_DEF_ATTR row with its label; TableName is the table of its logical object or link definition, and LegacyAttr the column it shows.
+	/// An OBJ_DEF_ATTR row with its label; TableName is the table of its logical object or link
+	/// definition, and LegacyAttr the column it shows.
 	/// </summary>
 	public class ObjDefAttr : BasePropertyChanged
 	{

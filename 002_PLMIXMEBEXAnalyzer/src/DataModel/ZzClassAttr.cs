@@ -3,7 +3,8 @@ using Integration.Controls;
 namespace PLM.IXMEBEX.Analyzer.DataModel
 {
 	/// <summary>
-	/// A ZZ_CLASS_ATTR row: an attribute (column) of a class (table) whose values come from a list type (UDTP_REFERENCE).
+	/// A ZZ_CLASS_ATTR row: an attribute (column) of a class (table) whose values come from a
+	/// list type (UDTP_REFERENCE).
 	/// </summary>
 	public class ZzClassAttr : BasePropertyChanged
 	{

@@ -3,7 +3,8 @@ using Integration.Controls;
 namespace PLM.IXMEBEX.Analyzer.Models
 {
 	/// <summary>
-	/// A character column with values that hold characters outside 7-bit ASCII, and the number of such records.
+	/// A character column with values that hold characters outside 7-bit ASCII, and the number of
+	/// such records.
 	/// </summary>
 	public class HighAsciiTableField : BasePropertyChanged
 	{

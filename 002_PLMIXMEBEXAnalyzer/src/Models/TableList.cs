@@ -3,7 +3,8 @@ using Integration.Controls;
 namespace PLM.IXMEBEX.Analyzer.Models
 {
 	/// <summary>
-	/// A table of the database or of the standard baseline; the counters of the fields that differ are set for modified tables only.
+	/// A table of the database or of the standard baseline; the counters of the fields that
+	/// differ are set for modified tables only.
 	/// </summary>
 	public class TableList : BasePropertyChanged
 	{
