@@ -18,17 +18,12 @@ namespace PLM.IXMEBEX.Utility
         /// </summary>
         private String ColumnLetter(int intCol)
         {
-            var intFirstLetter = ((intCol) / 676) + 64;
-            var intSecondLetter = ((intCol % 676) / 26) + 64;
-            var intThirdLetter = (intCol % 26) + 65;
+            // Letters count in base 26 with no zero digit, so 675 gives "YZ" and 676 gives "ZA".
+            var letters = string.Empty;
+            for (var n = intCol + 1; n > 0; n = (n - 1) / 26)
+                letters = (char)('A' + (n - 1) % 26) + letters;
 
-            // 65 is 'A' in ASCII, so a position that computes to 64 is unused. It becomes a space
-            // that Trim drops.
-            var firstLetter = intFirstLetter > 64 ? (char)intFirstLetter : ' ';
-            var secondLetter = intSecondLetter > 64 ? (char)intSecondLetter : ' ';
-            var thirdLetter = (char)intThirdLetter;
-
-            return string.Concat(firstLetter, secondLetter, thirdLetter).Trim();
+            return letters;
         }
 
         private Cell CreateTextCell(string header, UInt32 index, string text)

@@ -28,11 +28,11 @@ namespace PLMIXMEBEX.Tests
         public void ExportWritesHeadersAndRowsWithColumnLetters()
         {
             DataTable table = new DataTable("Items");
-            for (int c = 0; c < 28; c++)
+            for (int c = 0; c < 677; c++)
                 table.Columns.Add("C" + c, typeof(string));
             DataRow dataRow = table.NewRow();
             dataRow[0] = "A1";
-            dataRow[27] = "last";
+            dataRow[676] = "last";
             table.Rows.Add(dataRow);
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xlsx");
             try
@@ -44,13 +44,13 @@ namespace PLMIXMEBEX.Tests
                     WorkbookPart workbookPart = document.WorkbookPart;
                     Assert.Equal("Main", workbookPart.Workbook.Descendants<Sheet>().Single().Name.Value);
                     Cell[] cells = workbookPart.WorksheetParts.Single().Worksheet.Descendants<Cell>().ToArray();
-                    Assert.Equal(56, cells.Length);
-                    Assert.Equal(new[] { "A1", "Z1", "AA1", "AB1" }, new[] { cells[0], cells[25], cells[26], cells[27] }.Select(cell => cell.CellReference.Value));
-                    Assert.Equal("C27", cells[27].InnerText);
-                    Assert.Equal("A2", cells[28].CellReference.Value);
-                    Assert.Equal("A1", cells[28].InnerText);
-                    Assert.Equal("AB2", cells[55].CellReference.Value);
-                    Assert.Equal("last", cells[55].InnerText);
+                    Assert.Equal(1354, cells.Length);
+                    Assert.Equal(new[] { "A1", "Z1", "AA1", "AB1", "YZ1", "ZA1" }, new[] { cells[0], cells[25], cells[26], cells[27], cells[675], cells[676] }.Select(cell => cell.CellReference.Value));
+                    Assert.Equal("C676", cells[676].InnerText);
+                    Assert.Equal("A2", cells[677].CellReference.Value);
+                    Assert.Equal("A1", cells[677].InnerText);
+                    Assert.Equal("ZA2", cells[1353].CellReference.Value);
+                    Assert.Equal("last", cells[1353].InnerText);
                 }
             }
             finally
