@@ -6,7 +6,10 @@ namespace Integration.Controls
     /// </summary>
     public class BasePropertyChanged : NotifyPropertyChangedBase
     {
-        private RecordStatus _recordStatus;
+        /// <summary>
+        /// A record starts unchanged; the comparisons and saves mark it otherwise.
+        /// </summary>
+        private RecordStatus _recordStatus = RecordStatus.NoChange;
         private bool _isNew;
 
         public RecordStatus RecordStatus

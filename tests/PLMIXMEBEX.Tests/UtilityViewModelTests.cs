@@ -84,7 +84,7 @@ namespace PLMIXMEBEX.Tests
                         "<TARGET_LIST_TYPES><GROUP DOMAIN_NAME=\"" + shared + "\"><ROW CONSTANT_ID=\"1\" CONSTANT_NAME=\"red\" CONSTANT_DESC=\"Red\" /><ROW CONSTANT_ID=\"" + (custom ? "5" : "2") + "\" CONSTANT_NAME=\"green\" CONSTANT_DESC=\"Green\" /></GROUP>" +
                         "<GROUP DOMAIN_NAME=\"" + only + "\"><ROW CONSTANT_ID=\"1\" CONSTANT_NAME=\"x\" /></GROUP></TARGET_LIST_TYPES>");
                     Write(baseDirectory, "InputXml/" + side + "/TargetTableFields.xml",
-                        "<TABLES><Table Name=\"" + shared + "\"><Column Name=\"id\" Domain=\"tcid\" /><Column Name=\"name\" Domain=\"" + (custom ? "tcdsca" : "tcdesc") + "\" />" + (custom ? "<Column Name=\"extra\" Domain=\"tcdesc\" />" : "") + "</Table>" +
+                        "<TABLES><Table Name=\"" + shared + "\"><Column Name=\"id\" Domain=\"tcid\" /><Column Name=\"name\" Domain=\"" + (custom ? "tcdsca" : "tcdesc") + "\" />" + (custom ? "<Column Name=\"extra\" Domain=\"tcdesc\" /><Column Name=\"ID\" Domain=\"tcid\" />" : "") + "</Table>" +
                         "<Table Name=\"" + only + "\"><Column Name=\"id\" Domain=\"tcid\" /></Table></TABLES>");
                 }
 
@@ -94,7 +94,7 @@ namespace PLMIXMEBEX.Tests
 
                 SourceList sourceList = (SourceList)viewModel.AvailableCustomSourceListColl.Single();
                 Assert.Equal("color", sourceList.TypeName);
-                Assert.Equal(new[] { RecordStatus.Default, RecordStatus.Conflict }, sourceList.Values.Select(v => v.RecordStatus));
+                Assert.Equal(new[] { RecordStatus.NoChange, RecordStatus.Conflict }, sourceList.Values.Select(v => v.RecordStatus));
                 Assert.Equal(new[] { 1, 1, 0, 0 }, new[] { sourceList.Matching, sourceList.Mismatch, sourceList.NewlyAdded, sourceList.Missing });
                 Assert.Equal("CUSTOM_ONLY", ((SourceList)viewModel.NewlyAddedCustomSourceListColl.Single()).TypeName);
                 Assert.Equal("STANDARD_ONLY", ((SourceList)viewModel.MissingStandardSourceListColl.Single()).TypeName);
@@ -112,7 +112,8 @@ namespace PLMIXMEBEX.Tests
                 Assert.Equal("STANDARD_ONLY", ((TargetList)viewModel.MissingStandardTargetListColl.Single()).Domain);
 
                 TargetTable targetTable = (TargetTable)viewModel.AvailableCustomTargetTablesColl.Single();
-                Assert.Equal(new[] { 1, 1, 1 }, new[] { targetTable.Matching, targetTable.Mismatch, targetTable.NewlyAdded });
+                Assert.Equal(new[] { 2, 1, 1, 1 }, new[] { targetTable.Matching, targetTable.Mismatch, targetTable.NewlyAdded, targetTable.Duplicates });
+                Assert.Equal(RecordStatus.Conflict, targetTable.Fields.First(f => f.Name == "id").RecordStatus);
                 Assert.Equal(RecordStatus.AddedRecord, targetTable.Fields.Single(f => f.Name == "extra").RecordStatus);
                 Assert.Equal("CUSTOM_ONLY", ((TargetTable)viewModel.NewlyAddedCustomTargetTablesColl.Single()).Name);
                 Assert.Equal("STANDARD_ONLY", ((TargetTable)viewModel.MissingStandardTargetTablesColl.Single()).Name);
