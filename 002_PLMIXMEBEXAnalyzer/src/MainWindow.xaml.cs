@@ -43,10 +43,10 @@ namespace PLM.IXMEBEX.Analyzer
             this.DataContext = ViewModel;
 
             // bind components table
-            this.Server_TextBox.Text = ViewModel.SettingsManager.CustomSourceDB_Server;
-            this.Username_TextBox.Text = ViewModel.SettingsManager.CustomSourceDB_User;
+            this.Server_TextBox.Text = ViewModel.UtilityViewModel.SettingsManager.CustomSourceDB_Server;
+            this.Username_TextBox.Text = ViewModel.UtilityViewModel.SettingsManager.CustomSourceDB_User;
             this.UserPassword_TextBox.Password = ViewModel.Password;
-            this.Database_TextBox.Text = ViewModel.SettingsManager.CustomSourceDB_Database;
+            this.Database_TextBox.Text = ViewModel.UtilityViewModel.SettingsManager.CustomSourceDB_Database;
             this.ComponentsTable.ItemsSource = ViewModel.ComponentsColl;
 
             // bind ModifiedListTypes

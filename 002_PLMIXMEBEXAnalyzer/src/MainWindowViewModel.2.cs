@@ -103,7 +103,7 @@ namespace PLM.IXMEBEX.Analyzer
                         " AND LABELS.[LANGUAGE] = '0' " +
                         "ORDER BY OBJ_TITLE, LINK_TITLE, ATTR_NAME");
 
-                List<DbRow> standardRows = ReadStandardListValues(Path.Combine(DataDirectory, StandardSourceListValuesFileName));
+                List<DbRow> standardRows = ReadStandardListValues(UtilityViewModel.StandardInputXmlDirectory + UtilityViewModel.StandardSourceListValuesFileName);
                 PrepareListTypesDifferences(listValueRows, standardRows, GetZzClassAttrs(classAttrRows), GetObjDefAttrs(attrDefRows, objectDefRows, linkDefRows));
             }
             catch (Exception ex)
@@ -131,7 +131,7 @@ namespace PLM.IXMEBEX.Analyzer
                             "  AND TABLE_NAME NOT LIKE 'GS_CACHE_LINKS%' " +
                             "  AND TABLE_NAME NOT LIKE 'MIG_%' " +
                             "ORDER BY TABLE_NAME, COLUMN_NAME");
-                List<DbRow> standardRows = ReadStandardTableFields(Path.Combine(DataDirectory, StandardSourceTableFieldsFileName));
+                List<DbRow> standardRows = ReadStandardTableFields(UtilityViewModel.StandardInputXmlDirectory + UtilityViewModel.StandardSourceTableFieldsFileName);
                 PrepareTablesDifferences(tableColumnRows, standardRows);
             }
             catch (Exception ex)
@@ -140,7 +140,7 @@ namespace PLM.IXMEBEX.Analyzer
             }
 
             this.InformationText = "Generating data: pre-checks ....";
-            ExecutePreChecks(sqlConnection);
+            UtilityViewModel.GenerateOrExecutePreChecks();
 
             this.InformationText = "Generating data: complex topics ....";
             try
@@ -393,27 +393,9 @@ namespace PLM.IXMEBEX.Analyzer
         /// </summary>
         private static List<ListTypeDetails> CompareListValues(string typeName, List<DbRow> customValues, List<DbRow> standardValues)
         {
-            List<ListTypeDetails> details = new List<ListTypeDetails>();
-            foreach (DbRow customValue in customValues)
-            {
-                DbRow standardValue = standardValues.FirstOrDefault(r => SameName(r["VALUE_ID"], customValue["VALUE_ID"]));
-                if (standardValue == null)
-                {
-                    details.Add(NewListTypeDetails(typeName, customValue["VALUE_ID"], customValue["SHORT_DESCR"], null, NewlyAdded));
-                }
-                else if (string.Compare(customValue["SHORT_DESCR"], standardValue["SHORT_DESCR"], ignoreCase: false) != 0)
-                {
-                    details.Add(NewListTypeDetails(typeName, customValue["VALUE_ID"], customValue["SHORT_DESCR"], standardValue["SHORT_DESCR"], Modified));
-                }
-            }
-            foreach (DbRow standardValue in standardValues)
-            {
-                if (!customValues.Any(r => SameName(r["VALUE_ID"], standardValue["VALUE_ID"])))
-                {
-                    details.Add(NewListTypeDetails(typeName, standardValue["VALUE_ID"], null, standardValue["SHORT_DESCR"], Missing));
-                }
-            }
-            return details;
+            return CompareRows(customValues, standardValues, "VALUE_ID",
+                (customValue, standardValue) => string.Compare(customValue["SHORT_DESCR"], standardValue["SHORT_DESCR"], ignoreCase: false) != 0,
+                (customValue, standardValue, differs) => NewListTypeDetails(typeName, (customValue ?? standardValue)["VALUE_ID"], customValue?["SHORT_DESCR"], standardValue?["SHORT_DESCR"], differs));
         }
 
         private static ListTypeDetails NewListTypeDetails(string typeName, string valueId, string shortDescription, string standardShortDescription, string differs)
@@ -550,32 +532,14 @@ namespace PLM.IXMEBEX.Analyzer
 
         /// <summary>
         /// Fields are matched on COLUMN_NAME; one whose data type, length, attribute type or list
-        /// reference differs is modified. The row holds the database's definition and Comments the
-        /// baseline's.
+        /// reference differs is modified. The row holds the database's definition (the baseline's
+        /// for a missing one) and Comments the baseline's of a modified one.
         /// </summary>
         private static List<TableField> CompareTableFields(string tableName, List<DbRow> customColumns, List<DbRow> standardColumns)
         {
-            List<TableField> fields = new List<TableField>();
-            foreach (DbRow customColumn in customColumns)
-            {
-                DbRow standardColumn = standardColumns.FirstOrDefault(r => SameName(r["COLUMN_NAME"], customColumn["COLUMN_NAME"]));
-                if (standardColumn == null)
-                {
-                    fields.Add(NewTableField(tableName, customColumn, NewlyAdded, null));
-                }
-                else if (!SameName(FieldDefinition(customColumn), FieldDefinition(standardColumn)))
-                {
-                    fields.Add(NewTableField(tableName, customColumn, Modified, FieldDefinition(standardColumn)));
-                }
-            }
-            foreach (DbRow standardColumn in standardColumns)
-            {
-                if (!customColumns.Any(r => SameName(r["COLUMN_NAME"], standardColumn["COLUMN_NAME"])))
-                {
-                    fields.Add(NewTableField(tableName, standardColumn, Missing, null));
-                }
-            }
-            return fields;
+            return CompareRows(customColumns, standardColumns, "COLUMN_NAME",
+                (customColumn, standardColumn) => !SameName(FieldDefinition(customColumn), FieldDefinition(standardColumn)),
+                (customColumn, standardColumn, differs) => NewTableField(tableName, customColumn ?? standardColumn, differs, (differs == Modified) ? FieldDefinition(standardColumn) : null));
         }
 
         private static string FieldDefinition(DbRow column)
@@ -612,41 +576,6 @@ namespace PLM.IXMEBEX.Analyzer
         #endregion
 
         #region Pre-Checks, Records And Commands
-
-        /// <summary>
-        /// Runs each pre-check procedure with its @STATUS and @MESSAGE output parameters; a status
-        /// of 0 is Pass.
-        /// </summary>
-        private void ExecutePreChecks(SqlConnection sqlCon)
-        {
-            foreach (PreCheck obj in this.PreChecksColl)
-            {
-                if (string.IsNullOrEmpty(obj.StoredProcedure))
-                {
-                    continue;
-                }
-                try
-                {
-                    SqlCommand objComm = new SqlCommand(obj.StoredProcedure, sqlCon);
-                    objComm.CommandType = CommandType.StoredProcedure;
-                    SqlParameter param1 = new SqlParameter("@STATUS", SqlDbType.Int);
-                    SqlParameter param2 = new SqlParameter("@MESSAGE", SqlDbType.NVarChar, 999);
-                    param1.Direction = ParameterDirection.InputOutput;
-                    param2.Direction = ParameterDirection.InputOutput;
-                    objComm.Parameters.Add(param1);
-                    objComm.Parameters.Add(param2);
-                    objComm.ExecuteNonQuery();
-
-                    obj.Status = (Convert.ToInt32(param1.Value) == 0) ? "Pass" : "Fail";
-                    obj.Message = Convert.ToString(param2.Value);
-                }
-                catch (Exception ex)
-                {
-                    obj.Status = "Fail";
-                    obj.Message = ex.InnerException != null ? ex.InnerException.Message : ex.Message;
-                }
-            }
-        }
 
         private RecordsInfo CountRecords(SqlConnection sqlConnection, string topic, string tableName)
         {
@@ -814,6 +743,37 @@ namespace PLM.IXMEBEX.Analyzer
                 group.Add(dbRow);
             }
             return groups;
+        }
+
+        /// <summary>
+        /// Matches the rows of the database with those of the baseline on the key column ignoring
+        /// case: a row only in the database is newly added, one in both that differs is modified,
+        /// and one only in the baseline is missing. newDetail gets the database's row and the
+        /// baseline's (null where a side lacks it) and the difference.
+        /// </summary>
+        private static List<T> CompareRows<T>(List<DbRow> customRows, List<DbRow> standardRows, string keyColumn, Func<DbRow, DbRow, bool> differ, Func<DbRow, DbRow, string, T> newDetail)
+        {
+            List<T> details = new List<T>();
+            foreach (DbRow customRow in customRows)
+            {
+                DbRow standardRow = standardRows.FirstOrDefault(r => SameName(r[keyColumn], customRow[keyColumn]));
+                if (standardRow == null)
+                {
+                    details.Add(newDetail(customRow, null, NewlyAdded));
+                }
+                else if (differ(customRow, standardRow))
+                {
+                    details.Add(newDetail(customRow, standardRow, Modified));
+                }
+            }
+            foreach (DbRow standardRow in standardRows)
+            {
+                if (!customRows.Any(r => SameName(r[keyColumn], standardRow[keyColumn])))
+                {
+                    details.Add(newDetail(null, standardRow, Missing));
+                }
+            }
+            return details;
         }
 
         private static bool SameName(string name1, string name2)

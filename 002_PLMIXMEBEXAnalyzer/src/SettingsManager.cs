@@ -1,33 +1,30 @@
-using System.IO;
-
 namespace PLM.IXMEBEX.Analyzer
 {
     /// <summary>
-    /// The connection details of the analysed database, kept in settings.xml in the Utility's
-    /// format. They are held as the Utility's custom database, so the Utility's DBConnMgr builds
-    /// the connection string from them. The password is stored as plain text.
+    /// Saves the connection details of the analysed database as the custom database of the
+    /// Utility's view model, in its settings file, where its Initialize reads them back and its
+    /// DBConnMgr builds the connection string from them. The password is stored as plain text.
     /// </summary>
-    public class SettingsManager : PLM.IXMEBEX.Utility.SettingsManager
+    public class SettingsManager
     {
-        public string FilePath;
+        private PLM.IXMEBEX.Utility.MainWindowViewModel _utilityViewModel;
 
-        public SettingsManager(string filePath)
+        public SettingsManager(PLM.IXMEBEX.Utility.MainWindowViewModel utilityViewModel)
         {
-            FilePath = filePath;
+            _utilityViewModel = utilityViewModel;
         }
 
         /// <summary>
-        /// Takes the details as the current ones and writes them to settings.xml.
+        /// Takes the details as the current ones and writes them to the settings file.
         /// </summary>
         public void WriteIntoXML(string server, string user, string password, string database)
         {
-            CustomSourceDB_Server = server;
-            CustomSourceDB_User = user;
-            CustomSourceDB_Password = password;
-            CustomSourceDB_Database = database;
-
-            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            WriteIntoXML(FilePath);
+            PLM.IXMEBEX.Utility.SettingsManager settings = _utilityViewModel.SettingsManager;
+            settings.CustomSourceDB_Server = server;
+            settings.CustomSourceDB_User = user;
+            settings.CustomSourceDB_Password = password;
+            settings.CustomSourceDB_Database = database;
+            settings.WriteIntoXML(_utilityViewModel.BaseDirectory + _utilityViewModel.SettingsFileName);
         }
     }
 }

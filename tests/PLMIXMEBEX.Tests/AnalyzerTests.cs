@@ -15,12 +15,18 @@ namespace PLMIXMEBEX.Tests
 {
     public class AnalyzerTests : IDisposable
     {
-        private readonly string _dataDirectory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly string _dataDirectory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) + Path.DirectorySeparatorChar;
 
         public void Dispose()
         {
             if (Directory.Exists(_dataDirectory))
                 Directory.Delete(_dataDirectory, true);
+        }
+
+        // The Analyzer keeps its files in the Utility's folder layout below its data folder.
+        private MainWindowViewModel NewViewModel()
+        {
+            return new MainWindowViewModel { UtilityViewModel = { BaseDirectory = _dataDirectory } };
         }
 
         private static DbRow Row(params string[] columnsAndValues)
@@ -57,38 +63,38 @@ namespace PLMIXMEBEX.Tests
         [Fact]
         public void SettingsWrittenByWriteIntoXMLAreReadBackByInitialize()
         {
-            MainWindowViewModel first = new MainWindowViewModel { DataDirectory = _dataDirectory };
+            MainWindowViewModel first = NewViewModel();
             first.Initialize();
             Assert.Null(first.Password);
             first.SettingsManager.WriteIntoXML("srv", "sa", "secret", "LEGACY");
 
-            MainWindowViewModel second = new MainWindowViewModel { DataDirectory = _dataDirectory };
+            MainWindowViewModel second = NewViewModel();
             second.Initialize();
 
             Assert.Equal("secret", second.Password);
-            Assert.Equal("srv", second.SettingsManager.CustomSourceDB_Server);
-            Assert.Equal("sa", second.SettingsManager.CustomSourceDB_User);
-            Assert.Equal("LEGACY", second.SettingsManager.CustomSourceDB_Database);
+            Assert.Equal("srv", second.UtilityViewModel.SettingsManager.CustomSourceDB_Server);
+            Assert.Equal("sa", second.UtilityViewModel.SettingsManager.CustomSourceDB_User);
+            Assert.Equal("LEGACY", second.UtilityViewModel.SettingsManager.CustomSourceDB_Database);
             Assert.Equal(second.BuildConnectionString("srv", "sa", "secret", "LEGACY"), second.DBConnMgr.GetConnectionString(DmDatabaseType.Custom));
         }
 
         [Fact]
         public void InitializeLoadsTheComponentsAndPreChecksFiles()
         {
-            Directory.CreateDirectory(_dataDirectory);
+            Directory.CreateDirectory(_dataDirectory + "XmlData");
             new XElement("Components",
-                new XElement("Component", new XAttribute("Order", "2"), new XAttribute("Type", "Stored Procedure"), new XAttribute("Name", "MIG_USERS_Sp"),
-                    new XAttribute("IgnoreComponent", "True"), new XAttribute("Directory", "Procs"), new XAttribute("Filename", "MIG_USERS_Sp.sql"))).Save(Path.Combine(_dataDirectory, MainWindowViewModel.ComponentsFileName));
+                new XElement("Component", new XAttribute("Order", "2"), new XAttribute("Type", "Stored Procedure"), new XAttribute("Name", "MIG_USERS_Sp"), new XAttribute("Description", ""),
+                    new XAttribute("IgnoreComponent", "True"), new XAttribute("Status", ""), new XAttribute("Directory", "Procs"), new XAttribute("Filename", "MIG_USERS_Sp.sql"))).Save(_dataDirectory + "XmlData/Components.xml");
             new XElement("PreChecks",
-                new XElement("PreCheck", new XAttribute("Name", "Users"), new XAttribute("Details", "d"), new XAttribute("Status", ""))).Save(Path.Combine(_dataDirectory, MainWindowViewModel.PreChecksFileName));
+                new XElement("PreCheck", new XAttribute("Name", "Users"), new XAttribute("Details", "d"), new XAttribute("Status", ""))).Save(_dataDirectory + "XmlData/PreChecks.xml");
 
-            MainWindowViewModel viewModel = new MainWindowViewModel { DataDirectory = _dataDirectory };
+            MainWindowViewModel viewModel = NewViewModel();
             viewModel.Initialize();
 
             Component component = Assert.IsType<Component>(Assert.Single(viewModel.ComponentsColl));
             Assert.Equal(2, component.Order);
             Assert.True(component.IgnoreComponent);
-            Assert.Equal(Path.Combine("Procs", "MIG_USERS_Sp.sql"), component.CPath);
+            Assert.Equal("Procs\\MIG_USERS_Sp.sql", component.CPath);
             PreCheck preCheck = Assert.IsType<PreCheck>(Assert.Single(viewModel.PreChecksColl));
             Assert.Equal("Users", preCheck.Name);
             Assert.Equal("", preCheck.StoredProcedure);
@@ -99,7 +105,7 @@ namespace PLMIXMEBEX.Tests
         {
             // The baseline in the format of the Utility's list export.
             Directory.CreateDirectory(_dataDirectory);
-            string baselineFile = Path.Combine(_dataDirectory, MainWindowViewModel.StandardSourceListValuesFileName);
+            string baselineFile = _dataDirectory + "SourceListValues.xml";
             new XElement("ZZ_UDCDTYPE",
                 new XElement("GROUP", new XAttribute("TYPE_NAME", "COLOR"),
                     new XElement("ROW", new XAttribute("VALUE_ID", "1"), new XAttribute("SHORT_DESCR", "Red")),
@@ -206,7 +212,7 @@ namespace PLMIXMEBEX.Tests
         [Fact]
         public void SaveAsXMLWritesWhatTheCollectionsHold()
         {
-            MainWindowViewModel viewModel = new MainWindowViewModel { DataDirectory = _dataDirectory };
+            MainWindowViewModel viewModel = NewViewModel();
             BaseListType size = new BaseListType { TypeName = "SIZE", ValuesCount = 2 };
             size.ZzClassAttrsList.Add(new ZzClassAttr { ClassID = "ITEM", AttrName = "SIZE_CODE" });
             viewModel.NewlyAddedListTypesColl.Add(size);
@@ -215,7 +221,7 @@ namespace PLMIXMEBEX.Tests
 
             viewModel.SaveAsXML();
 
-            XElement root = XDocument.Load(Path.Combine(_dataDirectory, MainWindowViewModel.ResultsFileName)).Root;
+            XElement root = XDocument.Load(_dataDirectory + MainWindowViewModel.ResultsFileName).Root;
             XElement sizeElement = root.Element("NewlyAddedListTypes").Element("BaseListType");
             Assert.Equal("SIZE", (string)sizeElement.Attribute("TypeName"));
             Assert.Equal("2", (string)sizeElement.Attribute("ValuesCount"));
