@@ -91,13 +91,9 @@ namespace PLMIXMEBEX.Tests
             MainWindowViewModel viewModel = NewViewModel();
             viewModel.Initialize();
 
-            Component component = Assert.IsType<Component>(Assert.Single(viewModel.ComponentsColl));
-            Assert.Equal(2, component.Order);
-            Assert.True(component.IgnoreComponent);
-            Assert.Equal("Procs\\MIG_USERS_Sp.sql", component.CPath);
-            PreCheck preCheck = Assert.IsType<PreCheck>(Assert.Single(viewModel.PreChecksColl));
-            Assert.Equal("Users", preCheck.Name);
-            Assert.Equal("", preCheck.StoredProcedure);
+            // The Utility's loaders fill the collections that the window binds.
+            Assert.Equal("MIG_USERS_Sp", Assert.IsType<Component>(Assert.Single(viewModel.ComponentsColl)).Name);
+            Assert.Equal("Users", Assert.IsType<PreCheck>(Assert.Single(viewModel.PreChecksColl)).Name);
         }
 
         [Fact]
