@@ -4,7 +4,8 @@ namespace PLM.IXMEBEX.Utility
 {
     /// <summary>
     /// A database component (stored procedure, table, SQL function or view) created from a script
-    /// file; CPath is the script's full path and Status the result of the last creation run.
+    /// file; CPath is the script's path below the SQL components folder (Directory\FileName) and
+    /// Status the result of the last creation run.
     /// </summary>
     public class Component : NotifyPropertyChangedBase
     {

@@ -475,6 +475,7 @@ namespace PLM.IXMEBEX.Utility
             ComponentsTab_ResetButton = NewButton(ComponentsTab_ResetButton_Click);
             ComponentsTab_DeleteComponentsButton = NewButton(ComponentsTab_DeleteComponentsButton_Click);
             ComponentsProgressTextblock = new TextBlock();
+            ComponentsProgressTextblock.SetBinding(TextBlock.TextProperty, "ComponentsProgressInfo");
             ComponentsTable = NewTable(null);
             TabItem_Components = NewTabItem(StackRows(
                 ButtonBar(ComponentsTab_AddNewComponentButton, ComponentsTab_UndoComponentsButton, ComponentsTab_SaveComponentsButton,
@@ -882,6 +883,7 @@ namespace PLM.IXMEBEX.Utility
             PreConversionsTab_PerformOperationsButton = NewButton(PreConversionsTab_PerformOperationsButton_Click);
             PreConversionsTab_ResetButton = NewButton(PreConversionsTab_ResetButton_Click);
             PreConversionsProgressTextblock = new TextBlock();
+            PreConversionsProgressTextblock.SetBinding(TextBlock.TextProperty, "PreConversionsProgressInfo");
             PreConversionsTable = NewTable(null);
             TabItem_PreconvOperations = NewTabItem(StackRows(
                 ButtonBar(PreConversionsTab_AddNewOperationButton, PreConversionsTab_UndoOperationsButton, PreConversionsTab_SaveOperationsButton,
