@@ -647,416 +647,188 @@ namespace PLM.IXMEBEX.Utility
         #region Custom against standard
 
         /// <summary>
-        /// Source list types by the rules of PrepareCustomTargetTablesDifferencesDetails: shared
-        /// TypeName (ignoring case), custom only, standard only. A value matches when a standard
-        /// value has its ValueID and the same ShortDescription; with the ValueID alone it is a
-        /// mismatch; otherwise it is newly added, and a standard value left over is missing.
+        /// Source list types, paired by TypeName. A value is the same as a standard value with its
+        /// ValueID, and unchanged when it also has its ShortDescription; duplicates share a ValueID.
         /// </summary>
         private void PrepareCustomSourceListDifferencesDetails()
         {
-            AvailableCustomSourceListColl.Clear();
-            NewlyAddedCustomSourceListColl.Clear();
-            MissingStandardSourceListColl.Clear();
-            if (CustomSourceListColl.Count == 0 || StandardSourceListColl.Count == 0)
+            PrepareCustomDifferencesDetails<SourceList, SourceListValue>(CustomSourceListColl, StandardSourceListColl,
+                AvailableCustomSourceListColl, NewlyAddedCustomSourceListColl, MissingStandardSourceListColl,
+                list => list.TypeName, list => list.Values,
+                (value, other) => value.ValueID == other.ValueID,
+                (value, other) => string.Compare(value.ShortDescription, other.ShortDescription, ignoreCase: false) == 0,
+                value => value.ValueID,
+                (list, matching, mismatch, duplicates, newlyAdded, missing) => { list.Matching = matching; list.Mismatch = mismatch; list.Duplicates = duplicates; list.NewlyAdded = newlyAdded; list.Missing = missing; });
+        }
+
+        /// <summary>
+        /// Source tables, paired by Name. A field is the same as a standard field with its name
+        /// (ignoring case) and Description, and unchanged when it also has its type (DataType,
+        /// CharMaxLength, AttrType, UdtpReference); duplicates share a name, ignoring case.
+        /// </summary>
+        private void PrepareCustomSourceTablesDifferencesDetails()
+        {
+            PrepareCustomDifferencesDetails<SourceTable, SourceField>(CustomSourceTablesColl, StandardSourceTablesColl,
+                AvailableCustomSourceTablesColl, NewlyAddedCustomSourceTablesColl, MissingStandardSourceTablesColl,
+                table => table.Name, table => table.Fields,
+                (field, other) => string.Compare(field.Name, other.Name, ignoreCase: true) == 0 && string.Compare(field.Description, other.Description, ignoreCase: false) == 0,
+                (field, other) => field.DataType == other.DataType && field.CharMaxLength == other.CharMaxLength && field.AttrType == other.AttrType && field.UdtpReference == other.UdtpReference,
+                field => field.Name.ToUpper(),
+                (table, matching, mismatch, duplicates, newlyAdded, missing) => { table.Matching = matching; table.Mismatch = mismatch; table.Duplicates = duplicates; table.NewlyAdded = newlyAdded; table.Missing = missing; });
+        }
+
+        /// <summary>
+        /// Target list types, paired by Domain. A value is the same as a standard value with its
+        /// ConstantName (ignoring case) and Description, and unchanged when it also has its
+        /// ConstantID; duplicates share a ConstantName, ignoring case.
+        /// </summary>
+        private void PrepareCustomTargetListDifferencesDetails()
+        {
+            PrepareCustomDifferencesDetails<TargetList, TargetListValue>(CustomTargetListColl, StandardTargetListColl,
+                AvailableCustomTargetListColl, NewlyAddedCustomTargetListColl, MissingStandardTargetListColl,
+                list => list.Domain, list => list.Values,
+                (value, other) => string.Compare(value.ConstantName, other.ConstantName, ignoreCase: true) == 0 && string.Compare(value.Description, other.Description, ignoreCase: false) == 0,
+                (value, other) => value.ConstantID == other.ConstantID,
+                value => value.ConstantName.ToUpper(),
+                (list, matching, mismatch, duplicates, newlyAdded, missing) => { list.Matching = matching; list.Mismatch = mismatch; list.Duplicates = duplicates; list.NewlyAdded = newlyAdded; list.Missing = missing; });
+        }
+
+        /// <summary>
+        /// The rules of PrepareCustomTargetTablesDifferencesDetails for any parents (list types or
+        /// tables) and their children (values or fields). Parents pair by name, ignoring case: a
+        /// shared one goes to available, a custom-only one to newly added, a standard-only one to
+        /// missing. A custom child matches when the first standard child that isSameChild finds is
+        /// isUnchangedChild too, is a mismatch when it is not, and is newly added when there is
+        /// none; a standard child with no same custom child is missing. Children that share a
+        /// duplicate key are duplicates.
+        /// </summary>
+        private static void PrepareCustomDifferencesDetails<TParent, TChild>(ObservableCollection<object> customColl, ObservableCollection<object> standardColl,
+            ObservableCollection<object> availableColl, ObservableCollection<object> newlyAddedColl, ObservableCollection<object> missingColl,
+            Func<TParent, string> getName, Func<TParent, IList<TChild>> getChildren,
+            Func<TChild, TChild, bool> isSameChild, Func<TChild, TChild, bool> isUnchangedChild,
+            Func<TChild, object> getDuplicateKey, Action<TParent, int, int, int, int, int> setCounters)
+            where TParent : BasePropertyChanged
+            where TChild : BasePropertyChanged
+        {
+            availableColl.Clear();
+            newlyAddedColl.Clear();
+            missingColl.Clear();
+            if (customColl.Count == 0 || standardColl.Count == 0)
             {
                 return;
             }
-            foreach (SourceList customList in CustomSourceListColl)
+            foreach (TParent customParent in customColl)
             {
-                SourceList standardList = null;
-                foreach (SourceList candidate in StandardSourceListColl)
+                TParent standardParent = FindByName(standardColl, getName(customParent), getName);
+                if (standardParent == null)
                 {
-                    if (string.Compare(candidate.TypeName, customList.TypeName, ignoreCase: true) == 0)
-                    {
-                        standardList = candidate;
-                        break;
-                    }
-                }
-                if (standardList == null)
-                {
-                    NewlyAddedCustomSourceListColl.Add(customList);
+                    newlyAddedColl.Add(customParent);
                     continue;
                 }
-                int matchingValues = 0;
-                int mismatchedValues = 0;
-                int newlyAddedValues = 0;
-                int deletedValues = 0;
-                if (customList.Values.Count != standardList.Values.Count)
+                IList<TChild> customChildren = getChildren(customParent);
+                IList<TChild> standardChildren = getChildren(standardParent);
+                int matchingChildren = 0;
+                int mismatchedChildren = 0;
+                int newlyAddedChildren = 0;
+                int deletedChildren = 0;
+                if (customChildren.Count != standardChildren.Count)
                 {
-                    customList.RecordStatus = RecordStatus.Conflict;
+                    customParent.RecordStatus = RecordStatus.Conflict;
                 }
-                foreach (SourceListValue customValue in customList.Values)
+                foreach (TChild customChild in customChildren)
                 {
-                    SourceListValue standardValue = FindSourceListValue(standardList, customValue.ValueID);
-                    if (standardValue != null && string.Compare(standardValue.ShortDescription, customValue.ShortDescription, ignoreCase: false) == 0)
+                    int comparison = CompareChild(standardChildren, customChild, isSameChild, isUnchangedChild);
+                    if (comparison == 2)
                     {
-                        matchingValues++;
+                        matchingChildren++;
                         continue;
                     }
-                    customList.RecordStatus = RecordStatus.Conflict;
-                    if (standardValue != null)
+                    customParent.RecordStatus = RecordStatus.Conflict;
+                    if (comparison == 1)
                     {
-                        customValue.RecordStatus = RecordStatus.Conflict;
-                        mismatchedValues++;
+                        customChild.RecordStatus = RecordStatus.Conflict;
+                        mismatchedChildren++;
                         continue;
                     }
-                    customValue.RecordStatus = RecordStatus.AddedRecord;
-                    newlyAddedValues++;
+                    customChild.RecordStatus = RecordStatus.AddedRecord;
+                    newlyAddedChildren++;
                 }
-                foreach (SourceListValue standardValue in standardList.Values)
+                foreach (TChild standardChild in standardChildren)
                 {
-                    SourceListValue customValue = FindSourceListValue(customList, standardValue.ValueID);
-                    if (customValue != null && string.Compare(standardValue.ShortDescription, customValue.ShortDescription, ignoreCase: false) == 0)
+                    int comparison = CompareChild(customChildren, standardChild, isSameChild, isUnchangedChild);
+                    if (comparison == 2)
                     {
                         continue;
                     }
-                    if (customValue != null)
+                    if (comparison == 1)
                     {
-                        standardValue.RecordStatus = RecordStatus.Conflict;
+                        standardChild.RecordStatus = RecordStatus.Conflict;
                         continue;
                     }
-                    standardValue.RecordStatus = RecordStatus.DeletedRecord;
-                    deletedValues++;
+                    standardChild.RecordStatus = RecordStatus.DeletedRecord;
+                    deletedChildren++;
                 }
-                List<int> valueIds = new List<int>();
-                List<int> duplicateValueIds = new List<int>();
-                foreach (SourceListValue value in customList.Values)
+                List<object> keys = new List<object>();
+                List<object> duplicateKeys = new List<object>();
+                foreach (TChild child in customChildren)
                 {
-                    if (!valueIds.Contains(value.ValueID))
+                    object key = getDuplicateKey(child);
+                    if (!keys.Contains(key))
                     {
-                        valueIds.Add(value.ValueID);
+                        keys.Add(key);
                     }
-                    else if (!duplicateValueIds.Contains(value.ValueID))
+                    else if (!duplicateKeys.Contains(key))
                     {
-                        duplicateValueIds.Add(value.ValueID);
+                        duplicateKeys.Add(key);
                     }
                 }
-                if (valueIds.Count != customList.Values.Count)
+                if (keys.Count != customChildren.Count)
                 {
-                    customList.RecordStatus = RecordStatus.Conflict;
-                    foreach (SourceListValue value in customList.Values)
+                    customParent.RecordStatus = RecordStatus.Conflict;
+                    foreach (TChild child in customChildren)
                     {
-                        if (duplicateValueIds.Contains(value.ValueID) && value.RecordStatus == RecordStatus.NoChange)
+                        if (duplicateKeys.Contains(getDuplicateKey(child)) && child.RecordStatus == RecordStatus.NoChange)
                         {
-                            value.RecordStatus = RecordStatus.Conflict;
+                            child.RecordStatus = RecordStatus.Conflict;
                         }
                     }
                 }
-                customList.Matching = matchingValues;
-                customList.Mismatch = mismatchedValues;
-                customList.Duplicates = customList.Values.Count - valueIds.Count;
-                customList.NewlyAdded = newlyAddedValues;
-                customList.Missing = deletedValues;
-                AvailableCustomSourceListColl.Add(customList);
+                setCounters(customParent, matchingChildren, mismatchedChildren, customChildren.Count - keys.Count, newlyAddedChildren, deletedChildren);
+                availableColl.Add(customParent);
             }
-            foreach (SourceList standardList in StandardSourceListColl)
+            foreach (TParent standardParent in standardColl)
             {
-                bool listFound = false;
-                foreach (SourceList customList in CustomSourceListColl)
+                if (FindByName(customColl, getName(standardParent), getName) == null)
                 {
-                    if (string.Compare(customList.TypeName, standardList.TypeName, ignoreCase: true) == 0)
-                    {
-                        listFound = true;
-                        break;
-                    }
-                }
-                if (!listFound)
-                {
-                    MissingStandardSourceListColl.Add(standardList);
+                    missingColl.Add(standardParent);
                 }
             }
         }
 
-        private static SourceListValue FindSourceListValue(SourceList sourceList, int valueId)
+        private static TParent FindByName<TParent>(ObservableCollection<object> parents, string name, Func<TParent, string> getName) where TParent : class
         {
-            foreach (SourceListValue value in sourceList.Values)
+            foreach (TParent parent in parents)
             {
-                if (value.ValueID == valueId)
+                if (string.Compare(getName(parent), name, ignoreCase: true) == 0)
                 {
-                    return value;
+                    return parent;
                 }
             }
             return null;
         }
 
         /// <summary>
-        /// Source tables by the rules of PrepareCustomTargetTablesDifferencesDetails. A field
-        /// matches when a standard field has its name (ignoring case), its type (DataType,
-        /// CharMaxLength, AttrType, UdtpReference) and its Description; with the same name and
-        /// Description but another type it is a mismatch; otherwise it is newly added.
+        /// 2 when the first of the children that isSameChild finds is isUnchangedChild too, 1 when
+        /// it is not, 0 when there is none.
         /// </summary>
-        private void PrepareCustomSourceTablesDifferencesDetails()
+        private static int CompareChild<TChild>(IList<TChild> children, TChild child, Func<TChild, TChild, bool> isSameChild, Func<TChild, TChild, bool> isUnchangedChild)
         {
-            AvailableCustomSourceTablesColl.Clear();
-            NewlyAddedCustomSourceTablesColl.Clear();
-            MissingStandardSourceTablesColl.Clear();
-            if (CustomSourceTablesColl.Count == 0 || StandardSourceTablesColl.Count == 0)
+            foreach (TChild other in children)
             {
-                return;
-            }
-            foreach (SourceTable customTable in CustomSourceTablesColl)
-            {
-                SourceTable standardTable = null;
-                foreach (SourceTable candidate in StandardSourceTablesColl)
+                if (isSameChild(other, child))
                 {
-                    if (string.Compare(candidate.Name, customTable.Name, ignoreCase: true) == 0)
-                    {
-                        standardTable = candidate;
-                        break;
-                    }
+                    return isUnchangedChild(other, child) ? 2 : 1;
                 }
-                if (standardTable == null)
-                {
-                    NewlyAddedCustomSourceTablesColl.Add(customTable);
-                    continue;
-                }
-                int matchingColumns = 0;
-                int mismatchedColumns = 0;
-                int newlyAddedColumns = 0;
-                int deletedColumns = 0;
-                if (customTable.Fields.Count != standardTable.Fields.Count)
-                {
-                    customTable.RecordStatus = RecordStatus.Conflict;
-                }
-                foreach (SourceField customField in customTable.Fields)
-                {
-                    int comparison = CompareSourceField(standardTable, customField);
-                    if (comparison == 2)
-                    {
-                        matchingColumns++;
-                        continue;
-                    }
-                    customTable.RecordStatus = RecordStatus.Conflict;
-                    if (comparison == 1)
-                    {
-                        customField.RecordStatus = RecordStatus.Conflict;
-                        mismatchedColumns++;
-                        continue;
-                    }
-                    customField.RecordStatus = RecordStatus.AddedRecord;
-                    newlyAddedColumns++;
-                }
-                foreach (SourceField standardField in standardTable.Fields)
-                {
-                    int comparison = CompareSourceField(customTable, standardField);
-                    if (comparison == 2)
-                    {
-                        continue;
-                    }
-                    if (comparison == 1)
-                    {
-                        standardField.RecordStatus = RecordStatus.Conflict;
-                        continue;
-                    }
-                    standardField.RecordStatus = RecordStatus.DeletedRecord;
-                    deletedColumns++;
-                }
-                List<string> columnNames = new List<string>();
-                List<string> duplicateColumnNames = new List<string>();
-                foreach (SourceField column in customTable.Fields)
-                {
-                    string columnName = column.Name.ToUpper();
-                    if (!columnNames.Contains(columnName))
-                    {
-                        columnNames.Add(columnName);
-                    }
-                    else if (!duplicateColumnNames.Contains(columnName))
-                    {
-                        duplicateColumnNames.Add(columnName);
-                    }
-                }
-                if (columnNames.Count != customTable.Fields.Count)
-                {
-                    customTable.RecordStatus = RecordStatus.Conflict;
-                    foreach (SourceField column in customTable.Fields)
-                    {
-                        if (duplicateColumnNames.Contains(column.Name.ToUpper()) && column.RecordStatus == RecordStatus.NoChange)
-                        {
-                            column.RecordStatus = RecordStatus.Conflict;
-                        }
-                    }
-                }
-                customTable.Matching = matchingColumns;
-                customTable.Mismatch = mismatchedColumns;
-                customTable.Duplicates = customTable.Fields.Count - columnNames.Count;
-                customTable.NewlyAdded = newlyAddedColumns;
-                customTable.Missing = deletedColumns;
-                AvailableCustomSourceTablesColl.Add(customTable);
-            }
-            foreach (SourceTable standardTable in StandardSourceTablesColl)
-            {
-                bool tableFound = false;
-                foreach (SourceTable customTable in CustomSourceTablesColl)
-                {
-                    if (string.Compare(customTable.Name, standardTable.Name, ignoreCase: true) == 0)
-                    {
-                        tableFound = true;
-                        break;
-                    }
-                }
-                if (!tableFound)
-                {
-                    MissingStandardSourceTablesColl.Add(standardTable);
-                }
-            }
-        }
-
-        /// <summary>
-        /// 2 when the table has a field of the same name, type and Description, 1 when only its
-        /// type differs, 0 when it has none.
-        /// </summary>
-        private static int CompareSourceField(SourceTable table, SourceField field)
-        {
-            foreach (SourceField other in table.Fields)
-            {
-                if (string.Compare(other.Name, field.Name, ignoreCase: true) != 0 || string.Compare(other.Description, field.Description, ignoreCase: false) != 0)
-                {
-                    continue;
-                }
-                if (other.DataType == field.DataType && other.CharMaxLength == field.CharMaxLength && other.AttrType == field.AttrType && other.UdtpReference == field.UdtpReference)
-                {
-                    return 2;
-                }
-                return 1;
-            }
-            return 0;
-        }
-
-        /// <summary>
-        /// Target list types by the rules of PrepareCustomTargetTablesDifferencesDetails, paired
-        /// by Domain. A value matches when a standard value has its ConstantName (ignoring case),
-        /// ConstantID and Description; with the same ConstantName and Description but another
-        /// ConstantID it is a mismatch; otherwise it is newly added.
-        /// </summary>
-        private void PrepareCustomTargetListDifferencesDetails()
-        {
-            AvailableCustomTargetListColl.Clear();
-            NewlyAddedCustomTargetListColl.Clear();
-            MissingStandardTargetListColl.Clear();
-            if (CustomTargetListColl.Count == 0 || StandardTargetListColl.Count == 0)
-            {
-                return;
-            }
-            foreach (TargetList customList in CustomTargetListColl)
-            {
-                TargetList standardList = null;
-                foreach (TargetList candidate in StandardTargetListColl)
-                {
-                    if (string.Compare(candidate.Domain, customList.Domain, ignoreCase: true) == 0)
-                    {
-                        standardList = candidate;
-                        break;
-                    }
-                }
-                if (standardList == null)
-                {
-                    NewlyAddedCustomTargetListColl.Add(customList);
-                    continue;
-                }
-                int matchingValues = 0;
-                int mismatchedValues = 0;
-                int newlyAddedValues = 0;
-                int deletedValues = 0;
-                if (customList.Values.Count != standardList.Values.Count)
-                {
-                    customList.RecordStatus = RecordStatus.Conflict;
-                }
-                foreach (TargetListValue customValue in customList.Values)
-                {
-                    int comparison = CompareTargetListValue(standardList, customValue);
-                    if (comparison == 2)
-                    {
-                        matchingValues++;
-                        continue;
-                    }
-                    customList.RecordStatus = RecordStatus.Conflict;
-                    if (comparison == 1)
-                    {
-                        customValue.RecordStatus = RecordStatus.Conflict;
-                        mismatchedValues++;
-                        continue;
-                    }
-                    customValue.RecordStatus = RecordStatus.AddedRecord;
-                    newlyAddedValues++;
-                }
-                foreach (TargetListValue standardValue in standardList.Values)
-                {
-                    int comparison = CompareTargetListValue(customList, standardValue);
-                    if (comparison == 2)
-                    {
-                        continue;
-                    }
-                    if (comparison == 1)
-                    {
-                        standardValue.RecordStatus = RecordStatus.Conflict;
-                        continue;
-                    }
-                    standardValue.RecordStatus = RecordStatus.DeletedRecord;
-                    deletedValues++;
-                }
-                List<string> constantNames = new List<string>();
-                List<string> duplicateConstantNames = new List<string>();
-                foreach (TargetListValue value in customList.Values)
-                {
-                    string constantName = value.ConstantName.ToUpper();
-                    if (!constantNames.Contains(constantName))
-                    {
-                        constantNames.Add(constantName);
-                    }
-                    else if (!duplicateConstantNames.Contains(constantName))
-                    {
-                        duplicateConstantNames.Add(constantName);
-                    }
-                }
-                if (constantNames.Count != customList.Values.Count)
-                {
-                    customList.RecordStatus = RecordStatus.Conflict;
-                    foreach (TargetListValue value in customList.Values)
-                    {
-                        if (duplicateConstantNames.Contains(value.ConstantName.ToUpper()) && value.RecordStatus == RecordStatus.NoChange)
-                        {
-                            value.RecordStatus = RecordStatus.Conflict;
-                        }
-                    }
-                }
-                customList.Matching = matchingValues;
-                customList.Mismatch = mismatchedValues;
-                customList.Duplicates = customList.Values.Count - constantNames.Count;
-                customList.NewlyAdded = newlyAddedValues;
-                customList.Missing = deletedValues;
-                AvailableCustomTargetListColl.Add(customList);
-            }
-            foreach (TargetList standardList in StandardTargetListColl)
-            {
-                bool listFound = false;
-                foreach (TargetList customList in CustomTargetListColl)
-                {
-                    if (string.Compare(customList.Domain, standardList.Domain, ignoreCase: true) == 0)
-                    {
-                        listFound = true;
-                        break;
-                    }
-                }
-                if (!listFound)
-                {
-                    MissingStandardTargetListColl.Add(standardList);
-                }
-            }
-        }
-
-        /// <summary>
-        /// 2 when the list has a value of the same ConstantName, ConstantID and Description, 1
-        /// when only its ConstantID differs, 0 when it has none.
-        /// </summary>
-        private static int CompareTargetListValue(TargetList targetList, TargetListValue value)
-        {
-            foreach (TargetListValue other in targetList.Values)
-            {
-                if (string.Compare(other.ConstantName, value.ConstantName, ignoreCase: true) != 0 || string.Compare(other.Description, value.Description, ignoreCase: false) != 0)
-                {
-                    continue;
-                }
-                return (other.ConstantID == value.ConstantID) ? 2 : 1;
             }
             return 0;
         }
