@@ -1139,7 +1139,7 @@ namespace PLM.IXMEBEX.Utility
             List<BasePropertyChanged> deletedRows = new List<BasePropertyChanged>();
             foreach (BasePropertyChanged row in rows)
             {
-                bool isNew = row.IsNew || row.RecordStatus == RecordStatus.New || row.RecordStatus == RecordStatus.NewlyAdded;
+                bool isNew = row.IsNew || row.RecordStatus == RecordStatus.New;
                 string sqlQuery = null;
                 if (row.RecordStatus == RecordStatus.Deleted)
                 {
