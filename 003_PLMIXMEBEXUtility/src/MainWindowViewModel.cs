@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
@@ -230,21 +231,18 @@ namespace PLM.IXMEBEX.Utility
         }
 
         /// <summary>
-        /// Rebuilds CustomListMappingColl from the custom list-mapping XML file and links each
-        /// entry to its custom source list and target list.
+        /// Rebuilds a list-mapping collection (standard or custom) from its list-mapping XML file and
+        /// links each entry to its source list and target list of the same side.
         /// </summary>
-        private void InitializeCustomListMappingColl()
+        private void InitializeListMappingColl(ObservableCollection<object> listMappingColl, ObservableCollection<object> sourceListColl, ObservableCollection<object> targetListColl, string filePath)
         {
-            CustomListMappingColl.Clear();
-            // Without both custom source and target lists no mapping could be resolved, so the
+            listMappingColl.Clear();
+            // Without both source and target lists no mapping could be resolved, so the
             // collection stays empty.
-            if (CustomSourceListColl.Count == 0 || CustomTargetListColl.Count == 0)
+            if (sourceListColl.Count == 0 || targetListColl.Count == 0)
             {
                 return;
             }
-            // The path is built by plain concatenation, so the directory value has to end with a
-            // separator.
-            string filePath = CustomInputXmlDirectory + CustomListMappingFileName;
             if (!File.Exists(filePath))
             {
                 return;
@@ -280,7 +278,7 @@ namespace PLM.IXMEBEX.Utility
                     VBScriptName = vbScriptName,
                     VBScriptFunctionName = vbScriptFunctionName
                 };
-                foreach (CreateLegacyDataModel.SourceList sourceList in CustomSourceListColl)
+                foreach (CreateLegacyDataModel.SourceList sourceList in sourceListColl)
                 {
                     if (string.Compare(sourceList.TypeName, typeName, ignoreCase: true) == 0)
                     {
@@ -288,7 +286,7 @@ namespace PLM.IXMEBEX.Utility
                         break;
                     }
                 }
-                foreach (CreateLegacyDataModel.TargetList targetList in CustomTargetListColl)
+                foreach (CreateLegacyDataModel.TargetList targetList in targetListColl)
                 {
                     if (string.Compare(targetList.Domain, domain, ignoreCase: true) == 0)
                     {
@@ -296,7 +294,7 @@ namespace PLM.IXMEBEX.Utility
                         break;
                     }
                 }
-                // A mapping whose TypeName matches no custom source list is dropped entirely, even
+                // A mapping whose TypeName matches no source list is dropped entirely, even
                 // though it appears in the XML.
                 if (listMapping.SourceList == null)
                 {
@@ -350,7 +348,7 @@ namespace PLM.IXMEBEX.Utility
                         }
                     }
                 }
-                CustomListMappingColl.Add(listMapping);
+                listMappingColl.Add(listMapping);
             }
         }
 
@@ -446,18 +444,17 @@ namespace PLM.IXMEBEX.Utility
         }
 
         /// <summary>
-        /// Builds one table mapping per custom target table, with one field mapping per field. It
-        /// then overlays source-table and field assignments from the custom tables-mapping XML and
-        /// resolves them to source objects.
+        /// Builds one table mapping per target table (standard or custom), with one field mapping
+        /// per field. It then overlays source-table and field assignments from the tables-mapping
+        /// XML of the same side and resolves them to source objects.
         /// </summary>
-        private void InitializeCustomTablesMappingColl()
+        private void InitializeTablesMappingColl(ObservableCollection<object> tablesMappingColl, ObservableCollection<object> sourceTablesColl, ObservableCollection<object> targetTablesColl, string filePath)
         {
-            CustomTablesMappingColl.Clear();
-            if (CustomSourceTablesColl.Count == 0 || CustomTargetTablesColl.Count == 0)
+            tablesMappingColl.Clear();
+            if (sourceTablesColl.Count == 0 || targetTablesColl.Count == 0)
             {
                 return;
             }
-            string filePath = CustomInputXmlDirectory + CustomTablesMappingFileName;
             if (!File.Exists(filePath))
             {
                 return;
@@ -472,7 +469,7 @@ namespace PLM.IXMEBEX.Utility
             // The skeleton comes from the target tables, not from the XML. XML entries naming a
             // target table that doesn't exist are ignored, and tables with no XML entry stay
             // unmapped.
-            foreach (CreateLegacyDataModel.TargetTable targetTable in CustomTargetTablesColl)
+            foreach (CreateLegacyDataModel.TargetTable targetTable in targetTablesColl)
             {
                 CreateLegacyDataModel.ProvTableMapping provTableMapping = new CreateLegacyDataModel.ProvTableMapping();
                 provTableMapping.TargetTable = targetTable;
@@ -488,7 +485,7 @@ namespace PLM.IXMEBEX.Utility
                         TargetFieldDescription = targetField.Description
                     });
                 }
-                CustomTablesMappingColl.Add(provTableMapping);
+                tablesMappingColl.Add(provTableMapping);
             }
             foreach (XElement tableElement in rootElement.Elements())
             {
@@ -507,7 +504,7 @@ namespace PLM.IXMEBEX.Utility
                 complexity = tableElement.Attribute("Complexity").Value;
                 comments = tableElement.Attribute("Comments").Value;
                 CreateLegacyDataModel.ProvTableMapping matchingTableMapping = null;
-                foreach (CreateLegacyDataModel.ProvTableMapping tableMapping in CustomTablesMappingColl)
+                foreach (CreateLegacyDataModel.ProvTableMapping tableMapping in tablesMappingColl)
                 {
                     if (string.Compare(tableMapping.TargetTableName, targetTableName, ignoreCase: true) == 0)
                     {
@@ -523,9 +520,9 @@ namespace PLM.IXMEBEX.Utility
                 // Field elements are applied only when their table was found.
                 if (matchingTableMapping != null)
                 {
-                    foreach (CreateLegacyDataModel.SourceTable sourceTable in CustomSourceTablesColl)
+                    foreach (CreateLegacyDataModel.SourceTable sourceTable in sourceTablesColl)
                     {
-                        // If no custom source table has this name, SourceBaseTableName is still
+                        // If no source table has this name, SourceBaseTableName is still
                         // recorded but SourceBaseTable stays null.
                         if (string.Compare(sourceTable.Name, sourceTableName, ignoreCase: true) == 0)
                         {
@@ -555,7 +552,7 @@ namespace PLM.IXMEBEX.Utility
             }
             // Field objects are resolved only after all XML is applied, and only for tables whose
             // source table was resolved.
-            foreach (CreateLegacyDataModel.ProvTableMapping tableMapping in CustomTablesMappingColl)
+            foreach (CreateLegacyDataModel.ProvTableMapping tableMapping in tablesMappingColl)
             {
                 if (tableMapping.SourceBaseTable == null)
                 {

@@ -35,6 +35,10 @@ namespace PLMIXMEBEX.Tests
                     "<ZZ_UDCDTYPE><GROUP TYPE_NAME=\"COLOR\"><ROW VALUE_ID=\"1\" SHORT_DESCR=\"Red\" /><ROW VALUE_ID=\"2\" /></GROUP></ZZ_UDCDTYPE>");
                 Write(baseDirectory, "InputXml/Standard/SourceTableFields.xml",
                     "<TABLES><Table Name=\"ITEM\"><Column Name=\"ID\" DataType=\"int\" /><Column Name=\"TITLE\" DataType=\"varchar\" CharMaxlength=\"40\" AttrType=\"S\" /></Table></TABLES>");
+                Write(baseDirectory, "InputXml/Standard/TargetListValues.xml",
+                    "<TARGET_LIST_TYPES><GROUP DOMAIN_NAME=\"tccolor\"><ROW CONSTANT_ID=\"7\" CONSTANT_NAME=\"red\" CONSTANT_DESC=\"Rouge\" /></GROUP></TARGET_LIST_TYPES>");
+                Write(baseDirectory, "InputXml/Standard/ListMapping.xml",
+                    "<ListMappings><ListMapping TypeName=\"color\" Domain=\"TCCOLOR\" VBScriptName=\"\" VBScriptFunctionName=\"\"><ListMapping ValueID=\"1\" Constant=\"7\" /></ListMapping></ListMappings>");
                 Write(baseDirectory, "XmlData/Components.xml",
                     "<Components><Component Order=\"1\" Type=\"Table\" Name=\"MIG_X\" Description=\"d\" Status=\"\" IgnoreComponent=\"False\" Directory=\"Tables\" Filename=\"MIG_X.sql\" /></Components>");
 
@@ -52,6 +56,10 @@ namespace PLMIXMEBEX.Tests
                 Assert.Equal("ITEM", table.Name);
                 Assert.Equal(new[] { -1, 40 }, table.Fields.Select(f => f.CharMaxLength));
                 Assert.Equal("S", table.Fields[1].AttrType);
+                ListMapping mapping = (ListMapping)viewModel.StandardListMappingColl.Single();
+                Assert.Same(list, mapping.SourceList);
+                Assert.Equal(new[] { 7, -1 }, mapping.ValueMappingsList.Select(v => v.ConstantID));
+                Assert.Equal("Rouge", mapping.ValueMappingsList[0].ConstantDescription);
                 Component component = (Component)viewModel.ComponentsColl.Single();
                 Assert.Equal("MIG_X", component.Name);
                 Assert.True(File.Exists(viewModel.StandardInputXmlDirectory + viewModel.StandardSourceListValuesFileName));
