@@ -203,7 +203,8 @@ namespace Integration.Controls
         }
 
         /// <summary>
-        /// The sorted and filtered lists hold rows; after the rows change they are built again.
+        /// The sorted and filtered lists hold rows; after the rows or the sort change they are built
+        /// again.
         /// </summary>
         private void RebuildLists()
         {
@@ -531,12 +532,7 @@ namespace Integration.Controls
         public void Sort(bool hierarchyColumn)
         {
             _sortHierarchyColumn = hierarchyColumn;
-            DisplayData.BuildSortedList(hierarchyColumn);
-            if (DisplayData.HasFilter)
-            {
-                DisplayData.BuildFilteredList();
-            }
-            DisplayData.InvalidateOwingTable();
+            RebuildLists();
         }
 
         /// <summary>
