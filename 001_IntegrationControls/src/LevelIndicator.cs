@@ -50,8 +50,7 @@ namespace Integration.Controls
 
             RowData rowData = cell.Row.RowData;
             rowData.IsExpanded = !rowData.IsExpanded;
-            rowData.BuildSubElementFlags();
-            SubElementsFlag = rowData.FullSubElementsFlag;
+            // The rows presenter's measure builds the flags of each shown row again.
             if (rowData.TableData != null)
             {
                 rowData.TableData.InvalidateOwingTable();
