@@ -233,26 +233,20 @@ namespace Integration.Controls
                 }
             }
 
-            // After a Clear every row builds its cells again from the new columns. (Moves of a
-            // header remove and insert a column and keep the cells: HeaderCell moves them.)
+            // After a Clear the rows are made again from the new columns. The rows kept for reuse
+            // go too: a header move (HeaderCell) reorders the cells of every kept row, so a kept
+            // row must hold one cell entry per column. (A move removes and inserts a column and
+            // keeps the rows.)
             if (e.Action == NotifyCollectionChangedAction.Reset)
             {
                 CommitEdit(true);
                 CurrentColumn = null;
-                foreach (UIElement element in RowsPresenter.Children)
+                foreach (Row row in RowsPresenter.Children)
                 {
-                    Row row = element as Row;
-                    if (row != null)
-                    {
-                        row.RemoveCells();
-                        row.CellsPresenter.CelldataColl.Clear();
-                    }
+                    row.RowData.Row = null;
                 }
-                foreach (Row row in RowsPresenter.RecycledRows)
-                {
-                    row.RemoveCells();
-                    row.CellsPresenter.CelldataColl.Clear();
-                }
+                RowsPresenter.Children.Clear();
+                RowsPresenter.RecycledRows.Clear();
                 HorizontalOffset = 0;
             }
             InvalidateColumnsAndRowsMeasure();
