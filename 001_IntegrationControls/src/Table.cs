@@ -281,7 +281,6 @@ namespace Integration.Controls
 
                 TextColumn column = new TextColumn();
                 column.Header = pi.Name;
-                column.UniqueID = pi.Name;
                 column.InitialWidth = 120;
                 column.TextWrapping = TextWrapping.NoWrap;
                 column.HierarchyColumn = isTree && _autoColumns.Count == 0;
