@@ -203,7 +203,8 @@ namespace Integration.Controls
         }
 
         /// <summary>
-        /// The sorted and filtered lists hold rows; after the rows change they are built again.
+        /// The sorted and filtered lists hold rows; after the rows or the sort change they are built
+        /// again.
         /// </summary>
         private void RebuildLists()
         {
@@ -232,26 +233,20 @@ namespace Integration.Controls
                 }
             }
 
-            // After a Clear every row builds its cells again from the new columns. (Moves of a
-            // header remove and insert a column and keep the cells: HeaderCell moves them.)
+            // After a Clear the rows are made again from the new columns. The rows kept for reuse
+            // go too: a header move (HeaderCell) reorders the cells of every kept row, so a kept
+            // row must hold one cell entry per column. (A move removes and inserts a column and
+            // keeps the rows.)
             if (e.Action == NotifyCollectionChangedAction.Reset)
             {
                 CommitEdit(true);
                 CurrentColumn = null;
-                foreach (UIElement element in RowsPresenter.Children)
+                foreach (Row row in RowsPresenter.Children)
                 {
-                    Row row = element as Row;
-                    if (row != null)
-                    {
-                        row.RemoveCells();
-                        row.CellsPresenter.CelldataColl.Clear();
-                    }
+                    row.RowData.Row = null;
                 }
-                foreach (Row row in RowsPresenter.RecycledRows)
-                {
-                    row.RemoveCells();
-                    row.CellsPresenter.CelldataColl.Clear();
-                }
+                RowsPresenter.Children.Clear();
+                RowsPresenter.RecycledRows.Clear();
                 HorizontalOffset = 0;
             }
             InvalidateColumnsAndRowsMeasure();
@@ -286,7 +281,6 @@ namespace Integration.Controls
 
                 TextColumn column = new TextColumn();
                 column.Header = pi.Name;
-                column.UniqueID = pi.Name;
                 column.InitialWidth = 120;
                 column.TextWrapping = TextWrapping.NoWrap;
                 column.HierarchyColumn = isTree && _autoColumns.Count == 0;
@@ -531,12 +525,7 @@ namespace Integration.Controls
         public void Sort(bool hierarchyColumn)
         {
             _sortHierarchyColumn = hierarchyColumn;
-            DisplayData.BuildSortedList(hierarchyColumn);
-            if (DisplayData.HasFilter)
-            {
-                DisplayData.BuildFilteredList();
-            }
-            DisplayData.InvalidateOwingTable();
+            RebuildLists();
         }
 
         /// <summary>
