@@ -878,7 +878,7 @@ namespace Integration.Controls
                     {
                         frozenIndex++;
                     }
-                    else if (desiredScrollablCellWidth >= scrollStartX || (desiredScrollablCellWidth + column.DesiredCellsWidth) >= scrollStartX)
+                    else if (desiredScrollablCellWidth >= scrollStartX || (desiredScrollablCellWidth + column.DesiredCellsWidth) > scrollStartX)
                     {
                         if (desiredScrollablCellWidth < scrollEndX)
                         {

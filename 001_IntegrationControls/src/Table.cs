@@ -524,6 +524,7 @@ namespace Integration.Controls
         /// </summary>
         public void Sort(bool hierarchyColumn)
         {
+            CommitEdit(true);
             _sortHierarchyColumn = hierarchyColumn;
             RebuildLists();
         }
@@ -533,6 +534,7 @@ namespace Integration.Controls
         /// </summary>
         public void ApplyFilter()
         {
+            CommitEdit(true);
             DisplayData.BuildFilteredList();
             VerticalOffset = 0;
             DisplayData.InvalidateOwingTable();
