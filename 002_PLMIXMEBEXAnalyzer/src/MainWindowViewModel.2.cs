@@ -685,38 +685,23 @@ namespace PLM.IXMEBEX.Analyzer
 
         /// <summary>
         /// The system commands of the workflow routes and then of the BP (engineering order)
-        /// routes, from the correction tables that their procedures fill when empty.
+        /// routes, read by the Utility's loaders from the correction tables that their procedures
+        /// fill when empty.
         /// </summary>
         private List<object> GetSystemCommands(SqlConnection sqlConnection)
         {
-            List<object> commands = new List<object>();
             if (Convert.ToInt32(DBConnMgr.QueryDB(sqlConnection, null, "SELECT COUNT(*) AS COUNT FROM MIG_CORRECT_RT_SYS_CMD")[0]["COUNT"]) == 0)
             {
                 DBConnMgr.QueryDB(sqlConnection, null, "EXEC MIG_CORRECT_RT_SYS_CMD_Sp");
             }
-            foreach (DbRow dbRow in DBConnMgr.QueryDB(sqlConnection, null, "SELECT ROUTE_ID, STEP_ID, SYSTEM_CMD_TEXT, NEW_SYSTEM_CMD_TEXT FROM MIG_CORRECT_RT_SYS_CMD ORDER BY ROUTE_ID"))
-            {
-                MigRouteSystem routeSys = new MigRouteSystem();
-                routeSys.RouteID = dbRow["ROUTE_ID"];
-                routeSys.StepID = dbRow["STEP_ID"];
-                routeSys.SystemCmdText = dbRow["SYSTEM_CMD_TEXT"];
-                routeSys.NewSystemCmdText = dbRow["NEW_SYSTEM_CMD_TEXT"];
-                commands.Add(routeSys);
-            }
-
             if (Convert.ToInt32(DBConnMgr.QueryDB(sqlConnection, null, "SELECT COUNT(*) AS COUNT FROM MIG_CORRECT_EO_RT_SYS_CMD")[0]["COUNT"]) == 0)
             {
                 DBConnMgr.QueryDB(sqlConnection, null, "EXEC MIG_CORRECT_EO_RT_SYS_CMD_Sp");
             }
-            foreach (DbRow dbRow in DBConnMgr.QueryDB(sqlConnection, null, "SELECT distinct ROUTE_ID, STEP_ID, SYSTEM_CMD_TEXT, NEW_SYSTEM_CMD_TEXT FROM MIG_CORRECT_EO_RT_SYS_CMD ORDER BY ROUTE_ID, STEP_ID, SYSTEM_CMD_TEXT"))
-            {
-                MigEORouteSystem routeSys = new MigEORouteSystem();
-                routeSys.RouteID = dbRow["ROUTE_ID"];
-                routeSys.StepID = dbRow["STEP_ID"];
-                routeSys.SystemCmdText = dbRow["SYSTEM_CMD_TEXT"];
-                routeSys.NewSystemCmdText = dbRow["NEW_SYSTEM_CMD_TEXT"];
-                commands.Add(routeSys);
-            }
+            UtilityViewModel.LoadRouteSysCmdMappingInfoFromDB();
+            UtilityViewModel.LoadEoRouteSysCmdMappingInfoFromDB();
+            List<object> commands = new List<object>(UtilityViewModel.MigRouteSysCommandColl);
+            commands.AddRange(UtilityViewModel.MigEORouteSysCommandColl);
             return commands;
         }
 
