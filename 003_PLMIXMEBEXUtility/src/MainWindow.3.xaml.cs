@@ -1062,9 +1062,19 @@ namespace PLM.IXMEBEX.Utility
 
             string selectedMaskId = SelectedMask.MASK_ID;
 
+            MigMaskSubsetColl.Clear();
             MigMaskSegmentSubsetColl.Clear();
             MigMaskConditionSubsetColl.Clear();
             MigMaskNextKeySubsetColl.Clear();
+
+            // The MIG_MASKS rows that the save deleted leave the list too.
+            foreach (MigMask mm in ViewModel.MigMaskColl)
+            {
+                if (String.Compare(mm.mask, selectedMaskId, true) == 0)
+                {
+                    MigMaskSubsetColl.Add(mm);
+                }
+            }
 
             // Refresh Mask Segment Ambiguous list
             foreach (MigMaskSegment mms in ViewModel.MigMaskSegmentColl)

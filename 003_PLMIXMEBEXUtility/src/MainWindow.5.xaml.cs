@@ -923,6 +923,17 @@ namespace PLM.IXMEBEX.Utility
             SelectedMaskCondition = selectedObj as MigMaskCondition;
         }
         #endregion
+        #region MigMasks Table event handlers
+        private void MigMasksTable_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
+        {
+            if (!(this.DataContext is MainWindowViewModel vm)) return;
+
+            object selectedObj = null;
+            if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
+
+            SelectedMigMask = selectedObj as MigMask;
+        }
+        #endregion
         #region MaskNextKeys Table event handlers
         private void MigMaskNextKeysTable_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
@@ -936,14 +947,35 @@ namespace PLM.IXMEBEX.Utility
         #endregion
 
         #region "TableMasks Tab event handlers
+        /// <summary>
+        /// Adds a MIG_MASKS row for the selected mask, as Add Segment adds a segment.
+        /// </summary>
         private void MasksTab_AddMaskButton_Click(object sender, RoutedEventArgs e)
         {
-            
+            if (this.SelectedMask == null) return;
+            MigMask migMask = new MigMask();
+            migMask.mask = SelectedMask.MASK_ID;
+            migMask.IsNew = true;
+            ViewModel.MigMaskColl.Add(migMask);
+            MigMaskSubsetColl.Add(migMask);
         }
 
+        /// <summary>
+        /// A row never saved is dropped; a stored one is marked Deleted for the save.
+        /// </summary>
         private void MasksTab_DeleteButton_Click(object sender, RoutedEventArgs e)
         {
-            
+            if (SelectedMigMask == null) return;
+            if (SelectedMigMask.IsNew)
+            {
+                MigMaskSubsetColl.Remove(SelectedMigMask);
+                ViewModel.MigMaskColl.Remove(SelectedMigMask);
+            }
+            else
+            {
+                SelectedMigMask.RecordStatus = Integration.Controls.RecordStatus.Deleted;
+            }
+            SelectedMigMask = null;
         }
 
         /// <summary>

@@ -276,7 +276,11 @@ namespace PLM.IXMEBEX.Utility {
 		
 		#region >>>>>>>>>>>>>>>>>>>>>>  PLME_ATTACHENT_MAPPINGS Table <<<<<<<<<<<<<<<<<<<<<<<<<<<<
 		private void MappingRulesTab_AddRuleButton_Click(object sender, RoutedEventArgs e) {
-
+			// The save inserts it with the next ZZ_ID.
+			MappingRule rule = new MappingRule();
+			rule.Sequence = ViewModel.MappingRulesColl.Count + 1;
+			rule.RecordStatus = RecordStatus.New;
+			ViewModel.MappingRulesColl.Add(rule);
 		}
 		private void MappingRulesTab_DeleteRuleButton_Click(object sender, RoutedEventArgs e) {
 			if (SelectedMappingRule == null)

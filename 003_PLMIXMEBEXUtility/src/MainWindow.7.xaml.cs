@@ -803,7 +803,7 @@ namespace PLM.IXMEBEX.Utility
 
             MasksTab_AddMaskButton = NewButton(MasksTab_AddMaskButton_Click);
             MasksTab_DeleteButton = NewButton(MasksTab_DeleteButton_Click);
-            MigMasksTable = NewTable(null);
+            MigMasksTable = NewTable(MigMasksTable_ItemsSelectionChanged);
             Corrections_TabItem_TargetMask = NewTabItem(StackRows(ButtonBar(MasksTab_AddMaskButton, MasksTab_DeleteButton), MigMasksTable));
 
             MaskSegmentsTab_AddSegmentButton = NewButton(MaskSegmentsTab_AddSegmentButton_Click);

@@ -111,6 +111,7 @@ namespace PLM.IXMEBEX.Utility
         public MigMaskSegment SelectedMaskSegment;
         public MigMaskCondition SelectedMaskCondition = null;
         public MigMaskNextKey SelectedMaskNextKey = null;
+        public MigMask SelectedMigMask = null;
         public MappingRule SelectedMappingRule;
 
         public TextFieldQuery SelectedTextFieldQuery;

@@ -162,8 +162,8 @@ namespace PLM.IXMEBEX.Utility
                     && obj.UserID.Length > 9)
                 {
                     obj.NewUserID = "USER-" + ln_user;
-                    // Marking the row Modified is what makes SaveUsersMappingInfoToDB write it.
-                    // Changing NewUserID without this flag is never saved.
+                    // Marking the row Modified is what makes SaveUsersMappingInfoToDB write it, as
+                    // an edit of the row does.
                     obj.RecordStatus = RecordStatus.Modified;
                     ln_user++;
                 }

@@ -263,8 +263,8 @@ namespace PLM.IXMEBEX.Utility
 		}
 
 		/// <summary>
-		/// Applies pending edits in one transaction: first deletes, then updates, all keyed by
-		/// ZZ_ID. If any statement throws, the transaction is not committed. In that case rows
+		/// Applies pending edits in one transaction: first deletes, then updates and inserts, all
+		/// keyed by ZZ_ID. If any statement throws, the transaction is not committed. In that case rows
 		/// already marked Unchanged or removed from the collection stay that way in memory.
 		/// </summary>
 		public void SaveMappingRulesInfoToDB()
@@ -280,6 +280,21 @@ namespace PLM.IXMEBEX.Utility
 				string cmd2 = string.Empty;
 				cmd = "DELETE FROM MIG_MAPPING_RULES WHERE ZZ_ID = @zz_id ";
 				cmd1 = "UPDATE MIG_MAPPING_RULES SET     NEW_PDM_OBJ_ID = @new_pdm_obj_id    ,NEW_PDM_OBJ_UI_LABEL = @new_pdm_obj_ui_label    ,NEW_PDM_FLD_ID = @new_pdm_fld_id    ,NEW_PDM_FLD_UI_LABEL = @new_pdm_fld_ui_label    ,PDM_FLD_DNAME = @new_pdm_fld_descriptive_name    ,NEW_PDM_FLD_UI_TYPE = @new_pdm_fld_ui_type WHERE ZZ_ID = @zz_id ";
+				// A new rule is inserted with the columns that the load selects; UPDATED_ON is set by
+				// the server in UTC, as the sync-rule save sets updt.
+				string[] insertColumns = { "ZZ_ID", "TEMPLATE", "CAD_OBJ_ID", "CAD_OBJ_UI_LABEL", "CAD_FLD_ID", "CAD_FLD_UI_LABEL", "CAD_FLD_UI_TYPE", "CAD_FLD_LEN", "DIRECTION",
+					"PDM_OBJ_ID", "PDM_OBJ_UI_LABEL", "PDM_FLD_ID", "PDM_FLD_DNAME", "PDM_FLD_UI_LABEL", "PDM_FLD_UI_TYPE", "PDM_FLD_LEN", "EXTRA_DATA", "UPDT_CAD_WHEN_NOT_FLD", "TO_UPPER_CASE",
+					"NEW_PDM_OBJ_ID", "NEW_PDM_OBJ_UI_LABEL", "NEW_PDM_FLD_ID", "NEW_PDM_FLD_UI_LABEL", "NEW_PDM_FLD_UI_TYPE", "NEW_PDM_FLD_LEN" };
+				string cmdInsert = "INSERT INTO MIG_MAPPING_RULES (" + string.Join(",", insertColumns) + ",UPDATED_ON) VALUES (@" + string.Join(",@", insertColumns) + ",SYSUTCDATETIME())";
+				// A new rule takes the next ZZ_ID after the largest in use.
+				int max_zz_id = 0;
+				foreach (MappingRule mappingRule in this.MappingRulesColl)
+				{
+					int numZZid = -1;
+					int.TryParse(mappingRule.ZZ_ID, out numZZid);
+					if (numZZid > max_zz_id)
+						max_zz_id = numZZid;
+				}
 				List<MappingRule> MappingRulesToRemoveColl = new List<MappingRule>();
 				// Deleted rules are gathered in a separate list. Removing them inside this foreach
 				// would change the collection while it is being enumerated.
@@ -326,6 +341,23 @@ namespace PLM.IXMEBEX.Utility
 						{
 							mappingRule3.RecordStatus = RecordStatus.Unchanged;
 						}
+					}
+					else if (mappingRule3.RecordStatus == RecordStatus.New)
+					{
+						mappingRule3.ZZ_ID = (++max_zz_id).ToString();
+						object[] values = { mappingRule3.ZZ_ID, mappingRule3.TEMPLATE, mappingRule3.CAD_OBJ_ID, mappingRule3.CAD_OBJ_UI_LABEL, mappingRule3.CAD_FLD_ID, mappingRule3.CAD_FLD_UI_LABEL,
+							mappingRule3.CAD_FLD_UI_TYPE, mappingRule3.CAD_FLD_LEN, mappingRule3.DIRECTION, mappingRule3.OLD_PDM_OBJ_ID, mappingRule3.OLD_PDM_OBJ_UI_LABEL, mappingRule3.OLD_PDM_FLD_ID,
+							mappingRule3.NEW_PDM_FLD_DESCRIPTIVE_NAME, mappingRule3.OLD_PDM_FLD_UI_LABEL, mappingRule3.OLD_PDM_FLD_UI_TYPE, mappingRule3.OLD_PDM_FLD_LEN, mappingRule3.EXTRA_DATA,
+							mappingRule3.UPDT_CAD_WHEN_NOT_FLD, mappingRule3.TO_UPPER_CASE, mappingRule3.NEW_PDM_OBJ_ID, mappingRule3.NEW_PDM_OBJ_UI_LABEL, mappingRule3.NEW_PDM_FLD_ID,
+							mappingRule3.NEW_PDM_FLD_UI_LABEL, mappingRule3.NEW_PDM_FLD_UI_TYPE, mappingRule3.NEW_PDM_FLD_LEN };
+						SqlCommand cmd_block3 = new SqlCommand(cmdInsert, conn, tran);
+						for (int i = 0; i < insertColumns.Length; i++)
+						{
+							cmd_block3.Parameters.Add("@" + insertColumns[i], System.Data.SqlDbType.VarChar).Value = values[i] ?? (object)DBNull.Value;
+						}
+						cmd_block3.CommandType = System.Data.CommandType.Text;
+						cmd_block3.ExecuteNonQuery();
+						mappingRule3.RecordStatus = RecordStatus.Unchanged;
 					}
 				}
 				tran.Commit();

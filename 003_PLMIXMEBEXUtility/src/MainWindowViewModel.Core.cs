@@ -206,6 +206,37 @@ namespace PLM.IXMEBEX.Utility
         {
             DBConnMgr = new DBConnMgr(SettingsManager);
             IXMEBEXTablesManager = new IxmebexTablesManager(DBConnMgr);
+
+            // Each save writes the rows that carry the status it reads.
+            MarkEditedRows(RecordStatus.Modified, MigUserMapColl, MigDocTypeColl, MigFolderTypeColl, MigRouteSysCommandColl, MigEORouteSysCommandColl,
+                MigSyncRulesColl, MigSecRulesConditionColl, MigMaskColl, MigMaskSegmentColl, MigMaskConditionColl, MigMaskNextKeyColl);
+            MarkEditedRows(RecordStatus.NewlyModified, MigRouteStepColl, MigEORouteStepColl);
+            MarkEditedRows(RecordStatus.ToUpdate, MappingRulesColl);
+        }
+
+        /// <summary>
+        /// Hooks the rows as they are added to the collections: a change of a row's value (other
+        /// than RecordStatus and IsNew) marks it editedStatus, unless it is New, IsNew or Deleted.
+        /// The loaders fill a row before adding it, so loading marks nothing.
+        /// </summary>
+        private static void MarkEditedRows(RecordStatus editedStatus, params ObservableCollection<object>[] collections)
+        {
+            foreach (ObservableCollection<object> collection in collections)
+            {
+                collection.CollectionChanged += (sender, e) =>
+                {
+                    foreach (object item in e.NewItems ?? new object[0])
+                    {
+                        BasePropertyChanged row = (BasePropertyChanged)item;
+                        row.PropertyChanged += (rowSender, change) =>
+                        {
+                            if (change.PropertyName != "RecordStatus" && change.PropertyName != "IsNew" && !row.IsNew
+                                && row.RecordStatus != RecordStatus.New && row.RecordStatus != RecordStatus.Deleted)
+                                row.RecordStatus = editedStatus;
+                        };
+                    }
+                };
+            }
         }
 
         #region Initialize

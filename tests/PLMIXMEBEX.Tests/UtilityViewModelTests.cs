@@ -183,5 +183,38 @@ namespace PLMIXMEBEX.Tests
                     File.WriteAllText("Documentation.xml", documentation);
             }
         }
+    
+
+        [Fact]
+        public void AnEditOfALoadedRowMarksItWithTheStatusItsSaveReads()
+        {
+            MainWindowViewModel viewModel = new MainWindowViewModel();
+            // The loaders fill a row before they add it.
+            MigRouteStep step = new MigRouteStep { RouteID = "R1", StepID = "10" };
+            MappingRule rule = new MappingRule { ZZ_ID = "4" };
+            MigSyncRules loaded = new MigSyncRules { ZZID = "1" };
+            MigSyncRules added = new MigSyncRules { ZZID = "-1", RecordStatus = RecordStatus.New };
+            MigSyncRules deleted = new MigSyncRules { ZZID = "2" };
+            viewModel.MigRouteStepColl.Add(step);
+            viewModel.MappingRulesColl.Add(rule);
+            foreach (MigSyncRules syncRule in new[] { loaded, added, deleted })
+                viewModel.MigSyncRulesColl.Add(syncRule);
+            deleted.RecordStatus = RecordStatus.Deleted;
+            Assert.Equal(RecordStatus.NoChange, step.RecordStatus);
+
+            step.NewStepID = "20";
+            rule.NEW_PDM_FLD_ID = "item_id";
+            foreach (MigSyncRules syncRule in new[] { loaded, added, deleted })
+                syncRule.valu = "A";
+
+            Assert.Equal(RecordStatus.NewlyModified, step.RecordStatus);
+            Assert.Equal(RecordStatus.ToUpdate, rule.RecordStatus);
+            Assert.Equal(new[] { RecordStatus.Modified, RecordStatus.New, RecordStatus.Deleted }, new[] { loaded.RecordStatus, added.RecordStatus, deleted.RecordStatus });
+
+            // Written by a save, then edited again.
+            step.RecordStatus = RecordStatus.Existing;
+            step.NewStepID = "30";
+            Assert.Equal(RecordStatus.NewlyModified, step.RecordStatus);
+        }
     }
 }
