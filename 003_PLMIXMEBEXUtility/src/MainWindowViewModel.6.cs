@@ -287,14 +287,7 @@ namespace PLM.IXMEBEX.Utility
 					"NEW_PDM_OBJ_ID", "NEW_PDM_OBJ_UI_LABEL", "NEW_PDM_FLD_ID", "NEW_PDM_FLD_UI_LABEL", "NEW_PDM_FLD_UI_TYPE", "NEW_PDM_FLD_LEN" };
 				string cmdInsert = "INSERT INTO MIG_MAPPING_RULES (" + string.Join(",", insertColumns) + ",UPDATED_ON) VALUES (@" + string.Join(",@", insertColumns) + ",SYSUTCDATETIME())";
 				// A new rule takes the next ZZ_ID after the largest in use.
-				int max_zz_id = 0;
-				foreach (MappingRule mappingRule in this.MappingRulesColl)
-				{
-					int numZZid = -1;
-					int.TryParse(mappingRule.ZZ_ID, out numZZid);
-					if (numZZid > max_zz_id)
-						max_zz_id = numZZid;
-				}
+				int max_zz_id = MaxZZID(this.MappingRulesColl.Cast<MappingRule>().Select(mappingRule => mappingRule.ZZ_ID));
 				List<MappingRule> MappingRulesToRemoveColl = new List<MappingRule>();
 				// Deleted rules are gathered in a separate list. Removing them inside this foreach
 				// would change the collection while it is being enumerated.

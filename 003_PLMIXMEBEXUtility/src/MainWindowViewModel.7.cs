@@ -653,6 +653,22 @@ namespace PLM.IXMEBEX.Utility
         #endregion
 
         #region Save Sync Rules to DB
+        /// <summary>
+        /// The largest of the ZZ_IDs that are numbers, 0 when none is; a new rule takes the next.
+        /// </summary>
+        private static int MaxZZID(IEnumerable<string> zzIds)
+        {
+            int max_zz_id = 0;
+            foreach (string zz_id in zzIds)
+            {
+                int numZZid = -1;
+                int.TryParse(zz_id, out numZZid);
+                if (numZZid > max_zz_id)
+                    max_zz_id = numZZid;
+            }
+            return max_zz_id;
+        }
+
         public void SaveSyncRulesToDB()
         {
             SqlConnection conn = null;
@@ -667,27 +683,10 @@ namespace PLM.IXMEBEX.Utility
                 string insertRowSql    = string.Empty;
                 string updateRowSql    = string.Empty;
                 string sqlQuery        = string.Empty;
-                int    max_zz_id       = 0;
-
                 // Go through the sync rule collections to find the max zz_id
-                foreach (var row in SyncRulesColl)
-                {
-                    // Both collections are scanned, so the maximum covers rules from both tables.
-                    string zz_id = ((SyncRules)row).ZZ_ID;
-                    int numZZid  = -1;
-                    int.TryParse(zz_id, out numZZid);
-                    if (numZZid > max_zz_id)
-                        max_zz_id = numZZid;
-                }
-
-                foreach (var row in MigSyncRulesColl)
-                {
-                    string zz_id = ((MigSyncRules)row).ZZID;
-                    int numZZid = -1;
-                    int.TryParse(zz_id, out numZZid);
-                    if (numZZid > max_zz_id)
-                        max_zz_id = numZZid;
-                }
+                // Both collections are scanned, so the maximum covers rules from both tables.
+                int    max_zz_id       = MaxZZID(SyncRulesColl.Cast<SyncRules>().Select(row => row.ZZ_ID)
+                    .Concat(MigSyncRulesColl.Cast<MigSyncRules>().Select(row => row.ZZID)));
 
                 // Generate SQL Commands
                 deleteRowSql = "DELETE FROM MIG_SYNC_RULES " +
