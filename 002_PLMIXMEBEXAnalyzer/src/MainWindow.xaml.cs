@@ -172,14 +172,19 @@ namespace PLM.IXMEBEX.Analyzer
                     ViewModel.SettingsManager.WriteIntoXML(sqlDbServer, sqlDbUsername, sqlDbPassword, sqlDbDatabase);
                     MessageBox.Show("Saved to settings.xml Successfully.");
                 }
-                // If the write throws, Close is skipped and the error appears as "Connection
-                // failed" even though the connection itself succeeded.
+                // If the write throws, the finally closes the connection and the error appears as
+                // "Connection failed" even though the connection itself succeeded.
                 sqlDbConnection.Close();
                 sqlDbConnection = null;
             }
             catch (Exception ex)
             {
                 MessageBox.Show("Connection failed.\nError: " + ex.Message);
+            }
+            finally
+            {
+                if (sqlDbConnection != null)
+                    sqlDbConnection.Close();
             }
         }
 

@@ -528,9 +528,11 @@ namespace PLM.IXMEBEX.DataStructures.Common.SchemaMappings
                                 // e.g: The text inserted is "AutoCAD" for the "IXMEBEX_-AutoCAD-" case
 
                                 int startIndex = pfm.ProvTable.IndexOf("IXMEBEX_-") + "IXMEBEX_-".Length;
-                                // Uses the last '-', so a ProvTable with no '-' after the prefix
-                                // gives a negative length and Substring throws.
+                                // Uses the last '-'; a ProvTable with no '-' after the prefix
+                                // gives all the text after it.
                                 int lastIndex = pfm.ProvTable.LastIndexOf("-");
+                                if (lastIndex < startIndex)
+                                    lastIndex = pfm.ProvTable.Length;
                                 int insertingTextLen = lastIndex - startIndex;
                                 string insertingText = pfm.ProvTable.Substring(startIndex, insertingTextLen);
 

@@ -579,19 +579,18 @@ namespace PLM.IXMEBEX.Utility
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
             SelectedMask = selectedObj as Mask;
 
-            // This return comes before the clears, so when the selection is emptied the subsets
-            // still show the previous mask's rows.
-            if (SelectedMask == null) return;
-
-            string selectedMaskID = SelectedMask.MASK_ID;
-
             // The subsets are cleared before filling so rows from the previous mask never mix with
-            // the new ones.
+            // the new ones; with the selection emptied they stay empty.
             this.MigMaskSubsetColl.Clear();
             this.MigMaskSegmentSubsetColl.Clear();
             this.MigMaskConditionSubsetColl.Clear();
             this.ProjMaskSubsetColl.Clear();
             this.MigMaskNextKeySubsetColl.Clear();
+            this.MasksDbQueryTextBox.Text = string.Empty;
+
+            if (SelectedMask == null) return;
+
+            string selectedMaskID = SelectedMask.MASK_ID;
 
             this.MasksDbQueryTextBox.Text = SelectedMask.DB_QUERY;
             foreach(MigMask mask in ViewModel.MigMaskColl)

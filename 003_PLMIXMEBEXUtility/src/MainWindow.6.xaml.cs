@@ -88,8 +88,10 @@ namespace PLM.IXMEBEX.Utility {
 				}
 			}
 
-			// If no MigMask matches the selected MASK_ID, mm is still null here and the next lines
-			// throw.
+			// With no MigMask for the selected MASK_ID there is no clas and keyn to take.
+			if (mm == null)
+				return;
+
 			MigMaskNextKey mnk = new MigMaskNextKey();
 			mnk.mask  = mm.mask;
 			mnk.clas  = mm.clas;
@@ -190,17 +192,17 @@ namespace PLM.IXMEBEX.Utility {
 			// save reference to selected record 
 			SelectedSecRule = rec as MigSecurityRule;
 			
-		    // With no rule selected, the condition subset and the query text box keep what the
-		    // previous rule showed.
+			// The subset is rebuilt from the full collection each time a rule is selected;
+			// conditions whose RULE_ID matches, ignoring case, are shown. With no rule selected,
+			// the subset and the query text box stay empty.
+			MigSecRulesConditionSubsetColl.Clear();
+			SecRulesDBQueryTextBox.Text = string.Empty;
+
 		    if (SelectedSecRule==null)
 		       return;
 
 			// update the MigSecurityRuleCondition list with the rec.RULE_ID contidions
 			string cm = SelectedSecRule.RULE_ID;
-
-			// The subset is rebuilt from the full collection each time a rule is selected;
-			// conditions whose RULE_ID matches, ignoring case, are shown.
-			MigSecRulesConditionSubsetColl.Clear();
 
 			SecRulesDBQueryTextBox.Text = SelectedSecRule.DB_QUERY;
 

@@ -799,6 +799,11 @@ namespace PLM.IXMEBEX.Utility
             {
                 MessageBox.Show(exc.Message);
             }
+            finally
+            {
+                if (conn != null)
+                    conn.Close();
+            }
 
             foreach (DbRow row in dMaskRows)
             {
@@ -932,17 +937,20 @@ namespace PLM.IXMEBEX.Utility
                 conn.Open();
 
                 SqlTransaction trans = conn.BeginTransaction(IsolationLevel.ReadCommitted);
+                // The statuses and removals of the saved rows wait for the commit, so a failed
+                // save leaves the rows as they were for the next try.
+                List<Action> afterCommit = new List<Action>();
 
-                SaveMaskRowsToDB(conn, trans, MigMaskColl, "MIG_MASKS", 1,
+                SaveMaskRowsToDB(conn, trans, afterCommit, MigMaskColl, "MIG_MASKS", 1,
                     new string[] { "mask", "clas", "keyn", "orno", "leng", "pref", "refm", "init", "pval", "zpad", "ursc", "vodr", "nrgr", "seri", "ignr" },
                     row => { MigMask m = (MigMask)row; return new object[] { m.mask, m.clas, m.keyn, m.orno, m.leng, m.pref, m.refm, m.init, m.pval, m.zpad, m.ursc, m.vodr, m.nrgr, m.seri, m.ignr }; });
 
-                SaveMaskRowsToDB(conn, trans, MigMaskSegmentColl, "MIG_MASKS_SEGMENTS", 2,
+                SaveMaskRowsToDB(conn, trans, afterCommit, MigMaskSegmentColl, "MIG_MASKS_SEGMENTS", 2,
                     new string[] { "mask", "sgno", "sgty", "fval", "sval", "patn", "incr", "minv", "maxv", "PRIMARY_SIGN" },
                     row => { MigMaskSegment s = (MigMaskSegment)row; return new object[] { s.mask, s.sgno, s.sgty, s.fval, s.sval, s.patn, s.incr, s.minv, s.maxv, s.PRIMARY_SIGN }; });
 
                 // The numeric codes follow their text forms, as the security-rule save does.
-                SaveMaskRowsToDB(conn, trans, MigMaskConditionColl, "MIG_MASK_CONDITIONS", 2,
+                SaveMaskRowsToDB(conn, trans, afterCommit, MigMaskConditionColl, "MIG_MASK_CONDITIONS", 2,
                     new string[] { "mask", "cnum", "anor", "str_anor", "open_br", "str_open_br", "keyn", "oper", "str_oper", "valu", "clos_br", "str_clos_br" },
                     row =>
                     {
@@ -950,12 +958,14 @@ namespace PLM.IXMEBEX.Utility
                         return new object[] { c.mask, c.cnum, (c.str_anor == "AND") ? 10 : 20, c.str_anor, (c.str_open == "(") ? 1 : 2, c.str_open, c.keyn, ResolveOperator(c.str_oper), c.str_oper, c.valu, (c.str_clos == ")") ? 1 : 2, c.str_clos };
                     });
 
-                SaveMaskRowsToDB(conn, trans, MigMaskNextKeyColl, "MIG_MASKS_SEQ_CACHE", 4,
+                SaveMaskRowsToDB(conn, trans, afterCommit, MigMaskNextKeyColl, "MIG_MASKS_SEQ_CACHE", 4,
                     new string[] { "mask", "clas", "keyn", "pfix", "isfu", "seqn", "nrgr", "seri" },
                     row => { MigMaskNextKey k = (MigMaskNextKey)row; return new object[] { k.mask, k.clas, k.keyn, k.pfix, k.isfu, k.seqn, k.nrgr, k.seri }; });
 
                 trans.Commit();
                 trans = null;
+                foreach (Action action in afterCommit)
+                    action();
                 conn.Close();
                 conn = null;
             }
@@ -963,14 +973,19 @@ namespace PLM.IXMEBEX.Utility
             {
                 MessageBox.Show(exc.Message);
             }
+            finally
+            {
+                if (conn != null)
+                    conn.Close();
+            }
         }
 
         /// <summary>
         /// Deletes, inserts or updates each row of the collection by its status. The first
-        /// keyCount columns identify a row; updt is set by the server in UTC. Deleted rows leave
-        /// the collection, and every row written is marked NotModified.
+        /// keyCount columns identify a row; updt is set by the server in UTC. Once committed,
+        /// Deleted rows leave the collection and every row written is marked NotModified.
         /// </summary>
-        private void SaveMaskRowsToDB(SqlConnection conn, SqlTransaction trans, ObservableCollection<object> rows, string tableName, int keyCount, string[] columns, Func<object, object[]> getValues)
+        private void SaveMaskRowsToDB(SqlConnection conn, SqlTransaction trans, List<Action> afterCommit, ObservableCollection<object> rows, string tableName, int keyCount, string[] columns, Func<object, object[]> getValues)
         {
             List<string> keyConditions = new List<string>();
             List<string> assignments = new List<string>();
@@ -1023,12 +1038,11 @@ namespace PLM.IXMEBEX.Utility
                 cmd.CommandType = CommandType.Text;
                 cmd.ExecuteNonQuery();
 
-                row.IsNew = false;
-                row.RecordStatus = RecordStatus.NotModified;
+                afterCommit.Add(() => { row.IsNew = false; row.RecordStatus = RecordStatus.NotModified; });
             }
             foreach (BasePropertyChanged row in deletedRows)
             {
-                rows.Remove(row);
+                afterCommit.Add(() => rows.Remove(row));
             }
         }
 
