@@ -15,8 +15,8 @@ namespace PLM.IXMEBEX.Utility
 	{
 		/// <summary>
 		/// Writes every role as a Role element with its RoleAction rows nested under it. If the
-		/// query fails, the error is shown and no file is written, but the "exported" message still
-		/// appears. An empty ROLE table also writes no file.
+		/// query fails, the error is shown and the method returns without writing a file. An empty
+		/// ROLE table also writes no file.
 		/// </summary>
 		public void ExportRolesData()
 		{
@@ -39,7 +39,7 @@ namespace PLM.IXMEBEX.Utility
 				cmd = "SELECT ROLE_ID, OBJECT, LINK, REF_OBJECT, ACTION, ACTION_ALLOWED, ADMIN_OVERRIDE, UPDATED_ON FROM ROLE_ACTIONS ORDER BY ROLE_ID, OBJECT, LINK, REF_OBJECT, ACTION";
 				role_action_strs = this.DBConnMgr.QueryDB(conn, tran, cmd, new object[0]);
 				// Commit and Close are skipped when a query throws. The catch below reports the
-				// error and leaves the connection as it is.
+				// error and the finally closes the connection.
 				tran.Commit();
 				tran = null;
 				conn.Close();
@@ -48,9 +48,14 @@ namespace PLM.IXMEBEX.Utility
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message);
+				return;
 			}
-			// role_strs is still the empty list from its declaration when the query failed. That
-			// is why this check guards both the failure case and the empty-table case.
+			finally
+			{
+				if (conn != null)
+					conn.Close();
+			}
+			// role_strs is still the empty list from its declaration when the ROLE table is empty.
 			if (role_strs.Count > 0)
 			{
 				XElement Roles = new XElement("Roles");
@@ -157,8 +162,13 @@ namespace PLM.IXMEBEX.Utility
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message);
+				return;
 			}
-			// Shown after the catch as well, so it also appears when the procedure failed.
+			finally
+			{
+				if (conn != null)
+					conn.Close();
+			}
 			MessageBox.Show("Mapping Rules generated.");
 		}
 
@@ -188,6 +198,11 @@ namespace PLM.IXMEBEX.Utility
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message);
+			}
+			finally
+			{
+				if (conn != null)
+					conn.Close();
 			}
 			// The collection is cleared even when the query failed, so an error leaves the grid
 			// empty rather than stale.
@@ -264,8 +279,8 @@ namespace PLM.IXMEBEX.Utility
 
 		/// <summary>
 		/// Applies pending edits in one transaction: first deletes, then updates and inserts, all
-		/// keyed by ZZ_ID. If any statement throws, the transaction is not committed. In that case rows
-		/// already marked Unchanged or removed from the collection stay that way in memory.
+		/// keyed by ZZ_ID. If any statement throws, the transaction is not committed, and no rule is
+		/// marked Unchanged or removed from the collection, so a later save sends them again.
 		/// </summary>
 		public void SaveMappingRulesInfoToDB()
 		{
@@ -289,6 +304,7 @@ namespace PLM.IXMEBEX.Utility
 				// A new rule takes the next ZZ_ID after the largest in use.
 				int max_zz_id = MaxZZID(this.MappingRulesColl.Cast<MappingRule>().Select(mappingRule => mappingRule.ZZ_ID));
 				List<MappingRule> MappingRulesToRemoveColl = new List<MappingRule>();
+				List<MappingRule> MappingRulesSavedColl = new List<MappingRule>();
 				// Deleted rules are gathered in a separate list. Removing them inside this foreach
 				// would change the collection while it is being enumerated.
 				foreach (MappingRule mappingRule in this.MappingRulesColl)
@@ -300,17 +316,11 @@ namespace PLM.IXMEBEX.Utility
 						cmd_block.Parameters.Add("@zz_id", System.Data.SqlDbType.VarChar).Value = mappingRule.ZZ_ID;
 						cmd_block.CommandType = System.Data.CommandType.Text;
 						cmd_block.ExecuteNonQuery();
-						// The status is reset before the rule leaves the collection, so no stale
-						// Deleted state remains on the object.
-						mappingRule.RecordStatus = RecordStatus.Unchanged;
 						MappingRulesToRemoveColl.Add(mappingRule);
 					}
 				}
-				foreach (MappingRule mappingRule2 in MappingRulesToRemoveColl)
-				{
-					this.MappingRulesColl.Remove(mappingRule2);
-				}
-				// Runs after the removals, so a rule is never updated once it has been deleted.
+				// Deleted rules are still in the collection here; they are neither ToUpdate nor
+				// New, so a rule is never updated once it has been deleted.
 				foreach (MappingRule mappingRule3 in this.MappingRulesColl)
 				{
 					if (mappingRule3.RecordStatus == RecordStatus.ToUpdate)
@@ -332,7 +342,7 @@ namespace PLM.IXMEBEX.Utility
 						// affected. It is then retried on the next save.
 						if (num > 0)
 						{
-							mappingRule3.RecordStatus = RecordStatus.Unchanged;
+							MappingRulesSavedColl.Add(mappingRule3);
 						}
 					}
 					else if (mappingRule3.RecordStatus == RecordStatus.New)
@@ -350,17 +360,33 @@ namespace PLM.IXMEBEX.Utility
 						}
 						cmd_block3.CommandType = System.Data.CommandType.Text;
 						cmd_block3.ExecuteNonQuery();
-						mappingRule3.RecordStatus = RecordStatus.Unchanged;
+						MappingRulesSavedColl.Add(mappingRule3);
 					}
 				}
 				tran.Commit();
 				tran = null;
+				// The status is reset before the rule leaves the collection, so no stale
+				// Deleted state remains on the object.
+				foreach (MappingRule mappingRule2 in MappingRulesToRemoveColl)
+				{
+					mappingRule2.RecordStatus = RecordStatus.Unchanged;
+					this.MappingRulesColl.Remove(mappingRule2);
+				}
+				foreach (MappingRule mappingRule4 in MappingRulesSavedColl)
+				{
+					mappingRule4.RecordStatus = RecordStatus.Unchanged;
+				}
 				conn.Close();
 				conn = null;
 			}
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message);
+			}
+			finally
+			{
+				if (conn != null)
+					conn.Close();
 			}
 		}
 
@@ -388,13 +414,19 @@ namespace PLM.IXMEBEX.Utility
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message);
+				return;
+			}
+			finally
+			{
+				if (conn != null)
+					conn.Close();
 			}
 			MessageBox.Show("Users list is generated.");
 		}
 
 		/// <summary>
 		/// Same export pattern as the roles export: no file is written on a query error or an empty
-		/// table, and the message still appears.
+		/// table, and a query error returns before the message.
 		/// </summary>
 		public void ExportMappingRulesData()
 		{
@@ -419,6 +451,12 @@ namespace PLM.IXMEBEX.Utility
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message);
+				return;
+			}
+			finally
+			{
+				if (conn != null)
+					conn.Close();
 			}
 			if (map_rule_strs.Count > 0)
 			{
@@ -565,6 +603,12 @@ namespace PLM.IXMEBEX.Utility
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message);
+				return;
+			}
+			finally
+			{
+				if (conn != null)
+					conn.Close();
 			}
 			if (map_rule_strs.Count > 0)
 			{
@@ -696,6 +740,12 @@ namespace PLM.IXMEBEX.Utility
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message);
+				return;
+			}
+			finally
+			{
+				if (conn != null)
+					conn.Close();
 			}
 			MessageBox.Show("Mask Definitions generated.");
 		}

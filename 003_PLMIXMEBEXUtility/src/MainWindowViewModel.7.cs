@@ -45,25 +45,25 @@ namespace PLM.IXMEBEX.Utility
                 SqlTransaction trans = conn.BeginTransaction(IsolationLevel.ReadCommitted);
 
                 string sqlQuery = string.Empty;
-                // Every query here keeps only masks whose ignr is not 'true', ignoring case, so
-                // the parent rows and the detail rows are filtered the same way.
-                sqlQuery = "SELECT PM.* FROM ZZ_MASK PM JOIN MIG_MASKS M ON M.mask = PM.MASK_ID WHERE UPPER(M.ignr) <> UPPER('true') ORDER BY MASK_ID";
+                // Every query here keeps only masks whose ignr is NULL or not 'true', ignoring
+                // case, so the parent rows and the detail rows are filtered the same way.
+                sqlQuery = "SELECT PM.* FROM ZZ_MASK PM JOIN MIG_MASKS M ON M.mask = PM.MASK_ID WHERE M.ignr IS NULL OR UPPER(M.ignr) <> UPPER('true') ORDER BY MASK_ID";
                 dZZRows = DBConnMgr.QueryDB(conn, trans, sqlQuery);
-                sqlQuery = "SELECT MR.* FROM MASK_RULES MR JOIN MIG_MASKS M ON M.mask = MR.MASK_ID WHERE UPPER(M.ignr) <> UPPER('true') ORDER BY MASK_ID";
+                sqlQuery = "SELECT MR.* FROM MASK_RULES MR JOIN MIG_MASKS M ON M.mask = MR.MASK_ID WHERE M.ignr IS NULL OR UPPER(M.ignr) <> UPPER('true') ORDER BY MASK_ID";
                 dMaskRulesRows = DBConnMgr.QueryDB(conn, trans, sqlQuery);
-                sqlQuery = "SELECT * FROM MIG_MASKS WHERE UPPER(ignr) <> UPPER('true') ORDER BY mask";
+                sqlQuery = "SELECT * FROM MIG_MASKS WHERE ignr IS NULL OR UPPER(ignr) <> UPPER('true') ORDER BY mask";
                 dMigMasksRows = DBConnMgr.QueryDB(conn, trans, sqlQuery);
                 // The detail queries join back to MIG_MASKS so that details of filtered-out masks
                 // are not read at all.
-                sqlQuery = "SELECT S.* FROM MIG_MASKS_SEGMENTS S JOIN MIG_MASKS M ON M.mask = S.mask WHERE UPPER(M.ignr) <> UPPER('true') ORDER BY mask, sgno";
+                sqlQuery = "SELECT S.* FROM MIG_MASKS_SEGMENTS S JOIN MIG_MASKS M ON M.mask = S.mask WHERE M.ignr IS NULL OR UPPER(M.ignr) <> UPPER('true') ORDER BY mask, sgno";
                 dMigMaskSegmentRows = DBConnMgr.QueryDB(conn, trans, sqlQuery);
-                sqlQuery = "SELECT C.* FROM MIG_MASK_CONDITIONS C JOIN MIG_MASKS M ON M.mask = C.mask WHERE UPPER(M.ignr) <> UPPER('true') ORDER BY mask, cnum";
+                sqlQuery = "SELECT C.* FROM MIG_MASK_CONDITIONS C JOIN MIG_MASKS M ON M.mask = C.mask WHERE M.ignr IS NULL OR UPPER(M.ignr) <> UPPER('true') ORDER BY mask, cnum";
                 dMigMaskConditionRows = DBConnMgr.QueryDB(conn, trans, sqlQuery);
-                sqlQuery = "SELECT P.* FROM PROJ_MASK P JOIN MIG_MASKS M ON M.mask = P.MASK_ID WHERE UPPER(M.ignr) <> UPPER('true')ORDER BY MASK_ID, PROJECT_ID";
+                sqlQuery = "SELECT P.* FROM PROJ_MASK P JOIN MIG_MASKS M ON M.mask = P.MASK_ID WHERE M.ignr IS NULL OR UPPER(M.ignr) <> UPPER('true')ORDER BY MASK_ID, PROJECT_ID";
                 dProjMaskRows = DBConnMgr.QueryDB(conn, trans, sqlQuery);
                 // Sequence-cache rows are ordered by mask, clas, keyn and pfix, and they are
                 // written as MigMaskNextKey elements in that order.
-                sqlQuery = "SELECT S.* FROM MIG_MASKS_SEQ_CACHE S JOIN MIG_MASKS M ON M.mask = S.mask WHERE UPPER(M.ignr) <> UPPER('true')ORDER BY mask, clas, keyn, pfix";
+                sqlQuery = "SELECT S.* FROM MIG_MASKS_SEQ_CACHE S JOIN MIG_MASKS M ON M.mask = S.mask WHERE M.ignr IS NULL OR UPPER(M.ignr) <> UPPER('true')ORDER BY mask, clas, keyn, pfix";
                 dMigMasksSeqCacheRows = DBConnMgr.QueryDB(conn, trans, sqlQuery);
 
                 trans.Commit();
@@ -74,10 +74,12 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception exc)
             {
                 MessageBox.Show(exc.Message);
+                return;
             }
             finally
             {
-
+                if (conn != null)
+                    conn.Close();
             }
 
 
@@ -435,10 +437,12 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception exc)
             {
                 MessageBox.Show(exc.Message);
+                return;
             }
             finally
             {
-
+                if (conn != null)
+                    conn.Close();
             }
 
             // No file is written when no rows come back.
@@ -528,10 +532,12 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception exc)
             {
                 MessageBox.Show(exc.Message);
+                return;
             }
             finally
             {
-
+                if (conn != null)
+                    conn.Close();
             }
 
             MessageBox.Show("Sync Rule Definitions generated.");
@@ -580,7 +586,8 @@ namespace PLM.IXMEBEX.Utility
             }
             finally
             {
-
+                if (conn != null)
+                    conn.Close();
             }
 
             foreach (DbRow row in dRows)
@@ -771,21 +778,14 @@ namespace PLM.IXMEBEX.Utility
                         cmd.CommandType = CommandType.Text;
                         cmd.ExecuteNonQuery();
 
-                        // The row is marked Ignore after its delete runs, so a later save does not
-                        // act on it again.
-                        row.RecordStatus = RecordStatus.Ignore;
                         RowsRemovedFromCollection.Add(row);
                     }
                 }
 
-                foreach (MigSyncRules row in RowsRemovedFromCollection)
-                {
-                    MigSyncRulesColl.Remove(row);
-                }
-
-                // This second pass runs on the collection after the deleted rows have been
-                // removed. Each remaining row is inserted if New, updated if Modified, and skipped
-                // otherwise.
+                // This second pass runs on the collection while the deleted rows are still in it.
+                // Each row is inserted if New, updated if Modified, and skipped otherwise, so the
+                // deleted rows are skipped.
+                List<MigSyncRules> RowsSaved = new List<MigSyncRules>();
                 foreach (MigSyncRules row in MigSyncRulesColl)
                 {
                     if (row.RecordStatus.Equals(RecordStatus.New))
@@ -826,15 +826,28 @@ namespace PLM.IXMEBEX.Utility
                     cmd.CommandType = CommandType.Text;
                     cmd.ExecuteNonQuery();
 
-                    // The row is set to Ignore once its statement has run, so saving again without
-                    // further edits writes nothing.
-                    row.RecordStatus = RecordStatus.Ignore;
+                    RowsSaved.Add(row);
                 }
 
                 // The deletes, inserts and updates share one transaction. They are committed
                 // together only when every statement has succeeded.
                 trans.Commit();
                 trans = null;
+
+                // Deleted rows are marked Ignore and removed only after the commit, so a failed
+                // save leaves them to be sent again.
+                foreach (MigSyncRules row in RowsRemovedFromCollection)
+                {
+                    row.RecordStatus = RecordStatus.Ignore;
+                    MigSyncRulesColl.Remove(row);
+                }
+
+                // The saved rows are set to Ignore after the commit, so saving again without
+                // further edits writes nothing.
+                foreach (MigSyncRules row in RowsSaved)
+                {
+                    row.RecordStatus = RecordStatus.Ignore;
+                }
                 conn.Close();
                 conn = null;
             }
@@ -844,7 +857,8 @@ namespace PLM.IXMEBEX.Utility
             }
             finally
             {
-
+                if (conn != null)
+                    conn.Close();
             }
         }
         #endregion
