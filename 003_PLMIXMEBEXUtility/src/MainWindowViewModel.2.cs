@@ -68,6 +68,11 @@ namespace PLM.IXMEBEX.Utility
             {
                 MessageBox.Show(ex.Message);
             }
+            finally
+            {
+                if (conn != null)
+                    conn.Close();
+            }
 
             // The file is written only when at least one row came back. If the query failed,
             // dbResult stays empty after the message box, and the existing export file is left
@@ -208,9 +213,14 @@ namespace PLM.IXMEBEX.Utility
             }
             catch (Exception ex)
             {
-                // Nothing below depends on the queries succeeding. After an error the lists are
-                // still empty, and both files are still written with only their root elements.
+                // After an error nothing is written, so both existing files are kept.
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (conn != null)
+                    conn.Close();
             }
 
             //Generate XML file
@@ -611,9 +621,15 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (conn != null)
+                    conn.Close();
             }
 
-            // This confirmation appears after the error message box as well.
+            // This confirmation appears only when the procedure succeeded.
             MessageBox.Show("Queries List generated for Text Fields.");
         }
 
@@ -646,10 +662,16 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (conn != null)
+                    conn.Close();
             }
 
-            // No file is written when the table is empty or the query failed. The success message
-            // below still appears.
+            // No file is written when the table is empty. The success message below still
+            // appears.
             if (dbResult.Count > 0)
             {
                 XElement ownerElem = new XElement("TextFields");

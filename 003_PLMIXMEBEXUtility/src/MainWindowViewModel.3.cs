@@ -69,6 +69,12 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
             MessageBox.Show("Users list is generated.");
             #endregion
@@ -115,6 +121,11 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
 
             #region Render Data
@@ -195,6 +206,7 @@ namespace PLM.IXMEBEX.Utility
                 sqlCommand = "UPDATE MIG_USERS SET LN_USER = @newUserName WHERE USER_NAME = @userName; "
                            + "UPDATE MIG_USERS SET LN_REPL_USER = @newUserName WHERE REPL_USER_NAME = @userName; ";
 
+                List<MigUserMap> savedRows = new List<MigUserMap>();
                 foreach (MigUserMap obj in MigUserMapColl)
                 {
                     // Only rows flagged Modified are written, each with its own command in the
@@ -210,7 +222,7 @@ namespace PLM.IXMEBEX.Utility
                         // nothing stays Modified and is sent again on the next save.
                         if (cmd.ExecuteNonQuery() > 0)
                         {
-                            obj.RecordStatus = RecordStatus.Actual;
+                            savedRows.Add(obj);
                         }
                     }
                 }
@@ -221,12 +233,22 @@ namespace PLM.IXMEBEX.Utility
                 sqlConnection.Close();
                 sqlConnection = null;
 
+                foreach (MigUserMap obj in savedRows)
+                {
+                    obj.RecordStatus = RecordStatus.Actual;
+                }
+
                 #endregion
 
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
 
             #endregion
@@ -305,6 +327,12 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
             MessageBox.Show("Document Types list is generated.");
             #endregion
@@ -348,6 +376,11 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
 
             #region Render Data
@@ -434,6 +467,7 @@ namespace PLM.IXMEBEX.Utility
 
                 sqlCommand = "UPDATE MIG_DOC_TYPE SET LN_DOC_TYPE = @ln_doc_type WHERE VALUE_ID = @value_id ";
 
+                List<MigDocType> savedRows = new List<MigDocType>();
                 foreach (MigDocType obj in MigDocTypeColl)
                 {
                     // Unmodified rows are skipped, even if their target differs from the database.
@@ -448,7 +482,7 @@ namespace PLM.IXMEBEX.Utility
 
                         if (cmd.ExecuteNonQuery() > 0)
                         {
-                            obj.RecordStatus = RecordStatus.Actual;
+                            savedRows.Add(obj);
                         }
                     }
                 }
@@ -458,12 +492,22 @@ namespace PLM.IXMEBEX.Utility
                 sqlConnection.Close();
                 sqlConnection = null;
 
+                foreach (MigDocType obj in savedRows)
+                {
+                    obj.RecordStatus = RecordStatus.Actual;
+                }
+
                 #endregion
 
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
 
             #endregion
@@ -540,6 +584,12 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
             MessageBox.Show("Folder Types list is generated.");
             #endregion
@@ -581,6 +631,11 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
 
             #region Render Data
@@ -652,6 +707,7 @@ namespace PLM.IXMEBEX.Utility
 
                 sqlCommand = "UPDATE MIG_FOLDER_TYPE SET LN_FOLDER_TYPE = @ln_folder_type WHERE VALUE_ID = @value_id ";
 
+                List<MigFolderType> savedRows = new List<MigFolderType>();
                 foreach (MigFolderType obj in MigFolderTypeColl)
                 {
                     if (obj.RecordStatus == RecordStatus.Modified)
@@ -665,7 +721,7 @@ namespace PLM.IXMEBEX.Utility
 
                         if (cmd.ExecuteNonQuery() > 0)
                         {
-                            obj.RecordStatus = RecordStatus.Actual;
+                            savedRows.Add(obj);
                         }
                     }
                 }
@@ -675,12 +731,22 @@ namespace PLM.IXMEBEX.Utility
                 sqlConnection.Close();
                 sqlConnection = null;
 
+                foreach (MigFolderType obj in savedRows)
+                {
+                    obj.RecordStatus = RecordStatus.Actual;
+                }
+
                 #endregion
 
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
 
             #endregion
@@ -742,6 +808,12 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
             MessageBox.Show("Route System Command list is generated.");
             #endregion
@@ -783,6 +855,11 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
 
             #region Render Data
@@ -834,6 +911,7 @@ namespace PLM.IXMEBEX.Utility
                 // SystemCmdText in the grid therefore makes the update match nothing.
                 sqlCommand = "UPDATE MIG_CORRECT_RT_SYS_CMD SET NEW_SYSTEM_CMD_TEXT = @newSysCmd WHERE ROUTE_ID = @routeId AND STEP_ID = @stepId AND SYSTEM_CMD_TEXT = @sysCmdText ";
 
+                List<MigRouteSystem> savedRows = new List<MigRouteSystem>();
                 foreach (MigRouteSystem obj in MigRouteSysCommandColl)
                 {
                     if (obj.RecordStatus == RecordStatus.Modified)
@@ -847,7 +925,7 @@ namespace PLM.IXMEBEX.Utility
 
                         if (cmd.ExecuteNonQuery() > 0)
                         {
-                            obj.RecordStatus = RecordStatus.Actual;
+                            savedRows.Add(obj);
                         }
                     }
                 }
@@ -857,12 +935,22 @@ namespace PLM.IXMEBEX.Utility
                 sqlConnection.Close();
                 sqlConnection = null;
 
+                foreach (MigRouteSystem obj in savedRows)
+                {
+                    obj.RecordStatus = RecordStatus.Actual;
+                }
+
                 #endregion
 
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
 
             #endregion
@@ -924,6 +1012,12 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
             MessageBox.Show("EO Route System Command list is generated.");
             #endregion
@@ -967,6 +1061,11 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
 
             #region Render Data
@@ -1017,6 +1116,7 @@ namespace PLM.IXMEBEX.Utility
                 // One grid row updates every row with the same EO, route and step.
                 sqlCommand = "UPDATE MIG_CORRECT_EO_RT_SYS_CMD SET NEW_SYSTEM_CMD_TEXT = @newSysCmd WHERE EO_ID = @eoId AND ROUTE_ID = @routeId AND STEP_ID = @stepId ";
 
+                List<MigEORouteSystem> savedRows = new List<MigEORouteSystem>();
                 foreach (MigEORouteSystem obj in MigEORouteSysCommandColl)
                 {
                     if (obj.RecordStatus == RecordStatus.Modified)
@@ -1030,7 +1130,7 @@ namespace PLM.IXMEBEX.Utility
 
                         if (cmd.ExecuteNonQuery() > 0)
                         {
-                            obj.RecordStatus = RecordStatus.Actual;
+                            savedRows.Add(obj);
                         }
                     }
                 }
@@ -1040,12 +1140,22 @@ namespace PLM.IXMEBEX.Utility
                 sqlConnection.Close();
                 sqlConnection = null;
 
+                foreach (MigEORouteSystem obj in savedRows)
+                {
+                    obj.RecordStatus = RecordStatus.Actual;
+                }
+
                 #endregion
 
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
 
             #endregion
@@ -1103,6 +1213,12 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
             MessageBox.Show("Route Step Data list is generated.");
             #endregion
@@ -1147,6 +1263,11 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
 
             #region Render Data

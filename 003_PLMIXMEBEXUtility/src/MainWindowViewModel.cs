@@ -1027,6 +1027,11 @@ namespace PLM.IXMEBEX.Utility
                 // below without writing a file.
                 System.Windows.MessageBox.Show(ex.Message);
             }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
+            }
             if (dbRows.Count <= 0)
             {
                 return;

@@ -19,14 +19,15 @@ namespace PLM.IXMEBEX.Utility
             List<DbRow> lstRow2 = new List<DbRow>();
             List<DbRow> lstRow3 = new List<DbRow>();
 
-            // All three reads share one connection and one ReadCommitted transaction. The
-            // transaction is only committed, because nothing is written.
+            // All three reads share one connection and one Serializable transaction, so rows
+            // cannot be added or removed between them. The transaction is only committed,
+            // because nothing is written.
             sqlConnection = new SqlConnection(DBConnMgr.GetConnectionString(DmDatabaseType.Custom));
 
             try
             {
                 sqlConnection.Open();
-                SqlTransaction sqlTrans = sqlConnection.BeginTransaction(IsolationLevel.ReadCommitted);
+                SqlTransaction sqlTrans = sqlConnection.BeginTransaction(IsolationLevel.Serializable);
 
                 string strSql = string.Empty;
                 // objectType is compared case-insensitively against ITEM, DOC and FOLDER. Any
@@ -187,6 +188,12 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
 
             List<PlmObject> lstPlmObject = new List<PlmObject>();
@@ -304,7 +311,7 @@ namespace PLM.IXMEBEX.Utility
             // Both revision lists come from the same table in a different order, so a mismatch at
             // any index means ZZ_SYSTIME order disagrees with ZZ_ID order. Index i is read from
             // RevisionsListByZZSysTime on the assumption that both lists hold the same number of
-            // rows per key, since the two reads share one ReadCommitted transaction.
+            // rows per key, since the two reads share one Serializable transaction.
             foreach (PlmObject PO in lstPlmObject)
             {
                 for (int i = 0; i < PO.RevisionsListByZZID.Count; i++)
