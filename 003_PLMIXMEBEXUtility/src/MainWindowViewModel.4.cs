@@ -40,6 +40,7 @@ namespace PLM.IXMEBEX.Utility
 
                 // Only rows edited since the last load or save are written; a row counts as saved
                 // only when the UPDATE matched at least one row.
+                var lstSavedObjs = new List<MigRouteStep>();
                 foreach (MigRouteStep obj in MigRouteStepColl)
                 {
                     if (obj.RecordStatus == RecordStatus.NewlyModified)
@@ -52,8 +53,8 @@ namespace PLM.IXMEBEX.Utility
                         sqlComm.CommandType = CommandType.Text;
                         if (sqlComm.ExecuteNonQuery() > 0)
                         {
-                            // Mark the record status as existing, as it is successfully updated in Database...
-                            obj.RecordStatus = RecordStatus.Existing;
+                            // Marked as existing after the commit, as it is successfully updated in Database...
+                            lstSavedObjs.Add(obj);
                         }
                     }
                 }
@@ -61,10 +62,17 @@ namespace PLM.IXMEBEX.Utility
                 sqlTransaction = null;
                 sqlCon.Close();
                 sqlCon = null;
+                foreach (MigRouteStep obj in lstSavedObjs)
+                    obj.RecordStatus = RecordStatus.Existing;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlCon != null)
+                    sqlCon.Close();
             }
         }
 
@@ -108,10 +116,14 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
             }
-            // Shown even after an exception, and also after the user has declined regeneration and
-            // the method has returned early... no: the early return skips it, but an exception
-            // does not.
+            finally
+            {
+                if (sqlCon != null)
+                    sqlCon.Close();
+            }
+            // Shown only after the procedure ran; the early return and an exception both skip it.
             MessageBox.Show($"EO Route Step Data list is generated.");
         }
 
@@ -136,6 +148,11 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlCon != null)
+                    sqlCon.Close();
             }
 
             // The list is cleared even when the query failed, leaving it empty after the error
@@ -175,6 +192,7 @@ namespace PLM.IXMEBEX.Utility
                     "AND ROUTE_ID = @routeId " +
                     "AND STEP_ID = @stepId ";
 
+                var lstSavedObjs = new List<MigEORouteStep>();
                 foreach (MigEORouteStep obj in MigEORouteStepColl)
                 {
                     if (obj.RecordStatus == RecordStatus.NewlyModified)
@@ -190,8 +208,8 @@ namespace PLM.IXMEBEX.Utility
                         sqlComm.CommandType = CommandType.Text;
                         if (sqlComm.ExecuteNonQuery() > 0)
                         {
-                            // Mark the record status as existing, as it is successfully updated in Database...
-                            obj.RecordStatus = RecordStatus.Existing;
+                            // Marked as existing after the commit, as it is successfully updated in Database...
+                            lstSavedObjs.Add(obj);
                         }
                     }
                 }
@@ -199,10 +217,17 @@ namespace PLM.IXMEBEX.Utility
                 sqlTransaction = null;
                 sqlCon.Close();
                 sqlCon = null;
+                foreach (MigEORouteStep obj in lstSavedObjs)
+                    obj.RecordStatus = RecordStatus.Existing;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlCon != null)
+                    sqlCon.Close();
             }
         }
         #endregion - Save-Business Objects-To-DB
@@ -231,6 +256,11 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlCon != null)
+                    sqlCon.Close();
             }
 
             // Cleared and re-initialized before loading, so a failed query leaves only what the
@@ -401,7 +431,17 @@ namespace PLM.IXMEBEX.Utility
             string objType = string.Empty, objName = string.Empty, sqlScript = string.Empty;
 
             SqlConnection sqlConnection = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom));
-            sqlConnection.Open();
+            try
+            {
+                sqlConnection.Open();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                this.IsBusy = false;
+                this.ComponentsProgressInfo = "";
+                return;
+            }
             int count_objDel = 0, count_objFail = 0, compCtr = 0;
             foreach (Component objComponent in this.ComponentsColl)
             {
@@ -492,6 +532,11 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlCon != null)
+                    sqlCon.Close();
             }
             return isMetaDataStored;
         }
@@ -689,10 +734,10 @@ namespace PLM.IXMEBEX.Utility
                         {
                             Directory.CreateDirectory(txtDirName);
                         }
-                        // Written as ASCII, so characters outside that range do not survive the
-                        // export. A record with the same file name as an earlier one overwrites
-                        // its text file.
-                        StreamWriter txtFile = new StreamWriter(txtDirName + fileName + ".txt", false /*append=false*/, System.Text.Encoding.ASCII);
+                        // Written as UTF-8 without a byte-order mark, so ASCII text is unchanged and
+                        // other characters survive the export. A record with the same file name as
+                        // an earlier one overwrites its text file.
+                        StreamWriter txtFile = new StreamWriter(txtDirName + fileName + ".txt", false /*append=false*/, new System.Text.UTF8Encoding(false));
                         txtFile.Write(fileContent);
                         txtFile.Flush();
                         txtFile.Close();
@@ -741,9 +786,14 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
             }
-            // Shown after the catch too, so a failed export still reports success after the error
-            // message.
+            finally
+            {
+                if (sqlCon != null)
+                    sqlCon.Close();
+            }
+            // Shown only after a successful export; a failure returns from the catch.
             MessageBox.Show($"Text data exported successfully to directory:\n{TextDataDirectory}");
         }
         #endregion Export/Import Text data
@@ -770,17 +820,31 @@ namespace PLM.IXMEBEX.Utility
 
             //=========================== Make sure Table MIG_SOURCE_LIST is available ==========================>
             SqlConnection sqlConnection = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom));
-            sqlConnection.Open();
-
-            // Metadata is saved only after the components exist; MIG_SOURCE_LIST is taken as the
-            // sign that Create has run. Returning here leaves IsBusy unset and the connection
-            // open.
-            object counterObj = new SqlCommand("SELECT COUNT(*) FROM sys.objects WHERE type='U' AND name LIKE 'MIG_SOURCE_LIST'", sqlConnection) { CommandTimeout = sqlQueryTimeOut }.ExecuteScalar();
-            int counter = Convert.ToInt32(counterObj);
-            if (counter == 0)
+            try
             {
-                MessageBox.Show(String.Format("Components are not yet created. Perform 'Create' under Components Tab and retry."));
+                sqlConnection.Open();
+
+                // Metadata is saved only after the components exist; MIG_SOURCE_LIST is taken as
+                // the sign that Create has run. Returning here leaves IsBusy unset.
+                object counterObj = new SqlCommand("SELECT COUNT(*) FROM sys.objects WHERE type='U' AND name LIKE 'MIG_SOURCE_LIST'", sqlConnection) { CommandTimeout = sqlQueryTimeOut }.ExecuteScalar();
+                int counter = Convert.ToInt32(counterObj);
+                if (counter == 0)
+                {
+                    MessageBox.Show(String.Format("Components are not yet created. Perform 'Create' under Components Tab and retry."));
+                    return;
+                }
+                sqlConnection.Close();
+                sqlConnection = null;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
                 return;
+            }
+            finally
+            {
+                if (sqlConnection != null)
+                    sqlConnection.Close();
             }
             IsBusy = true;
             //<=========================== Make sure Table MIG_SOURCE_LIST is available ==========================
@@ -886,11 +950,8 @@ namespace PLM.IXMEBEX.Utility
                 sqlComm = new SqlCommand(sql, sqlCon, sqlTransaction);
                 sqlComm.CommandType = CommandType.Text;
                 sqlComm.ExecuteNonQuery();
-                // The deletes are committed on their own before the bulk copy runs, so if the copy
-                // then fails, the Standard or Custom rows of both tables are already gone and are
-                // not restored.
-                sqlTransaction.Commit();
-                sqlTransaction = null;
+                // The deletes are committed together with the bulk copies below, so if a copy
+                // fails, the Standard or Custom rows of both tables are kept.
 
                 #region Save Source Types In bulk using DataTable..
 
@@ -942,15 +1003,22 @@ namespace PLM.IXMEBEX.Utility
 
                 // The column list is passed as one comma-separated string and must name the
                 // DataTable columns in the order they were added above.
-                BulkCopyToDB(sqlCon, dtSourceTypesInfo, "MIG_SOURCE_LIST", "TYPE,TYPE_NAME,DESCRIPTION,COMMENTS");
-                BulkCopyToDB(sqlCon, dtSourceTypeValuesInfo, "MIG_SOURCE_LIST_VALUES", "TYPE,TYPE_NAME,VALUE_ID,DESCRIPTION");
+                BulkCopyToDB(sqlCon, sqlTransaction, dtSourceTypesInfo, "MIG_SOURCE_LIST", "TYPE,TYPE_NAME,DESCRIPTION,COMMENTS");
+                BulkCopyToDB(sqlCon, sqlTransaction, dtSourceTypeValuesInfo, "MIG_SOURCE_LIST_VALUES", "TYPE,TYPE_NAME,VALUE_ID,DESCRIPTION");
                 #endregion Save Source Types In bulk using DataTable..
+                sqlTransaction.Commit();
+                sqlTransaction = null;
                 sqlCon.Close();
                 sqlCon = null;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (sqlCon != null)
+                    sqlCon.Close();
             }
         }
 

@@ -33,10 +33,8 @@ namespace PLM.IXMEBEX.Utility
             {
                 connection.Open();
 
-                // The two DELETE statements run in one transaction, so either both TYPE partitions
-                // are cleared or neither is. The transaction is committed before any bulk copy.
-                // SqlBulkCopy built on a connection with a pending, unassigned transaction throws,
-                // and BulkCopyToDB does not pass one.
+                // The two DELETE statements and the bulk copies run in one transaction, so either
+                // both TYPE partitions are replaced or neither is changed.
                 SqlTransaction transaction = connection.BeginTransaction(IsolationLevel.ReadCommitted);
 
                 string SqlCmd = string.Empty;
@@ -60,9 +58,6 @@ namespace PLM.IXMEBEX.Utility
                 cmd = new SqlCommand(SqlCmd, connection, transaction);
                 cmd.CommandType = CommandType.Text;
                 cmd.ExecuteNonQuery();
-
-                transaction.Commit();
-                transaction = null;
 
 
                 DataTable sourceTablesDataTable = new DataTable();
@@ -131,17 +126,24 @@ namespace PLM.IXMEBEX.Utility
                 }
                 // Table rows are copied before field rows. Columns are mapped by name, so each
                 // list must match both the DataTable column names and the destination columns.
-                BulkCopyToDB(connection, sourceTablesDataTable, "MIG_SOURCE_TABLE", "TYPE,NAME,DESCRIPTION,COMMENTS");
-                BulkCopyToDB(connection, sourceTableFldsDataTable, "MIG_SOURCE_TABLE_FIELD", "TYPE,TABLE_NAME,NAME,DESCRIPTION,DATA_TYPE,CHAR_MAX_LENGTH,ATTR_TYPE,UDTP_REF,COMMENTS");
+                BulkCopyToDB(connection, transaction, sourceTablesDataTable, "MIG_SOURCE_TABLE", "TYPE,NAME,DESCRIPTION,COMMENTS");
+                BulkCopyToDB(connection, transaction, sourceTableFldsDataTable, "MIG_SOURCE_TABLE_FIELD", "TYPE,TABLE_NAME,NAME,DESCRIPTION,DATA_TYPE,CHAR_MAX_LENGTH,ATTR_TYPE,UDTP_REF,COMMENTS");
 
+                transaction.Commit();
+                transaction = null;
                 connection.Close();
                 connection = null;
             }
             catch (Exception oError)
             {
-                // Any failure, including one in the bulk copies after the deletes were committed,
-                // is only shown to the user. Nothing is rethrown to the caller.
+                // Any failure, including one in the bulk copies, leaves the deletes uncommitted
+                // and is only shown to the user. Nothing is rethrown to the caller.
                 MessageBox.Show(oError.Message);
+            }
+            finally
+            {
+                if (connection != null)
+                    connection.Close();
             }
         }
 
@@ -188,9 +190,6 @@ namespace PLM.IXMEBEX.Utility
                 cmd.CommandType = CommandType.Text;
                 cmd.ExecuteNonQuery();
 
-                transaction.Commit();
-                transaction = null;
-
                 // This TYPE string must match the literals in the DELETE statements above.
                 string type = collectionType.ToString();
 
@@ -224,16 +223,23 @@ namespace PLM.IXMEBEX.Utility
                         targetListValuesDataTable.Rows.Add(valueRow);
                     }
                 }
-                BulkCopyToDB(connection, targetListTypesDataTable, "MIG_TARGET_LIST_TYPES", "TYPE,NAME");
-                BulkCopyToDB(connection, targetListValuesDataTable, "MIG_TARGET_LIST_VALUES", 
+                BulkCopyToDB(connection, transaction, targetListTypesDataTable, "MIG_TARGET_LIST_TYPES", "TYPE,NAME");
+                BulkCopyToDB(connection, transaction, targetListValuesDataTable, "MIG_TARGET_LIST_VALUES", 
                     "TYPE,DOMAIN_NAME,CONSTANT_ID,CONSTANT_NAME,CONSTANT_DESC");
 
+                transaction.Commit();
+                transaction = null;
                 connection.Close();
                 connection = null;
             }
             catch (Exception oError)
             {
                 MessageBox.Show(oError.Message);
+            }
+            finally
+            {
+                if (connection != null)
+                    connection.Close();
             }
         }
 
@@ -278,9 +284,6 @@ namespace PLM.IXMEBEX.Utility
                 cmd = new SqlCommand(SqlCmd, connection, transaction);
                 cmd.CommandType = CommandType.Text;
                 cmd.ExecuteNonQuery();
-
-                transaction.Commit();
-                transaction = null;
 
                 DataTable targetTablesDataTable = new DataTable();
                 targetTablesDataTable.Columns.Add(new DataColumn("TYPE", typeof(string)));
@@ -348,16 +351,23 @@ namespace PLM.IXMEBEX.Utility
                         targetTableFldsDataTable.Rows.Add(fldRow);
                     }
                 }
-                BulkCopyToDB(connection, targetTablesDataTable, "MIG_TARGET_TABLE", "TYPE,NAME,DESCRIPTION,COMMENTS");
-                BulkCopyToDB(connection, targetTableFldsDataTable, "MIG_TARGET_TABLE_FIELD", 
+                BulkCopyToDB(connection, transaction, targetTablesDataTable, "MIG_TARGET_TABLE", "TYPE,NAME,DESCRIPTION,COMMENTS");
+                BulkCopyToDB(connection, transaction, targetTableFldsDataTable, "MIG_TARGET_TABLE_FIELD", 
                     "TYPE,TABLE_NAME,NAME,DESCRIPTION,DOMAIN,DBTYPE,DEFAULT_VALUE,COMMENTS");
 
+                transaction.Commit();
+                transaction = null;
                 connection.Close();
                 connection = null;
             }
             catch (Exception oError)
             {
                 MessageBox.Show(oError.Message);
+            }
+            finally
+            {
+                if (connection != null)
+                    connection.Close();
             }
         }
 
@@ -403,9 +413,6 @@ namespace PLM.IXMEBEX.Utility
                 cmd.CommandType = CommandType.Text;
                 cmd.ExecuteNonQuery();
 
-                transaction.Commit();
-                transaction = null;
-
                 DataTable listTypesMappingDataTable = new DataTable();
                 listTypesMappingDataTable.Columns.Add(new DataColumn("TYPE", typeof(string)));
                 listTypesMappingDataTable.Columns.Add(new DataColumn("SRC_TYPE_NAME", typeof(string)));
@@ -448,17 +455,24 @@ namespace PLM.IXMEBEX.Utility
                         listValuesMappingRawDataTable.Rows.Add(valueRow);
                     }
                 }
-                BulkCopyToDB(connection, listTypesMappingDataTable, "MIG_LIST_TYPES_MAPPING", 
+                BulkCopyToDB(connection, transaction, listTypesMappingDataTable, "MIG_LIST_TYPES_MAPPING", 
                     "TYPE,SRC_TYPE_NAME,TAR_DOMAIN_NAME,SCRIPT_NAME,FUNCTION_NAME");
-                BulkCopyToDB(connection, listValuesMappingRawDataTable, "MIG_LIST_VALUES_MAPPING", 
+                BulkCopyToDB(connection, transaction, listValuesMappingRawDataTable, "MIG_LIST_VALUES_MAPPING", 
                     "TYPE,SRC_TYPE_NAME,TAR_DOMAIN_NAME,SCRIPT_NAME,FUNCTION_NAME,SRC_LIST_VALUE_ID,TAR_ENUM_CONSTANT_ID");
 
+                transaction.Commit();
+                transaction = null;
                 connection.Close();
                 connection = null;
             }
             catch (Exception oError)
             {
                 MessageBox.Show(oError.Message);
+            }
+            finally
+            {
+                if (connection != null)
+                    connection.Close();
             }
         }
 
@@ -503,9 +517,6 @@ namespace PLM.IXMEBEX.Utility
                 cmd = new SqlCommand(SqlCmd, connection, transaction);
                 cmd.CommandType = CommandType.Text;
                 cmd.ExecuteNonQuery();
-
-                transaction.Commit();
-                transaction = null;
 
                 DataTable tabMappingDataTable = new DataTable();
                 tabMappingDataTable.Columns.Add(new DataColumn("TYPE", typeof(string)));
@@ -556,17 +567,24 @@ namespace PLM.IXMEBEX.Utility
                         }
                     }
                 }
-                BulkCopyToDB(connection, tabMappingDataTable, "MIG_PROV_TABLE_MAPPING", 
+                BulkCopyToDB(connection, transaction, tabMappingDataTable, "MIG_PROV_TABLE_MAPPING", 
                     "TYPE,TAR_TABLE_NAME,SRC_BASE_TBL_NAME,MIGRATED,COMPLETED,COMPLEXITY,COMMENTS");
-                BulkCopyToDB(connection, fieldMappingDataTable, "MIG_PROV_TABLE_FIELD_MAPPING", 
+                BulkCopyToDB(connection, transaction, fieldMappingDataTable, "MIG_PROV_TABLE_FIELD_MAPPING", 
                     "TYPE,TAR_TABLE_NAME,TAR_FIELD_NAME,SRC_BASE_TBL_NAME,SRC_BASE_FIELD_NAME");
 
+                transaction.Commit();
+                transaction = null;
                 connection.Close();
                 connection = null;
             }
             catch (Exception oError)
             {
                 MessageBox.Show(oError.Message);
+            }
+            finally
+            {
+                if (connection != null)
+                    connection.Close();
             }
         }
 
@@ -611,9 +629,6 @@ namespace PLM.IXMEBEX.Utility
                 cmd.CommandType = CommandType.Text;
                 cmd.ExecuteNonQuery();
 
-                transaction.Commit();
-                transaction = null;
-
                 DataTable descNamesDataTable = new DataTable();
                 descNamesDataTable.Columns.Add(new DataColumn("TYPE", typeof(string)));
                 descNamesDataTable.Columns.Add(new DataColumn("TABLE", typeof(string)));
@@ -640,9 +655,11 @@ namespace PLM.IXMEBEX.Utility
                     descNamesRow["FIELD_DESCRIPTION"] = Convert.ToString(row["Field_Description"]);
                     descNamesDataTable.Rows.Add(descNamesRow);
                 }
-                BulkCopyToDB(connection, descNamesDataTable, "MIG_MAPPING_RULES_META", 
+                BulkCopyToDB(connection, transaction, descNamesDataTable, "MIG_MAPPING_RULES_META", 
                     "TYPE,TABLE,FIELD,DESCRIPTIVE_NAME,TABLE_DESCRIPTION,FIELD_DESCRIPTION");
 
+                transaction.Commit();
+                transaction = null;
                 connection.Close();
                 connection = null;
             }
@@ -650,19 +667,24 @@ namespace PLM.IXMEBEX.Utility
             {
                 MessageBox.Show(oError.Message);
             }
+            finally
+            {
+                if (connection != null)
+                    connection.Close();
+            }
         }
 
         /// <summary>
-        /// Copies every row of tbl into TableName with no transaction, mapping each listed column
+        /// Copies every row of tbl into TableName within transaction, mapping each listed column
         /// to the same-named destination column. Spaces are stripped from the list, so "TYPE, NAME"
         /// works.
         /// </summary>
-        private void BulkCopyToDB(SqlConnection connection, DataTable tbl, string TableName, string ColumnNames)
+        private void BulkCopyToDB(SqlConnection connection, SqlTransaction transaction, DataTable tbl, string TableName, string ColumnNames)
         {
             try
             {
                 //Transfer data.  
-                SqlBulkCopy sqlBulkCopy = new SqlBulkCopy(connection);                  //Bulk copy object  
+                SqlBulkCopy sqlBulkCopy = new SqlBulkCopy(connection, SqlBulkCopyOptions.Default, transaction);                  //Bulk copy object  
                 sqlBulkCopy.DestinationTableName = TableName;                               //Destination table name.  
 
                 //Mapping  
