@@ -46,6 +46,12 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (cnn != null)
+                    cnn.Close();
             }
 
             // The file depends on SYNC_RULES having rows. MIG_SYNC_RULES rows alone never produce
@@ -154,8 +160,14 @@ namespace PLM.IXMEBEX.Utility
                 // The file is overwritten, not appended, and is written as UTF-16
                 // (Encoding.Unicode), so the XML declaration reports utf-16.
                 StreamWriter streamWriter = new StreamWriter(exportFilePath, false, System.Text.Encoding.Unicode);
-                syncRulesElement.Save(streamWriter, SaveOptions.None);
-                streamWriter.Close();
+                try
+                {
+                    syncRulesElement.Save(streamWriter, SaveOptions.None);
+                }
+                finally
+                {
+                    streamWriter.Close();
+                }
                 streamWriter = null;
             }
 
@@ -205,6 +217,12 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (cnn != null)
+                    cnn.Close();
             }
 
             MessageBox.Show("Security Rules generated.");
@@ -238,6 +256,11 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex) 
             { 
                 MessageBox.Show(ex.Message); 
+            }
+            finally
+            {
+                if (cnn != null)
+                    cnn.Close();
             }
 
             // The collections are cleared even when the queries failed. In that case the row lists
@@ -399,11 +422,12 @@ namespace PLM.IXMEBEX.Utility
                                  " AND cnum = @cnum ";
 
                 List<MigSecurityRuleCondition> deletedItems = new List<MigSecurityRuleCondition>();
+                List<MigSecurityRuleCondition> savedItems = new List<MigSecurityRuleCondition>();
 
                 foreach (MigSecurityRuleCondition migSecurityRuleCondition in MigSecRulesConditionColl)
                 {
-                    // Deletes run in a separate pass before inserts and updates. Rows removed from
-                    // the collection are then not revisited by the second loop.
+                    // Deletes run in a separate pass before inserts and updates. Deleted rows stay
+                    // in the collection until the commit and are skipped by the second loop.
                     sqlQuery = sqlQueryDelete;
                     if (migSecurityRuleCondition.RecordStatus == RecordStatus.Deleted)
                     {
@@ -417,22 +441,12 @@ namespace PLM.IXMEBEX.Utility
                         insertCommand.CommandType = CommandType.Text;
                         insertCommand.ExecuteNonQuery();
 
-                        // The status is reset before the item is dropped from the collection. A
-                        // reference held elsewhere then no longer reports a pending delete.
-                        migSecurityRuleCondition.RecordStatus = RecordStatus.NotModified;
                         deletedItems.Add(migSecurityRuleCondition);
                     }
                 }
-                // Removal is deferred to this second loop because removing items from
-                // MigSecRulesConditionColl inside its own foreach would throw
-                // InvalidOperationException.
-                foreach (MigSecurityRuleCondition migSecurityRuleCondition in deletedItems)
-                {
-                    MigSecRulesConditionColl.Remove(migSecurityRuleCondition);
-                }
 
                 // Only New and Modified rows produce a command. NotModified rows are
-                // skipped, and so are rows just reset after deletion.
+                // skipped, and so are rows marked Deleted.
                 foreach (MigSecurityRuleCondition migSecurityRuleCondition in MigSecRulesConditionColl)
                 {
                     if (migSecurityRuleCondition.RecordStatus == RecordStatus.New)
@@ -470,19 +484,38 @@ namespace PLM.IXMEBEX.Utility
                     insertCommand.CommandType = CommandType.Text;
                     insertCommand.ExecuteNonQuery();
 
-                    // Resetting to NotModified after each statement means a second save sends
-                    // nothing for this row. If a later row fails, rows already reset are not
-                    // rolled back in memory, even though the transaction is never committed.
-                    migSecurityRuleCondition.RecordStatus = RecordStatus.NotModified;
+                    // The row is reset to NotModified only after the commit below, so a failed
+                    // save leaves it pending and a second save sends it again.
+                    savedItems.Add(migSecurityRuleCondition);
                 }
                 trans.Commit();
                 trans = null;
                 cnn.Close();
                 cnn = null;
+
+                // The status is reset before the item is dropped from the collection. A
+                // reference held elsewhere then no longer reports a pending delete.
+                // Removal is deferred to this loop because removing items from
+                // MigSecRulesConditionColl inside its own foreach would throw
+                // InvalidOperationException.
+                foreach (MigSecurityRuleCondition migSecurityRuleCondition in deletedItems)
+                {
+                    migSecurityRuleCondition.RecordStatus = RecordStatus.NotModified;
+                    MigSecRulesConditionColl.Remove(migSecurityRuleCondition);
+                }
+                foreach (MigSecurityRuleCondition migSecurityRuleCondition in savedItems)
+                {
+                    migSecurityRuleCondition.RecordStatus = RecordStatus.NotModified;
+                }
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (cnn != null)
+                    cnn.Close();
             }
         }
 
@@ -516,10 +549,16 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (cnn != null)
+                    cnn.Close();
             }
 
-            // The file is written only when SEC_RULES returned rows. With no rules, or after a
-            // failed query, no file is written, yet the message below still names the path.
+            // The file is written only when SEC_RULES returned rows. With no rules no file is
+            // written, yet the message below still names the path.
             if (secRulesRowsList.Count > 0)
             {
                 XElement secRulesElement = new XElement("SecRules");
@@ -614,8 +653,14 @@ namespace PLM.IXMEBEX.Utility
                 }
 
                 StreamWriter streamWriter = new StreamWriter(exportFilePath, false, System.Text.Encoding.Unicode);
-                secRulesElement.Save(streamWriter, SaveOptions.None);
-                streamWriter.Close();
+                try
+                {
+                    secRulesElement.Save(streamWriter, SaveOptions.None);
+                }
+                finally
+                {
+                    streamWriter.Close();
+                }
                 streamWriter = null;
             }
 
@@ -971,6 +1016,12 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
+            }
+            finally
+            {
+                if (cnn != null)
+                    cnn.Close();
             }
 
             MessageBox.Show("Vaults information generated.");

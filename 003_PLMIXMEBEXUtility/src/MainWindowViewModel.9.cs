@@ -50,6 +50,11 @@ GetActiveProjectConnection = null;
 }
 catch (Exception ex)
 { MessageBox.Show(ex.Message); }
+finally
+{
+if (GetActiveProjectConnection != null)
+	GetActiveProjectConnection.Close();
+}
 }
 // This runs even after a failed query, so the list is emptied rather than left holding the
 // previous sites.
@@ -233,16 +238,25 @@ foreach (var Thumbnail in Thumbnails)
 }
 // Passing false replaces any existing file. The XML is written as UTF-16.
 StreamWriter writer = new StreamWriter(Filename, false, Encoding.Unicode);
+try
+{
 databaseNode.Save(writer, System.Xml.Linq.SaveOptions.None);
+}
+finally
+{
 writer.Close();
+}
 writer = null;
 }
 catch (Exception ex)
 {
 MessageBox.Show(ex.Message);
+return;
 }
+finally
+{
 GetActiveProjectConnection.Close();
-// This message is shown even when the try block above reported an error.
+}
 MessageBox.Show("Thumbnails Images exported successfully to directory:\n" + ThumbnailImagesDirectory + "\n" + string.Format("Saved the file {0} successfully.", Filename));
 		}
 /// <summary>
@@ -280,9 +294,13 @@ GetActiveProjectConnection.Close();
 GetActiveProjectConnection = null;
 }
 catch (Exception ex)
-{ MessageBox.Show(ex.Message); }
+{ MessageBox.Show(ex.Message); return; }
+finally
+{
+if (GetActiveProjectConnection != null)
+	GetActiveProjectConnection.Close();
 }
-// This message is shown even after an error has been reported.
+}
 MessageBox.Show("Settings information generated.");
 }
 		/// <summary>
@@ -311,6 +329,11 @@ GetActiveProjectConnection = null;
 }
 catch (Exception ex)
 { MessageBox.Show(ex.Message); }
+finally
+{
+if (GetActiveProjectConnection != null)
+	GetActiveProjectConnection.Close();
+}
 }
 MigSettingsColl.Clear();
 foreach (var row in DBInfoRows)
@@ -371,6 +394,11 @@ foreach (MigSetting item in savedItems)
 }
 catch (Exception ex)
 { MessageBox.Show(ex.Message); }
+finally
+{
+if (GetActiveProjectConnection != null)
+	GetActiveProjectConnection.Close();
+}
 }
 		public void ReadDataDump()
 {
@@ -412,7 +440,12 @@ writer = null;
                     GetActiveProjectConnection = null;
                 }
                 catch (Exception ex)
-                { MessageBox.Show(ex.Message); }
+                { MessageBox.Show(ex.Message); return; }
+                finally
+                {
+                    if (GetActiveProjectConnection != null)
+                        GetActiveProjectConnection.Close();
+                }
             }
 
             StringBuilder builder = new StringBuilder();
