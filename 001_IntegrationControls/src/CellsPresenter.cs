@@ -525,9 +525,9 @@ namespace Integration.Controls
         /// <param name="finalSize">The size allocated to this Panel.</param>
         protected override Size ArrangeOverride(Size finalSize)
         {
-            // Cells are placed in three groups. Status columns go at x 0. Frozen columns are
-            // placed one after another from the left. Scrolling columns are placed at their
-            // unscrolled position minus HorizontalOffset.
+            // Cells are placed in three groups. Status and frozen columns are placed one after
+            // another from the left. Scrolling columns are placed at their unscrolled position
+            // minus HorizontalOffset.
             if (CelldataColl.Count == 0)
                 return base.ArrangeOverride(finalSize);
 
@@ -545,11 +545,9 @@ namespace Integration.Controls
                 {
                     Cell cell = cellData.Cell;
 
-                    // Status columns are always placed at x 0, whatever their position in the
-                    // column order.
                     if (cell.Column is TableRowStatusColumn)
                     {
-                        Rect rect = new Rect(0, 0, cWidth, DesiredCellsHeight);
+                        Rect rect = new Rect(nXPosition, 0, cWidth, DesiredCellsHeight);
                         cell.Arrange(rect);
 
                         nXPosition += cWidth;

@@ -74,9 +74,9 @@ namespace Integration.Controls
                     Size infinitSize = new Size(double.PositiveInfinity, double.PositiveInfinity);
                     headerCell.Measure(infinitSize);
 
-                    // Floored so that the summed widths stay whole pixels. For example, a header
-                    // that measures 87.6 gets width 87.
-                    col.DesiredCellsWidth = Math.Floor(headerCell.DesiredSize.Width);
+                    // Rounded up so that the summed widths stay whole pixels and the content fits.
+                    // For example, a header that measures 87.6 gets width 88.
+                    col.DesiredCellsWidth = Math.Ceiling(headerCell.DesiredSize.Width);
                 }
             }
         }
@@ -280,8 +280,8 @@ namespace Integration.Controls
                 {
                     if (Children.IndexOf(hc) != -1)
                     {
-                        // Every row-status column is placed at x=0.
-                        Rect rect = new Rect(0, 0, col.DesiredCellsWidth, DesiredCellsHeight);
+                        // Row-status columns are placed one after another from the left.
+                        Rect rect = new Rect(fixedWidth, 0, col.DesiredCellsWidth, DesiredCellsHeight);
                         hc.Arrange(rect);
                     }
                     fixedWidth += col.DesiredCellsWidth;

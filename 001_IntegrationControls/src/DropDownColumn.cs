@@ -375,9 +375,9 @@ namespace Integration.Controls
             if (bindingExpr != null && bindingExpr.ParentBinding.Mode == BindingMode.TwoWay)
             {
                 bindingExpr.UpdateSource();
-                // NewValue is taken from the drop-down's text box, which is the displayed text,
-                // not SelectedValue; the two can differ when display and value members differ.
-                cell.NewValue = ddl.ddlTextBox.Text;
+                // NewValue is the SelectedValue written to the source, not the displayed text;
+                // the two can differ when display and value members differ.
+                cell.NewValue = ddl.SelectedValue;
             }
         }
 

@@ -495,10 +495,8 @@ namespace Integration.Controls
             if (this._shiftPopupBar == null)
             {
                 BuildShiftPopupBar();
-                // The marker's vertical offset is set only when it is first built, so it keeps the
-                // screen Y position of the first drag.
-                this._shiftPopupBar.VerticalOffset = this._shiftPopUpInitialMargin.Top;
             }
+            this._shiftPopupBar.VerticalOffset = this._shiftPopUpInitialMargin.Top;
             this._shiftPopup.HorizontalOffset = this._shiftPopUpInitialMargin.Left;
             this._shiftPopup.VerticalOffset = this._shiftPopUpInitialMargin.Top;
         }
@@ -835,11 +833,13 @@ namespace Integration.Controls
         private int GetPlacementIndex(MouseEventArgs e)
         {
             // Returns the column index to insert before, Count for after the last column, or -1
-            // when the pointer is over no visible header. A pointer in the right half of a header
-            // counts as after that column.
+            // when the pointer is over no visible header or the index lies before or among the
+            // row status and frozen columns. A pointer in the right half of a header counts as
+            // after that column.
             var point1 = e.GetPosition(null);
             double desiredWidthOfFrozenColumns = 0;
             int frozenIndex = 0;
+            int fixedColumnsCount = 0;
             // Sums the widths of the row status column and the frozen columns. These stay in place
             // while scrolling, so the scrollable area begins after them.
             foreach (var column in this.Table.Columns)
@@ -847,12 +847,14 @@ namespace Integration.Controls
                 if (column as TableRowStatusColumn != null)
                 {// the row state column is always visible and not horizontaly scrolled, as well as the frozen cols
                     desiredWidthOfFrozenColumns += column.DesiredCellsWidth;
+                    fixedColumnsCount++;
                     continue;
                 }
                 if (frozenIndex >= this.Table.FrozenColumnsCount)
                     break;
                 desiredWidthOfFrozenColumns += column.DesiredCellsWidth;
                 frozenIndex++;
+                fixedColumnsCount++;
             }
 
             var scrollableWidth = this.Table.RowsPresenter.ActualWidth;
@@ -918,12 +920,20 @@ namespace Integration.Controls
                 }
                 desiredScrollablCellWidth += column.DesiredCellsWidth;
             }
+            if (outputIndex < fixedColumnsCount)
+            {
+                outputIndex = -1;
+            }
             return outputIndex;
         }
 
         private void HeaderCell_LostMouseCapture(object sender, MouseEventArgs e)
         {
             this._isHeaderCellMouseCaptured = false;
+            if (this._shiftPopup != null)
+                this._shiftPopup.IsOpen = false;
+            if (this._shiftPopupBar != null)
+                this._shiftPopupBar.IsOpen = false;
         }
 
         private void BuildShiftPopup()

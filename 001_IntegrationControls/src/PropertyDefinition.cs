@@ -32,7 +32,7 @@ namespace Integration.Controls
         public PropertyDefinition()
         {
             // Added child definitions reach Children only through this handler, which watches the
-            // collection created with the field.
+            // collection created with the field and moves to any collection set through Items.
             _items.CollectionChanged += new NotifyCollectionChangedEventHandler(OnItemsCollectionChanged);
         }
         #endregion
@@ -146,9 +146,15 @@ namespace Integration.Controls
         public ObservableCollection<PropertyDefinition> Items
         {
             get { return _items; }
-            // Replacing the collection here leaves the constructor's CollectionChanged handler
-            // attached to the previous instance.
-            set { _items = value; }
+            // The CollectionChanged handler moves from the previous collection to the new one.
+            set
+            {
+                if (_items != null)
+                    _items.CollectionChanged -= OnItemsCollectionChanged;
+                _items = value;
+                if (_items != null)
+                    _items.CollectionChanged += new NotifyCollectionChangedEventHandler(OnItemsCollectionChanged);
+            }
         }
         /// <summary>
         /// The child collection is a combination of "child" PropertyDefinitions, and "child"

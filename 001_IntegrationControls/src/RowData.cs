@@ -413,9 +413,9 @@ namespace Integration.Controls
         {
             if (e.Action == NotifyCollectionChangedAction.Add)
             {
-                // An index at or past the end means an append; otherwise the new rows are inserted
-                // one after another from NewStartingIndex.
-                bool append = e.NewStartingIndex >= Children.Count;
+                // An index at or past the end, or -1 when no position is known, means an append;
+                // otherwise the new rows are inserted one after another from NewStartingIndex.
+                bool append = e.NewStartingIndex >= Children.Count || e.NewStartingIndex < 0;
                 int position = e.NewStartingIndex;
                 foreach (var newitem in e.NewItems)
                 {
@@ -477,15 +477,23 @@ namespace Integration.Controls
                     replacement.BuildChildrenData();
                 }
             }
+            else if (e.Action == NotifyCollectionChangedAction.Move)
+            {
+                // The moved rows keep their state and are put back at the new index.
+                var moved = Children.GetRange(e.OldStartingIndex, e.OldItems.Count);
+                Children.RemoveRange(e.OldStartingIndex, e.OldItems.Count);
+                Children.InsertRange(e.NewStartingIndex, moved);
+            }
             else if (e.Action == NotifyCollectionChangedAction.Reset)
             {
-                // Reset gives no item lists, so all child rows are dropped and none are rebuilt
-                // here.
+                // Reset gives no item lists, so all child rows are dropped and built again from
+                // the item's collection.
                 foreach (var child in Children)
                 {
                     child.Dispose();
                 }
                 Children.Clear();
+                BuildChildrenData();
             }
 
             // Any change to the collection triggers a redraw of the owning table. Sorted and

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -30,8 +31,9 @@ namespace Integration.Controls
             FrameworkElement element = Children[0] as FrameworkElement;
 
             // The details start at the width of the first column's cells, so they line up past the
-            // hierarchy column.
-            Rect rect = new Rect(OwningTable.Columns[0].DesiredCellsWidth, 0, finalSize.Width, finalSize.Height);
+            // hierarchy column, and take the rest of the width.
+            double left = OwningTable.Columns[0].DesiredCellsWidth;
+            Rect rect = new Rect(left, 0, Math.Max(0, finalSize.Width - left), finalSize.Height);
 
             element.Arrange(rect);
 

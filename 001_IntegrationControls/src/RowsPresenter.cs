@@ -711,10 +711,10 @@ namespace Integration.Controls
                 Rect bounds = new Rect(0, cur_y, width, rowit.DesiredSize.Height);
                 rowit.Arrange(bounds);
 
-                // Every row is clipped to the panel's bounds so a row that is partly scrolled out
-                // does not draw outside the panel.
+                // Every row is clipped to the panel's bounds, given in the row's own coordinates,
+                // so a row that is partly scrolled out does not draw outside the panel.
                 RectangleGeometry hider = new RectangleGeometry();
-                hider.Rect = new Rect(0, 0, finalSize.Width, finalSize.Height);
+                hider.Rect = new Rect(0, -cur_y, finalSize.Width, finalSize.Height);
                 rowit.Clip = hider;
 
                 // If the current row lies above the offset it stays realized but gets an empty

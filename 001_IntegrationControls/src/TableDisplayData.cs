@@ -18,11 +18,16 @@ namespace Integration.Controls
         private IEnumerable<object> _itemsSource = null;
 
         /// <summary>
-        /// Disposes every top-level row and empties the list. The source is left as it is, so a
-        /// later collection change can still reach this instance.
+        /// Detaches from the source, drops it, disposes every top-level row and empties the list.
         /// </summary>
         public void Dispose()
         {
+            if ((_itemsSource as INotifyCollectionChanged) != null)
+            {
+                (_itemsSource as INotifyCollectionChanged).CollectionChanged -= OnItemsSource_CollectionChanged;
+            }
+            _itemsSource = null;
+
             foreach (var rd in InternalList)
             {
                 rd.Dispose();
@@ -103,9 +108,9 @@ namespace Integration.Controls
             // InternalList.
             if (e.Action == NotifyCollectionChangedAction.Add)
             {
-                // An index at or past the end appends the rows. An index of -1, which is sent when
-                // no position is known, falls into the insert branch below.
-                if (e.NewStartingIndex >= InternalList.Count)
+                // An index at or past the end appends the rows, as does an index of -1, which is
+                // sent when no position is known.
+                if (e.NewStartingIndex >= InternalList.Count || e.NewStartingIndex < 0)
                 {
                     foreach (object dt in e.NewItems)
                     {
@@ -194,6 +199,13 @@ namespace Integration.Controls
                     }
                 }
             }
+            else if (e.Action == NotifyCollectionChangedAction.Move)
+            {
+                // The moved rows keep their state and are put back at the new index.
+                var moved = InternalList.GetRange(e.OldStartingIndex, e.OldItems.Count);
+                InternalList.RemoveRange(e.OldStartingIndex, e.OldItems.Count);
+                InternalList.InsertRange(e.NewStartingIndex, moved);
+            }
             else if (e.Action == NotifyCollectionChangedAction.Reset)
             {
                 //lets refresh our rows
@@ -202,6 +214,18 @@ namespace Integration.Controls
                     rd.Dispose();
                 }
                 InternalList.Clear();
+
+                // Reset gives no item lists, so the rows are built again from the source.
+                foreach (object dt in _itemsSource)
+                {
+                    var r = new RowData(this);
+                    r.DataItem = dt;
+                    r.SetIsExpandedFlag();
+                    r.AttachEvents();
+                    InternalList.Add(r);
+
+                    r.BuildChildrenData();
+                }
             }
 
             // Every change triggers a new measure of the presenter, so the shown rows follow the
