@@ -853,53 +853,56 @@ namespace PLM.IXMEBEX.Utility
             collectionType = CollectionType.Standard;
             // The Standard set is written first, then the Custom set, each through the same seven
             // steps; every step opens its own connection and shows its own errors, so a failed
-            // step does not stop the ones after it.
-            SaveSourceListTypesToDB(databaseType, collectionType);
+            // step does not stop the ones after it, and the end reports success only when none
+            // failed.
+            bool saved = true;
+            saved &= SaveSourceListTypesToDB(databaseType, collectionType);
 
             //Import Standard Source Tables Information to DB
-            SaveSourceTablesInformationToDB(databaseType, collectionType);
+            saved &= SaveSourceTablesInformationToDB(databaseType, collectionType);
 
             //Import Standard target List Types to DB
-            SaveTargetListTypesToDB(databaseType, collectionType);
+            saved &= SaveTargetListTypesToDB(databaseType, collectionType);
 
             //Import Standard target Tables Information to  DB
-            SaveTargetTablesInformationToDB(databaseType, collectionType);
+            saved &= SaveTargetTablesInformationToDB(databaseType, collectionType);
 
             //Import Standard list types Mappings to DB
-            SaveListTypesMappingToDB(databaseType, collectionType);
+            saved &= SaveListTypesMappingToDB(databaseType, collectionType);
 
             //Import Standard Tables Mappings to DB
-            SaveProvisionalTablesMappingToDB(databaseType, collectionType);
+            saved &= SaveProvisionalTablesMappingToDB(databaseType, collectionType);
 
             //Import Standard Descriptive Names Info to DB
-            SaveDescripitiveNamesInfoToDB(databaseType, collectionType);
+            saved &= SaveDescripitiveNamesInfoToDB(databaseType, collectionType);
 
             //Custom Collection Type
             collectionType = CollectionType.Custom;
 
             //Import Custom Source List Types to DB
-            SaveSourceListTypesToDB(databaseType, collectionType);
+            saved &= SaveSourceListTypesToDB(databaseType, collectionType);
 
             //Import Custom Source Tables Information to DB
-            SaveSourceTablesInformationToDB(databaseType, collectionType);
+            saved &= SaveSourceTablesInformationToDB(databaseType, collectionType);
 
             //Import Custom target List Types to DB
-            SaveTargetListTypesToDB(databaseType, collectionType);
+            saved &= SaveTargetListTypesToDB(databaseType, collectionType);
 
             //Import Custom target Tables Information to  DB
-            SaveTargetTablesInformationToDB(databaseType, collectionType);
+            saved &= SaveTargetTablesInformationToDB(databaseType, collectionType);
 
             //Import Custom list types Mappings to DB
-            SaveListTypesMappingToDB(databaseType, collectionType);
+            saved &= SaveListTypesMappingToDB(databaseType, collectionType);
 
             //Import Custom Tables Mappings to DB
-            SaveProvisionalTablesMappingToDB(databaseType, collectionType);
+            saved &= SaveProvisionalTablesMappingToDB(databaseType, collectionType);
 
             //Import Custom Descriptive Names Info to DB
-            SaveDescripitiveNamesInfoToDB(databaseType, collectionType);
+            saved &= SaveDescripitiveNamesInfoToDB(databaseType, collectionType);
 
             IsBusy = false;
-            MessageBox.Show(String.Format("Metadata saved to Database sucessfully."));
+            if (saved)
+                MessageBox.Show(String.Format("Metadata saved to Database sucessfully."));
         }
 
         /// <summary>
@@ -907,7 +910,7 @@ namespace PLM.IXMEBEX.Utility
         /// </summary>
         /// <param name="databaseType">Database to save to</param>
         /// <param name="collectionType">Standard or Custom</param>
-        public void SaveSourceListTypesToDB(DmDatabaseType databaseType, CollectionType collectionType)
+        public bool SaveSourceListTypesToDB(DmDatabaseType databaseType, CollectionType collectionType)
         {
             ObservableCollection<object> sourceListCollection = null;
             if (collectionType == CollectionType.Standard)
@@ -1014,12 +1017,14 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return false;
             }
             finally
             {
                 if (sqlCon != null)
                     sqlCon.Close();
             }
+            return true;
         }
 
         #endregion

@@ -17,7 +17,7 @@ namespace PLM.IXMEBEX.Utility
         /// the contents of the matching in-memory collection. Rows of the other type are not
         /// touched.
         /// </summary>
-        public void SaveSourceTablesInformationToDB(DmDatabaseType databaseType, CollectionType collectionType)
+        public bool SaveSourceTablesInformationToDB(DmDatabaseType databaseType, CollectionType collectionType)
         {
             ObservableCollection<object> SourceTablesColl = null;
 
@@ -137,14 +137,16 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception oError)
             {
                 // Any failure, including one in the bulk copies, leaves the deletes uncommitted
-                // and is only shown to the user. Nothing is rethrown to the caller.
+                // and is shown to the user; the caller is told that the save failed.
                 MessageBox.Show(oError.Message);
+                return false;
             }
             finally
             {
                 if (connection != null)
                     connection.Close();
             }
+            return true;
         }
 
         /// <summary>
@@ -152,7 +154,7 @@ namespace PLM.IXMEBEX.Utility
         /// in-memory collection. Unlike the table saves, null properties are passed through as they
         /// are.
         /// </summary>
-        public void SaveTargetListTypesToDB(DmDatabaseType databaseType, CollectionType collectionType)
+        public bool SaveTargetListTypesToDB(DmDatabaseType databaseType, CollectionType collectionType)
         {
             ObservableCollection<object> TargetListTypesColl = null;
 
@@ -235,19 +237,21 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception oError)
             {
                 MessageBox.Show(oError.Message);
+                return false;
             }
             finally
             {
                 if (connection != null)
                     connection.Close();
             }
+            return true;
         }
 
         /// <summary>
         /// Replaces the target table and field definitions for the given type. Unlike the source
         /// save, all strings are trimmed before storing.
         /// </summary>
-        public void SaveTargetTablesInformationToDB(DmDatabaseType databaseType, CollectionType collectionType)
+        public bool SaveTargetTablesInformationToDB(DmDatabaseType databaseType, CollectionType collectionType)
         {
             ObservableCollection<object> TargetTablesColl = null;
 
@@ -363,19 +367,21 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception oError)
             {
                 MessageBox.Show(oError.Message);
+                return false;
             }
             finally
             {
                 if (connection != null)
                     connection.Close();
             }
+            return true;
         }
 
         /// <summary>
         /// Stores each list mapping twice: once as a type row, and once per value mapping. Every
         /// value row repeats the type row's script and function names as well as the mapping pair.
         /// </summary>
-        public void SaveListTypesMappingToDB(DmDatabaseType databaseType, CollectionType collectionType)
+        public bool SaveListTypesMappingToDB(DmDatabaseType databaseType, CollectionType collectionType)
         {
             ObservableCollection<object> ListMappingColl = null;
 
@@ -468,19 +474,21 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception oError)
             {
                 MessageBox.Show(oError.Message);
+                return false;
             }
             finally
             {
                 if (connection != null)
                     connection.Close();
             }
+            return true;
         }
 
         /// <summary>
         /// Only mappings with a non-empty source base table are saved. Mappings without one are
         /// dropped along with all their field mappings.
         /// </summary>
-        public void SaveProvisionalTablesMappingToDB(DmDatabaseType databaseType, CollectionType collectionType)
+        public bool SaveProvisionalTablesMappingToDB(DmDatabaseType databaseType, CollectionType collectionType)
         {
             ObservableCollection<object> ProvTableMappingColl = null;
 
@@ -580,31 +588,34 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception oError)
             {
                 MessageBox.Show(oError.Message);
+                return false;
             }
             finally
             {
                 if (connection != null)
                     connection.Close();
             }
+            return true;
         }
 
         /// <summary>
         /// Rows are read from the standard descriptive-names XML file whatever collectionType is.
         /// The type only decides the TYPE value and which rows are deleted. An error while reading
-        /// the file is raised before the try block, so it is not shown in a message box.
+        /// the file is shown in a message box, as a database error is.
         /// </summary>
-        public void SaveDescripitiveNamesInfoToDB(DmDatabaseType databaseType, CollectionType collectionType)
+        public bool SaveDescripitiveNamesInfoToDB(DmDatabaseType databaseType, CollectionType collectionType)
         {
             DataSet descNamesDataset = new DataSet();
-            // The directory and file name are concatenated directly, so the directory needs a
-            // trailing separator.
-            descNamesDataset.ReadXml(StandardInputXmlDirectory + StandardDescriptiveNamesFileName);
 
             SqlConnection connection = null;
             connection = new SqlConnection(DBConnMgr.GetConnectionString(databaseType));
 
             try
             {
+                // The directory and file name are concatenated directly, so the directory needs a
+                // trailing separator.
+                descNamesDataset.ReadXml(StandardInputXmlDirectory + StandardDescriptiveNamesFileName);
+
                 connection.Open();
 
                 SqlTransaction transaction = connection.BeginTransaction(IsolationLevel.ReadCommitted);
@@ -666,12 +677,14 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception oError)
             {
                 MessageBox.Show(oError.Message);
+                return false;
             }
             finally
             {
                 if (connection != null)
                     connection.Close();
             }
+            return true;
         }
 
         /// <summary>
