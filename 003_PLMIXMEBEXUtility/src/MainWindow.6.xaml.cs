@@ -435,9 +435,11 @@ namespace PLM.IXMEBEX.Utility {
 		/// history goes to its own EXPORT_DATA_DUMPS\<TYPE>_IMPROPER_HISTORY.xlsx.
 		/// </summary>
 		private void PreChecksTab_AnalyzeObjectRevisionsButton_Click(object sender, RoutedEventArgs e) {
+			bool analysed = true;
 			foreach (string objectType in new string[] { "ITEM", "DOC", "FOLDER" })
-				new ObjectRevisionsValidator().AnalyzePlmObjects(ViewModel.DBConnMgr, objectType);
-			MessageBox.Show("Object revisions analysed.");
+				analysed &= new ObjectRevisionsValidator().AnalyzePlmObjects(ViewModel.DBConnMgr, objectType);
+			if (analysed)
+				MessageBox.Show("Object revisions analysed.");
 		}
 		#endregion   << *General* METHODS >>> // TEMp
 

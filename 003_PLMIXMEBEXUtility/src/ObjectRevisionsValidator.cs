@@ -11,7 +11,7 @@ namespace PLM.IXMEBEX.Utility
     public class ObjectRevisionsValidator
     {
         public DBConnMgr DBConnMgr;
-        public void AnalyzePlmObjects(DBConnMgr dBConnMgr, string objectType)
+        public bool AnalyzePlmObjects(DBConnMgr dBConnMgr, string objectType)
         {
             this.DBConnMgr = dBConnMgr;
             SqlConnection sqlConnection = null;
@@ -188,7 +188,7 @@ namespace PLM.IXMEBEX.Utility
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                return;
+                return false;
             }
             finally
             {
@@ -645,6 +645,7 @@ namespace PLM.IXMEBEX.Utility
                 objectType + "_IMPROPER_HISTORY.xlsx";
             ExportToExcel exporter = new ExportToExcel();
             exporter.Export(dt, fileName, objectType);
+            return true;
         }
     }
 }
