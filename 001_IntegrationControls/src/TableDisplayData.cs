@@ -215,17 +215,11 @@ namespace Integration.Controls
                 }
                 InternalList.Clear();
 
-                // Reset gives no item lists, so the rows are built again from the source.
-                foreach (object dt in _itemsSource)
-                {
-                    var r = new RowData(this);
-                    r.DataItem = dt;
-                    r.SetIsExpandedFlag();
-                    r.AttachEvents();
-                    InternalList.Add(r);
-
-                    r.BuildChildrenData();
-                }
+                // Reset gives no item lists, so the rows are built again from the source, as
+                // setting the source builds them.
+                IEnumerable<object> source = _itemsSource;
+                ItemsSource = null;
+                ItemsSource = source;
             }
 
             // Every change triggers a new measure of the presenter, so the shown rows follow the
