@@ -90,7 +90,7 @@ namespace PLM.IXMEBEX.Analyzer
             this.HighAsciiCharsTableFields_Table.ItemsSource = ViewModel.HighAsciiTableFieldsColl;
 
             // bind workflow and bp sytem commands list
-            this.WorkflowTemplateSystemCommands_Table.ItemsSource = ViewModel.WorkflowAndBPSystemCommandsColl;
+            this.WorkflowBPSystemCommands_Table.ItemsSource = ViewModel.WorkflowAndBPSystemCommandsColl;
         }
 
         private void CreateComponentsButton_Click(object sender, RoutedEventArgs e)
