@@ -459,7 +459,7 @@ namespace Integration.Controls
             return true;
         }
 
-        public virtual void OnCommmitCanceled(Cell cell, object oldvalue, object newvalue)
+        public virtual void OnCommitCanceled(Cell cell, object oldvalue, object newvalue)
         {
 
         }

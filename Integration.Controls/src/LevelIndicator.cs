@@ -53,7 +53,7 @@ namespace Integration.Controls
             // The rows presenter's measure builds the flags of each shown row again.
             if (rowData.TableData != null)
             {
-                rowData.TableData.InvalidateOwingTable();
+                rowData.TableData.InvalidateOwningTable();
             }
             e.Handled = true;
         }

@@ -391,7 +391,7 @@ namespace Integration.Controls
                             BuildSubElementFlags();
                             if (TableData != null)
                             {
-                                TableData.InvalidateOwingTable();
+                                TableData.InvalidateOwningTable();
                             }
                         }
                     }
@@ -500,7 +500,7 @@ namespace Integration.Controls
             // filtered lists are not rebuilt by this handler.
             if (TableData != null)
             {
-                TableData.InvalidateOwingTable();
+                TableData.InvalidateOwningTable();
             }
         }
 

@@ -644,7 +644,7 @@ namespace Integration.Controls
                 }
             }
 
-            OwningTable.ComputeVerticalSrollbarLayout(OwningTable.VerticalOffset);
+            OwningTable.ComputeScrollBarsLayout(OwningTable.VerticalOffset);
 
             OwningTable.VisibleRowsCount = this.Children.Count;
             OwningTable.UpdateRowsCount();

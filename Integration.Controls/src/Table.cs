@@ -216,7 +216,7 @@ namespace Integration.Controls
             {
                 DisplayData.BuildFilteredList();
             }
-            DisplayData.InvalidateOwingTable();
+            DisplayData.InvalidateOwningTable();
         }
 
         #endregion
@@ -414,7 +414,7 @@ namespace Integration.Controls
         /// the horizontal bar from the columns' total width (TotalScrollWidth), each against the
         /// viewport, and puts their thumbs at the offsets.
         /// </summary>
-        public void ComputeVerticalSrollbarLayout(double verticalOffset)
+        public void ComputeScrollBarsLayout(double verticalOffset)
         {
             _updatingScrollBars = true;
             try
@@ -537,7 +537,7 @@ namespace Integration.Controls
             CommitEdit(true);
             DisplayData.BuildFilteredList();
             VerticalOffset = 0;
-            DisplayData.InvalidateOwingTable();
+            DisplayData.InvalidateOwningTable();
         }
 
         #endregion
@@ -648,7 +648,7 @@ namespace Integration.Controls
                 }
                 else
                 {
-                    cell.Column.OnCommmitCanceled(cell, _uneditedValue, cell.NewValue);
+                    cell.Column.OnCommitCanceled(cell, _uneditedValue, cell.NewValue);
                 }
             }
             _uneditedValue = null;

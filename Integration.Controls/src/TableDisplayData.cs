@@ -224,13 +224,13 @@ namespace Integration.Controls
 
             // Every change triggers a new measure of the presenter, so the shown rows follow the
             // list.
-            InvalidateOwingTable();
+            InvalidateOwningTable();
         }
 
         /// <summary>
         /// Does nothing when there is no owning table or it has no rows presenter yet.
         /// </summary>
-        public void InvalidateOwingTable()
+        public void InvalidateOwningTable()
         {
             if (OwningTable != null && OwningTable.RowsPresenter != null)
             {
