@@ -119,8 +119,8 @@ namespace Integration.Controls
             Boolean ThisRowIsCurrentRow = false;
 
             // if this row contains the currentrowdata
-            if (OwningRow != null && OwningRow.RowData != null && OwningRow.RowData.DataItem != null && OwningTable != null && OwningTable.CurrentRowDATA != null
-                && OwningRow.RowData == OwningTable.CurrentRowDATA)
+            if (OwningRow != null && OwningRow.RowData != null && OwningRow.RowData.DataItem != null && OwningTable != null && OwningTable.CurrentRowData != null
+                && OwningRow.RowData == OwningTable.CurrentRowData)
             {
                 ThisRowIsCurrentRow = true;
             }

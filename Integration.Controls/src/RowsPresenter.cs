@@ -574,7 +574,7 @@ namespace Integration.Controls
                 }
 
                 bool bIsCurrentRowByDefault = false;
-                if (currentdata == OwningTable.CurrentRowDATA)
+                if (currentdata == OwningTable.CurrentRowData)
                 {
                     bIsCurrentRowByDefault = true;
                 }
@@ -690,7 +690,7 @@ namespace Integration.Controls
                         break;
                     }
 
-                    if (rowdat == OwningTable.CurrentRowDATA)
+                    if (rowdat == OwningTable.CurrentRowData)
                     {
                         bIsCurrentRowByDefaultFoundinOffset = true;
                     }
@@ -719,7 +719,7 @@ namespace Integration.Controls
 
                 // If the current row lies above the offset it stays realized but gets an empty
                 // clip, and it takes up no vertical space.
-                if (bIsCurrentRowByDefaultFoundinOffset == true && rowit.RowData == OwningTable.CurrentRowDATA)
+                if (bIsCurrentRowByDefaultFoundinOffset == true && rowit.RowData == OwningTable.CurrentRowData)
                 {
                     RectangleGeometry currentrowhider = new RectangleGeometry();
                     currentrowhider.Rect = new Rect(0, 0, 0, 0);

@@ -85,7 +85,7 @@ namespace Integration.Controls
 
         public Column CurrentColumn { get; set; }
 
-        public RowData CurrentRowDATA { get; set; }
+        public RowData CurrentRowData { get; set; }
 
         public Cell EditingCell { get; set; }
 
@@ -155,8 +155,8 @@ namespace Integration.Controls
                 }
 
                 CommitEdit(true);
-                bool hadSelection = CurrentRowDATA != null;
-                CurrentRowDATA = null;
+                bool hadSelection = CurrentRowData != null;
+                CurrentRowData = null;
                 CurrentColumn = null;
                 VerticalOffset = 0;
 
@@ -193,10 +193,10 @@ namespace Integration.Controls
             RebuildLists();
 
             // The current row went with its item: the selection is cleared.
-            if (CurrentRowDATA != null && DisplayData.GetDataItemRowData(CurrentRowDATA.DataItem) != CurrentRowDATA)
+            if (CurrentRowData != null && DisplayData.GetDataItemRowData(CurrentRowData.DataItem) != CurrentRowData)
             {
                 CommitEdit(false);
-                CurrentRowDATA = null;
+                CurrentRowData = null;
                 CurrentColumn = null;
                 OnItemsSelectionChanged(new List<object>());
             }
@@ -554,18 +554,18 @@ namespace Integration.Controls
                 return;
 
             RowData rowData = cell.Row.RowData;
-            if (rowData == CurrentRowDATA && cell.Column == CurrentColumn)
+            if (rowData == CurrentRowData && cell.Column == CurrentColumn)
                 return;
 
             CommitEdit(true);
 
-            bool rowChanged = rowData != CurrentRowDATA;
+            bool rowChanged = rowData != CurrentRowData;
             if (rowChanged)
             {
                 SetRowsSelection(false);
             }
 
-            CurrentRowDATA = rowData;
+            CurrentRowData = rowData;
             CurrentColumn = cell.Column;
             rowData.IsSelected = true;
             cell.Row.IsSelected = true;
@@ -589,7 +589,7 @@ namespace Integration.Controls
         {
             CommitEdit(true);
             SetRowsSelection(false);
-            CurrentRowDATA = null;
+            CurrentRowData = null;
             CurrentColumn = null;
             OnItemsSelectionChanged(new List<object>());
         }
