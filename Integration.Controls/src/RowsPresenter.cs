@@ -18,8 +18,8 @@ namespace Integration.Controls
         public double DesiredRowsHeight;
         public double DesiredRowsWidth;
 
-        public double MePh_Avail_Width;
-        public double MePh_Avail_Height;
+        public double MeasureAvailableWidth;
+        public double MeasureAvailableHeight;
         public double ROWHEIGHT_MINIMUM = 22;
         public List<Row> RecycledRows = new List<Row>();
 
@@ -72,8 +72,8 @@ namespace Integration.Controls
         {
             ControlLog.Text(System.Reflection.MethodBase.GetCurrentMethod());
 
-            MePh_Avail_Width = availableSize.Width;
-            MePh_Avail_Height = availableSize.Height;
+            MeasureAvailableWidth = availableSize.Width;
+            MeasureAvailableHeight = availableSize.Height;
 
             // Width is limited but height is unbounded, so each row reports its natural height.
             Size clip = new Size(availableSize.Width, Double.PositiveInfinity);
@@ -814,7 +814,7 @@ namespace Integration.Controls
                 this.Children.Insert(index, row);
             }
 
-            double rowsavailablewidth = MePh_Avail_Width;
+            double rowsavailablewidth = MeasureAvailableWidth;
 
             // Before the first measure pass no available width has been recorded, so the row is
             // measured with unlimited width.

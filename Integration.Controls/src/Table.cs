@@ -421,7 +421,7 @@ namespace Integration.Controls
             {
                 if (_verticalScrollBar != null)
                 {
-                    double viewportHeight = RowsPresenter.MePh_Avail_Height;
+                    double viewportHeight = RowsPresenter.MeasureAvailableHeight;
                     if (double.IsInfinity(viewportHeight))
                     {
                         viewportHeight = RowsPresenter.DesiredRowsHeight;
@@ -435,7 +435,7 @@ namespace Integration.Controls
 
                 if (_horizontalScrollBar != null)
                 {
-                    double viewportWidth = RowsPresenter.MePh_Avail_Width;
+                    double viewportWidth = RowsPresenter.MeasureAvailableWidth;
                     if (double.IsInfinity(viewportWidth))
                     {
                         viewportWidth = ColumnHeadersPresenter.TotalScrollWidth;
