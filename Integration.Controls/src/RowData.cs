@@ -696,13 +696,13 @@ namespace Integration.Controls
                 {
                     PropertyInfo propertyInfo = type.GetProperty(column.FilterFieldName);
 
-                    FilterConditionType type2 = FilterConditionType.None;
+                    FilterConditionType conditionType = FilterConditionType.None;
                     if (column.FilterConditionItem != null)
                     {
-                        type2 = column.FilterConditionItem.FilterConditionType;
+                        conditionType = column.FilterConditionItem.FilterConditionType;
                     }
 
-                    if (type2 == FilterConditionType.None || type2 == FilterConditionType.Any)
+                    if (conditionType == FilterConditionType.None || conditionType == FilterConditionType.Any)
                     {
                         continue;
                     }
@@ -715,42 +715,42 @@ namespace Integration.Controls
                         colvalue = colvalue != null ? colvalue.ToUpper() : string.Empty;
                         string filtervalue = column.FilterConditionValue != null ? column.FilterConditionValue.ToUpper() : string.Empty;
 
-                        if (type2 == FilterConditionType.Contains)
+                        if (conditionType == FilterConditionType.Contains)
                         {
                             if (colvalue.Contains(filtervalue))
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.DoesNotContain)
+                        else if (conditionType == FilterConditionType.DoesNotContain)
                         {
                             if (!colvalue.Contains(filtervalue))
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.StartsWith)
+                        else if (conditionType == FilterConditionType.StartsWith)
                         {
                             if (colvalue.StartsWith(filtervalue))
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.DoesNotStartWith)
+                        else if (conditionType == FilterConditionType.DoesNotStartWith)
                         {
                             if (!colvalue.StartsWith(filtervalue))
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.EndsWith)
+                        else if (conditionType == FilterConditionType.EndsWith)
                         {
                             if (colvalue.EndsWith(filtervalue))
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.DoesNotEndWith)
+                        else if (conditionType == FilterConditionType.DoesNotEndWith)
                         {
                             if (!colvalue.EndsWith(filtervalue))
                                 continue;
@@ -758,14 +758,14 @@ namespace Integration.Controls
                                 return false;
                         }
 
-                        else if (type2 == FilterConditionType.Equals)
+                        else if (conditionType == FilterConditionType.Equals)
                         {
                             if (string.Compare(colvalue, filtervalue, true) == 0)
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.DoesNotEqual)
+                        else if (conditionType == FilterConditionType.DoesNotEqual)
                         {
                             if (!(string.Compare(colvalue, filtervalue, true) == 0))
                                 continue;
@@ -796,42 +796,42 @@ namespace Integration.Controls
                         if (!Int32.TryParse(filtervalue, out fiilternumber))
                             continue;
 
-                        if (type2 == FilterConditionType.Equals)
+                        if (conditionType == FilterConditionType.Equals)
                         {
                             if (colvalue == fiilternumber)
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.DoesNotEqual)
+                        else if (conditionType == FilterConditionType.DoesNotEqual)
                         {
                             if (colvalue != fiilternumber)
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.LessThan)
+                        else if (conditionType == FilterConditionType.LessThan)
                         {
                             if (colvalue < fiilternumber)
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.GreaterThan)
+                        else if (conditionType == FilterConditionType.GreaterThan)
                         {
                             if (colvalue > fiilternumber)
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.LessThanOrEquals)
+                        else if (conditionType == FilterConditionType.LessThanOrEquals)
                         {
                             if (colvalue <= fiilternumber)
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.GreaterThanOrEquals)
+                        else if (conditionType == FilterConditionType.GreaterThanOrEquals)
                         {
                             if (colvalue >= fiilternumber)
                                 continue;
@@ -861,42 +861,42 @@ namespace Integration.Controls
                         if (!Double.TryParse(filtervalue, out fiilternumber))
                             continue;
 
-                        if (type2 == FilterConditionType.Equals)
+                        if (conditionType == FilterConditionType.Equals)
                         {
                             if (colvalue == fiilternumber)
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.DoesNotEqual)
+                        else if (conditionType == FilterConditionType.DoesNotEqual)
                         {
                             if (colvalue != fiilternumber)
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.LessThan)
+                        else if (conditionType == FilterConditionType.LessThan)
                         {
                             if (colvalue < fiilternumber)
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.GreaterThan)
+                        else if (conditionType == FilterConditionType.GreaterThan)
                         {
                             if (colvalue > fiilternumber)
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.LessThanOrEquals)
+                        else if (conditionType == FilterConditionType.LessThanOrEquals)
                         {
                             if (colvalue <= fiilternumber)
                                 continue;
                             else
                                 return false;
                         }
-                        else if (type2 == FilterConditionType.GreaterThanOrEquals)
+                        else if (conditionType == FilterConditionType.GreaterThanOrEquals)
                         {
                             if (colvalue < fiilternumber)
                                 return false;
@@ -965,14 +965,14 @@ namespace Integration.Controls
                                 }
                             }
 
-                            if (type2 == FilterConditionType.Equals || type2 == FilterConditionType.Today)
+                            if (conditionType == FilterConditionType.Equals || conditionType == FilterConditionType.Today)
                             {
                                 if (string.Compare(checkcoldate, filtervalue, true) == 0)
                                     continue;
                                 else
                                     return false;
                             }
-                            else if (type2 == FilterConditionType.LessThan || type2 == FilterConditionType.LessThanOrEquals || type2 == FilterConditionType.GreaterThan || type2 == FilterConditionType.GreaterThanOrEquals)
+                            else if (conditionType == FilterConditionType.LessThan || conditionType == FilterConditionType.LessThanOrEquals || conditionType == FilterConditionType.GreaterThan || conditionType == FilterConditionType.GreaterThanOrEquals)
                             {
                                 // When the text is not a valid month/day/year date, the current
                                 // time is used for the comparison.
@@ -1003,28 +1003,28 @@ namespace Integration.Controls
                                     }
                                 }
 
-                                if (type2 == FilterConditionType.LessThan)
+                                if (conditionType == FilterConditionType.LessThan)
                                 {
                                     if (coldate < filterdate)
                                         continue;
                                     else
                                         return false;
                                 }
-                                else if (type2 == FilterConditionType.LessThanOrEquals)
+                                else if (conditionType == FilterConditionType.LessThanOrEquals)
                                 {
                                     if (coldate <= filterdate)
                                         continue;
                                     else
                                         return false;
                                 }
-                                else if (type2 == FilterConditionType.GreaterThan)
+                                else if (conditionType == FilterConditionType.GreaterThan)
                                 {
                                     if (coldate > filterdate)
                                         continue;
                                     else
                                         return false;
                                 }
-                                else if (type2 == FilterConditionType.GreaterThanOrEquals)
+                                else if (conditionType == FilterConditionType.GreaterThanOrEquals)
                                 {
                                     if (coldate < filterdate)
                                         return false;
