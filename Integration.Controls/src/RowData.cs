@@ -792,48 +792,48 @@ namespace Integration.Controls
                             continue;
 
                         string filtervalue = column.FilterConditionValue != null ? column.FilterConditionValue.ToUpper() : string.Empty;
-                        int fiilternumber = -1;
-                        if (!Int32.TryParse(filtervalue, out fiilternumber))
+                        int filternumber = -1;
+                        if (!Int32.TryParse(filtervalue, out filternumber))
                             continue;
 
                         if (conditionType == FilterConditionType.Equals)
                         {
-                            if (colvalue == fiilternumber)
+                            if (colvalue == filternumber)
                                 continue;
                             else
                                 return false;
                         }
                         else if (conditionType == FilterConditionType.DoesNotEqual)
                         {
-                            if (colvalue != fiilternumber)
+                            if (colvalue != filternumber)
                                 continue;
                             else
                                 return false;
                         }
                         else if (conditionType == FilterConditionType.LessThan)
                         {
-                            if (colvalue < fiilternumber)
+                            if (colvalue < filternumber)
                                 continue;
                             else
                                 return false;
                         }
                         else if (conditionType == FilterConditionType.GreaterThan)
                         {
-                            if (colvalue > fiilternumber)
+                            if (colvalue > filternumber)
                                 continue;
                             else
                                 return false;
                         }
                         else if (conditionType == FilterConditionType.LessThanOrEquals)
                         {
-                            if (colvalue <= fiilternumber)
+                            if (colvalue <= filternumber)
                                 continue;
                             else
                                 return false;
                         }
                         else if (conditionType == FilterConditionType.GreaterThanOrEquals)
                         {
-                            if (colvalue >= fiilternumber)
+                            if (colvalue >= filternumber)
                                 continue;
                             else
                                 return false;
@@ -857,48 +857,48 @@ namespace Integration.Controls
                             return false;
 
                         string filtervalue = column.FilterConditionValue != null ? column.FilterConditionValue.ToUpper() : string.Empty;
-                        double fiilternumber = -1;
-                        if (!Double.TryParse(filtervalue, out fiilternumber))
+                        double filternumber = -1;
+                        if (!Double.TryParse(filtervalue, out filternumber))
                             continue;
 
                         if (conditionType == FilterConditionType.Equals)
                         {
-                            if (colvalue == fiilternumber)
+                            if (colvalue == filternumber)
                                 continue;
                             else
                                 return false;
                         }
                         else if (conditionType == FilterConditionType.DoesNotEqual)
                         {
-                            if (colvalue != fiilternumber)
+                            if (colvalue != filternumber)
                                 continue;
                             else
                                 return false;
                         }
                         else if (conditionType == FilterConditionType.LessThan)
                         {
-                            if (colvalue < fiilternumber)
+                            if (colvalue < filternumber)
                                 continue;
                             else
                                 return false;
                         }
                         else if (conditionType == FilterConditionType.GreaterThan)
                         {
-                            if (colvalue > fiilternumber)
+                            if (colvalue > filternumber)
                                 continue;
                             else
                                 return false;
                         }
                         else if (conditionType == FilterConditionType.LessThanOrEquals)
                         {
-                            if (colvalue <= fiilternumber)
+                            if (colvalue <= filternumber)
                                 continue;
                             else
                                 return false;
                         }
                         else if (conditionType == FilterConditionType.GreaterThanOrEquals)
                         {
-                            if (colvalue < fiilternumber)
+                            if (colvalue < filternumber)
                                 return false;
                         }
                     }
