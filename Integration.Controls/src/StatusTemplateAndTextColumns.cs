@@ -26,16 +26,16 @@ namespace Integration.Controls
             // anything.
             cellElement.Background = new SolidColorBrush(Colors.Transparent);
 
-            var cellelement = new RowStatusSymbol();
-            cellelement.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
-            cellelement.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+            var statusSymbol = new RowStatusSymbol();
+            statusSymbol.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
+            statusSymbol.VerticalAlignment = System.Windows.VerticalAlignment.Center;
 
             // Without a binding, the symbol is shown with its default status.
             if (Binding != null)
             {
-                cellelement.SetBinding(RowStatusSymbol.RecordStatusProperty, Binding);
+                statusSymbol.SetBinding(RowStatusSymbol.RecordStatusProperty, Binding);
             }
-            cellElement.Child = cellelement;
+            cellElement.Child = statusSymbol;
             cellElement.Margin = new Thickness(0, 0, 0, 0);
 
             return cellElement;
@@ -402,24 +402,24 @@ namespace Integration.Controls
             var cellElement = new Border();
             cellElement.Background = new SolidColorBrush(Colors.Transparent);
 
-            var cellelement = new System.Windows.Controls.TextBlock();
-            cellelement.FontFamily = new System.Windows.Media.FontFamily("sans-serif");
-            cellelement.FontSize = 12;
-            cellelement.Foreground = new SolidColorBrush(Colors.Black);
-            cellelement.TextWrapping = _textWrapping;
+            var textBlock = new System.Windows.Controls.TextBlock();
+            textBlock.FontFamily = new System.Windows.Media.FontFamily("sans-serif");
+            textBlock.FontSize = 12;
+            textBlock.Foreground = new SolidColorBrush(Colors.Black);
+            textBlock.TextWrapping = _textWrapping;
             if (_textAlignment == TextAlignment.Right)
             {
-                cellelement.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
+                textBlock.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
             }
             else if (_textAlignment == TextAlignment.Center)
             {
-                cellelement.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
+                textBlock.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
             }
             else
             {
-                cellelement.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                textBlock.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
             }
-            cellelement.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+            textBlock.VerticalAlignment = System.Windows.VerticalAlignment.Center;
 
             // Right-aligned text also gets right padding of 4. Left and centre alignment get
             // padding only on the left and top.
@@ -432,25 +432,25 @@ namespace Integration.Controls
             {
                 padding = new Thickness(4, 4, 0, 0);
             }
-            cellelement.Margin = padding;
+            textBlock.Margin = padding;
             // MaxHeight is the row limit minus the vertical margin. For example, MaxRowHeight 40
             // with top 4 and bottom 0 gives 36. OwningTable must be set before cells are created.
             if (OwningTable.MaxRowHeight > 0)
             {
-                cellelement.MaxHeight = OwningTable.MaxRowHeight - (padding.Top + padding.Bottom);
+                textBlock.MaxHeight = OwningTable.MaxRowHeight - (padding.Top + padding.Bottom);
             }
 
             // DisplayElementBinding wins over Binding, so display text can be formatted
             // differently from the edited value.
             if (DisplayElementBinding != null)
             {
-                cellelement.SetBinding(System.Windows.Controls.TextBlock.TextProperty, DisplayElementBinding);
+                textBlock.SetBinding(System.Windows.Controls.TextBlock.TextProperty, DisplayElementBinding);
             }
             else if (Binding != null)
             {
-                cellelement.SetBinding(System.Windows.Controls.TextBlock.TextProperty, Binding);
+                textBlock.SetBinding(System.Windows.Controls.TextBlock.TextProperty, Binding);
             }
-            cellElement.Child = cellelement;
+            cellElement.Child = textBlock;
             // Cells are at least 23 units high, even when the text is empty.
             cellElement.MinHeight = 23;
 
