@@ -541,7 +541,7 @@ namespace Integration.Controls
                     {
                         // insert at the end
                         var column = this.Table.Columns[placementIndex - 1];
-                        var cell = (HeaderCell)column.HeaderCell;
+                        var cell = column.HeaderCell;
                         if (cell.Parent != null)
                         {
                             var point1 = cell.PointToScreen(new Point(0, 0));
@@ -550,7 +550,7 @@ namespace Integration.Controls
                     }
                     else
                     {
-                        var cell = (HeaderCell)this.Table.Columns[placementIndex].HeaderCell;
+                        var cell = this.Table.Columns[placementIndex].HeaderCell;
 
                         if (cell.Parent != null)
                         {
