@@ -30,10 +30,7 @@ namespace Integration.Controls
                 t_rootDir = t_rootDir + "\\";
             }
 
-            string s = "ControlLog.txt";
-            
-            string t_str_path = t_rootDir + s;
-            return (t_str_path);
+            return t_rootDir + "ControlLog.txt";
         }
 
         public static void StartLog()

@@ -82,8 +82,7 @@ namespace Integration.Controls
         /// </summary>
         public static FrameworkElement GetMainWindow(FrameworkElement fe)
         {
-            Window owner = GetParentOfType<Window>(fe);
-            return owner;
+            return GetParentOfType<Window>(fe);
         }
     }
 }
