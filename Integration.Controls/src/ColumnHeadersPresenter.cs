@@ -56,12 +56,12 @@ namespace Integration.Controls
             {
                 HeaderCell headerCell = col.HeaderCell;
 
-                double intialWidth = col.InitialWidth;
+                double initialWidth = col.InitialWidth;
                 // InitialWidth only seeds a width that has not been set yet. After that,
                 // DesiredCellsWidth is kept and is not recomputed from content.
-                if (intialWidth > 0 && col.DesiredCellsWidth == 0)
+                if (initialWidth > 0 && col.DesiredCellsWidth == 0)
                 {
-                    col.DesiredCellsWidth = intialWidth;
+                    col.DesiredCellsWidth = initialWidth;
                 }
 
                 if (col.DesiredCellsWidth > 0)
@@ -71,8 +71,8 @@ namespace Integration.Controls
                 }
                 else
                 {
-                    Size infinitSize = new Size(double.PositiveInfinity, double.PositiveInfinity);
-                    headerCell.Measure(infinitSize);
+                    Size infiniteSize = new Size(double.PositiveInfinity, double.PositiveInfinity);
+                    headerCell.Measure(infiniteSize);
 
                     // Rounded up so that the summed widths stay whole pixels and the content fits.
                     // For example, a header that measures 87.6 gets width 88.

@@ -366,7 +366,7 @@ namespace Integration.Controls
 
 			double actualWidth = this._gripBarInitialWidth;
 
-			double minswidth = 4;
+			double minwidth = 4;
 			double maxwidth = 16000;
 			double newWidth = actualWidth;
 			if (xDelta >= 0)
@@ -379,9 +379,9 @@ namespace Integration.Controls
 			}
 			else
 			{
-				if (actualWidth + xDelta < minswidth)
+				if (actualWidth + xDelta < minwidth)
 				{
-					xDelta = -(actualWidth - minswidth);
+					xDelta = -(actualWidth - minwidth);
 				}
 				newWidth = actualWidth + xDelta;
 			}
@@ -861,7 +861,7 @@ namespace Integration.Controls
             var scrollStartX = desiredWidthOfFrozenColumns + this.Table.HorizontalOffset;
             var scrollEndX = this.Table.HorizontalOffset + scrollableWidth;
 
-            double desiredScrollablCellWidth = 0;
+            double desiredScrollableCellWidth = 0;
             frozenIndex = 0;
 
             Column cellAt = null;
@@ -880,9 +880,9 @@ namespace Integration.Controls
                     {
                         frozenIndex++;
                     }
-                    else if (desiredScrollablCellWidth >= scrollStartX || (desiredScrollablCellWidth + column.DesiredCellsWidth) > scrollStartX)
+                    else if (desiredScrollableCellWidth >= scrollStartX || (desiredScrollableCellWidth + column.DesiredCellsWidth) > scrollStartX)
                     {
-                        if (desiredScrollablCellWidth < scrollEndX)
+                        if (desiredScrollableCellWidth < scrollEndX)
                         {
                             isColumnVisible = true;
                         }
@@ -918,7 +918,7 @@ namespace Integration.Controls
                         break;
                     }
                 }
-                desiredScrollablCellWidth += column.DesiredCellsWidth;
+                desiredScrollableCellWidth += column.DesiredCellsWidth;
             }
             if (outputIndex < fixedColumnsCount)
             {
