@@ -509,10 +509,10 @@ namespace Integration.Controls
             if (this._tmpMouseLeftButtonDown && (!this._tmpMouseMovedAfterLeftButtonDownEvent))
             {
                 Point clickPoint = e.GetPosition(this);
-                double d1 = clickPoint.X - this._tmpPositionOnMouseLeftButtonDown.X;
+                double xMoved = clickPoint.X - this._tmpPositionOnMouseLeftButtonDown.X;
                 // Only horizontal movement counts toward the 5 pixel threshold that turns a press
                 // into a drag. Vertical movement is ignored.
-                if (d1 > 5 || d1 < -5)
+                if (xMoved > 5 || xMoved < -5)
                 {
                     this._tmpMouseMovedAfterLeftButtonDownEvent = true;
                 }
@@ -620,13 +620,13 @@ namespace Integration.Controls
 
             int index=-1;
             int oldIndex=-1;
-            bool isRowStatus = false;
+            bool isFixedColumn = false;
             oldIndex = this.Table.Columns.IndexOf(this.Column);
 
             int frozenIndex = 0;
             // Walks the leading columns. A drag is refused when this column is the
             // TableRowStatusColumn or one of the first FrozenColumnsCount other columns. Row
-            // status columns are skipped by the frozen count, and isRowStatus marks any column
+            // status columns are skipped by the frozen count, and isFixedColumn marks any column
             // that cannot be moved.
             foreach (var column in this.Table.Columns)
             {
@@ -635,7 +635,7 @@ namespace Integration.Controls
                     if (this.Column != column)
                         continue;
 
-                    isRowStatus = true;
+                    isFixedColumn = true;
                     break;
                 }
                 if (frozenIndex >= this.Table.FrozenColumnsCount)
@@ -643,13 +643,13 @@ namespace Integration.Controls
 
                 if (this.Column == column)
                 {
-                    isRowStatus = true;
+                    isFixedColumn = true;
                     break;
                 }
                 frozenIndex++;
             }
 
-            if (isRowStatus)
+            if (isFixedColumn)
             {
                 index = -1;
             }
