@@ -163,14 +163,14 @@ namespace Integration.Controls
             double total_rowsheight = 0;
             foreach (RowData new_data_it in new_rows_list)
             {
-                Row rrow = new_data_it.Row;
+                Row realized_row = new_data_it.Row;
 
-                if (rrow != null)
+                if (realized_row != null)
                 {
                     //Its possible table's column widths may not have been initialised yet for some cases. Like when Rowspresenter.measure doesn't get called after Table.Measure comleted only
                     //Hence Present row's cell is measured with size equal to current column_widths
-                    rrow.Measure(clip);
-                    new_data_it.DesiredHeight = rrow.DesiredSize.Height;
+                    realized_row.Measure(clip);
+                    new_data_it.DesiredHeight = realized_row.DesiredSize.Height;
                     new_data_it.IsHeightMeasured = true;
                     total_rowsheight += new_data_it.DesiredHeight;
                 }
@@ -604,22 +604,22 @@ namespace Integration.Controls
             // measured, and it drives the scroll extent. The width is the widest realized row.
             DesiredRowsHeight = 0;
             DesiredRowsWidth = 0;
-            foreach (RowData old_data_it in new_rows_list)
+            foreach (RowData new_data_it in new_rows_list)
             {
-                if (old_data_it.Row != null)
+                if (new_data_it.Row != null)
                 {
-                    if (DesiredRowsWidth < old_data_it.Row.DesiredSize.Width)
+                    if (DesiredRowsWidth < new_data_it.Row.DesiredSize.Width)
                     {
-                        DesiredRowsWidth = old_data_it.Row.DesiredSize.Width;
+                        DesiredRowsWidth = new_data_it.Row.DesiredSize.Width;
                     }
                 }
 
-                if (old_data_it.IsHeightMeasured == false)
+                if (new_data_it.IsHeightMeasured == false)
                 {
-                    old_data_it.DesiredHeight = ROWHEIGHT_MINIMUM;
+                    new_data_it.DesiredHeight = ROWHEIGHT_MINIMUM;
                 }
 
-                DesiredRowsHeight += old_data_it.DesiredHeight;
+                DesiredRowsHeight += new_data_it.DesiredHeight;
             }
 
             // The level indicators in hierarchy columns are refreshed from each realized row's
