@@ -560,15 +560,14 @@ namespace Integration.Controls
 
                     this._shiftPopupBar.IsOpen = true;
                     var element = this._shiftPopupBar.Child as FrameworkElement;
-                    var d = xPos;
                     // Both popups are clamped so they do not pass the right edge of the primary
                     // screen. Other monitors are not considered.
-                    if (d + element.ActualWidth > SystemParameters.PrimaryScreenWidth)
+                    if (xPos + element.ActualWidth > SystemParameters.PrimaryScreenWidth)
                     {
-                        d = SystemParameters.PrimaryScreenWidth - element.ActualWidth;
+                        xPos = SystemParameters.PrimaryScreenWidth - element.ActualWidth;
                     }
 
-                    this._shiftPopupBar.HorizontalOffset = d;
+                    this._shiftPopupBar.HorizontalOffset = xPos;
                 }
             }
 
@@ -583,12 +582,12 @@ namespace Integration.Controls
             thickness.Top = this._shiftPopUpInitialMargin.Top;
 
             var child = this._shiftPopup.Child as FrameworkElement;
-            var c = thickness.Left;
-            if (c + child.ActualWidth > SystemParameters.PrimaryScreenWidth)
+            var popupX = thickness.Left;
+            if (popupX + child.ActualWidth > SystemParameters.PrimaryScreenWidth)
             {
-                c = SystemParameters.PrimaryScreenWidth - child.ActualWidth;
+                popupX = SystemParameters.PrimaryScreenWidth - child.ActualWidth;
             }
-            this._shiftPopup.HorizontalOffset = c;
+            this._shiftPopup.HorizontalOffset = popupX;
         }
 
 		private void HeaderCell_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
