@@ -1,739 +1,440 @@
-using System.Windows;
+#region using clause
+using System.Data;
 using System.Collections.ObjectModel;
-using System.Windows.Controls;
+using System.Windows;
 using System.Windows.Data;
-using System.Windows.Media;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Ink;
+using System.Windows.Shapes;
+#endregion
 
 namespace Integration.Controls
 {
     /// <summary>
-    /// Column that shows a RowStatusSymbol bound to the column binding. It has no editing element.
+    /// Base column type. Subclasses override the element generation, filter and edit hooks, and the
+    /// defaults here produce no elements.
     /// </summary>
-    public class TableRowStatusColumn : Column
+    public class Column : FrameworkElement
     {
-        #region GenerateCellElement
+        public Table OwningTable;
 
-        public Border CreateCellElement()
-        {
-            var cellElement = new Border();
-
-            var statuscolumnBackColor = new System.Windows.Media.Color();
-            statuscolumnBackColor.R = 160;
-            statuscolumnBackColor.G = 200;
-            statuscolumnBackColor.B = 200;
-            statuscolumnBackColor.A = 255;
-            // The cell background is always transparent. The colour built above is not applied to
-            // anything.
-            cellElement.Background = new SolidColorBrush(Colors.Transparent);
-
-            var cellelement = new RowStatusSymbol();
-            cellelement.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
-            cellelement.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-
-            // Without a binding, the symbol is shown with its default status.
-            if (Binding != null)
-            {
-                cellelement.SetBinding(RowStatusSymbol.RecordStatusProperty, Binding);
-            }
-            cellElement.Child = cellelement;
-            cellElement.Margin = new Thickness(0, 0, 0, 0);
-
-            return cellElement;
-        }
-
-        public override FrameworkElement GenerateElement(Cell cell, object dataItem)
-        {
-            var cellElement = CreateCellElement();
-            cellElement.HorizontalAlignment = HorizontalAlignment.Stretch;
-            cellElement.VerticalAlignment = VerticalAlignment.Stretch;
-
-            return cellElement;
-        }
+        public string UniqueID;
 
         /// <summary>
-        /// Returns false so the table never switches this column into edit mode.
+        /// A value of -1 or 0 means no initial width. The header presenter then sizes the column
+        /// from its header content.
         /// </summary>
-        public override bool HasEditingElement
+        private int _initialWidth = -1;
+        private bool _isMandatory;
+
+        private bool _multiUpdateAllowed;
+
+        /// <summary>
+        /// -1 means no index has been assigned.
+        /// </summary>
+        private int _bitArrayIndex = -1;
+
+        private bool _hideFilter;
+
+        private string _sortFieldName;
+
+        private SortFieldType _sortFieldType;
+
+        private SortFieldValueType _sortFieldValueType;
+
+        private SortOrder _sortOrder = SortOrder.None;
+
+        private string _filterFieldName;
+
+        private FilterFieldType _filterFieldType;
+
+        private FilterFieldValueType _filterFieldValueType;
+
+        private HeaderCell _headerCell;
+
+        private bool _hierarchyColumn;
+
+        public int InitialWidth
+        {
+            get { return _initialWidth; }
+            set { _initialWidth = value; }
+        }
+
+        public double DesiredCellsWidth;
+
+        public bool IsMandatory
         {
             get
             {
-                return false;
+                return _isMandatory;
             }
-        }
-
-        public override FrameworkElement GenerateEditingElement(Cell cell, object dataItem)
-        {
-            return null;
-        }
-
-        public override object PrepareCellForEdit(FrameworkElement editingElement, RoutedEventArgs editingEventArgs)
-        {
-            return null;
-        }
-
-        public override void CommitEditingElementBindings(Cell cell)
-        {
-            //does nothing
-        }
-
-        #endregion
-
-    }
-
-    /// <summary>
-    /// Column whose cells come from DataTemplates. It has a separate editing element only when a
-    /// different editing template is set.
-    /// </summary>
-    public class TemplateColumn : Column
-    {
-        private DataTemplate _cellTemplate = null;
-        private DataTemplate _cellEditingTemplate = null;
-
-        public DataTemplate CellTemplate
-        {
-            get { return _cellTemplate; }
             set
             {
-                if (_cellTemplate != value)
-                {
-                    _cellTemplate = value;
-                }
+                _isMandatory = value;
             }
         }
 
-        public DataTemplate CellEditingTemplate
-        {
-            get { return _cellEditingTemplate; }
-            set
-            {
-                if (_cellEditingTemplate != value)
-                {
-                    _cellEditingTemplate = value;
-                }
-            }
-        }
-
-        /// <summary>
-        /// True only when an editing template is set and it is a different object from the display
-        /// template. When the two are the same, the table keeps the display element.
-        /// </summary>
-        internal bool HasDistinctTemplates
+        public bool MultiUpdateAllowed
         {
             get
             {
-                if (_cellEditingTemplate == null)
-                    return false;
-
-                if (_cellTemplate != _cellEditingTemplate)
-                {
-                    return true;
-                }
-
-                return false;
+                return _multiUpdateAllowed;
+            }
+            set
+            {
+                _multiUpdateAllowed = value;
             }
         }
 
-        public override bool HasEditingElement
+        public int BitArrayIndex
         {
             get
             {
-                return this.HasDistinctTemplates;
+                return _bitArrayIndex;
             }
-        }
-
-        #region GenerateElement
-        public override FrameworkElement GenerateElement(Cell cell, object dataItem)
-        {
-            if (this.CellTemplate != null)
-            {
-                // LoadContent creates a new tree for each cell. If the template root is not a
-                // FrameworkElement, the result is null.
-                return this.CellTemplate.LoadContent() as FrameworkElement;
-            }
-            return null;
-        }
-
-        public override FrameworkElement GenerateEditingElement(Cell cell, object dataItem)
-        {
-            if (this.HasDistinctTemplates)
-            {
-                if (this.CellEditingTemplate != null)
-                {
-                    return this.CellEditingTemplate.LoadContent() as FrameworkElement;
-                }
-            }
-
-            return null;
-        }
-
-        #endregion
-
-        #region Filters
-        public override FrameworkElement GetFilterControl()
-        {
-            if (FilterControl == null)
-            {
-                FilterControl = new XTextBox();
-            }
-
-            return FilterControl;
-        }
-
-        /// <summary>
-        /// The indices depend on the order of GetFilterConditionItems. For text, index 6 is
-        /// Contains. Changing that list order changes the default.
-        /// </summary>
-        public override FilterConditionItem GetDefaultFilterCondition()
-        {
-            var items = this.GetFilterConditionItems();
-            if (items == null)
-            {
-                return null;
-            }
-
-            if (items.Count == 0)
-            {
-                return null;
-            }
-
-            if (this.FilterFieldType == FilterFieldType.Text)
-            {
-                // Index 6 exists only in the 8-item text list. The non-text list has 6 items, so
-                // this branch relies on the list having been built for text.
-                return items[6];//contains
-            }
-
-            return items[0];//equals
-        }
-
-        public override ObservableCollection<FilterConditionItem> GetFilterConditionItems()
-        {
-            // The list is built once and cached. A FilterFieldType change after the first call
-            // does not rebuild it.
-            if (FilterConditionsCollection == null)
-            {
-                var conditionItemCollection = new ObservableCollection<FilterConditionItem>();
-
-                FilterConditionItem conditionItem = null;
-
-                if (this.FilterFieldType == FilterFieldType.Text)
-                {
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/Equals.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddEquals.png";
-                    conditionItem.Condition = "Equals";
-                    conditionItem.FilterConditionType = FilterConditionType.Equals;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/DoesNotEqual.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddDoesNotEqual.png";
-                    conditionItem.Condition = "Does Not Equal";
-                    conditionItem.FilterConditionType = FilterConditionType.DoesNotEqual;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/StartsWith.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddStartsWith.png";
-                    conditionItem.Condition = "Starts With";
-                    conditionItem.FilterConditionType = FilterConditionType.StartsWith;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/DoesNotStartWith.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddDoesNotStartWith.png";
-                    conditionItem.Condition = "Does Not Start With";
-                    conditionItem.FilterConditionType = FilterConditionType.DoesNotStartWith;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/EndsWith.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddEndsWith.png";
-                    conditionItem.Condition = "Ends With";
-                    conditionItem.FilterConditionType = FilterConditionType.EndsWith;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/DoesNotEndWith.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddDoesNotEndWith.png";
-                    conditionItem.Condition = "Does Not End With";
-                    conditionItem.FilterConditionType = FilterConditionType.DoesNotEndWith;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/Contains.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddContains.png";
-                    conditionItem.Condition = "Contains";
-                    conditionItem.FilterConditionType = FilterConditionType.Contains;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/DoesNotContain.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddDoesNotContain.png";
-                    conditionItem.Condition = "Does Not Contain";
-                    conditionItem.FilterConditionType = FilterConditionType.DoesNotContain;
-                    conditionItemCollection.Add(conditionItem);
-                }
-                else
-                {
-                    // The non-text list has six comparison conditions, in order: Equals, Does Not
-                    // Equal, Less Than, Less Than Or Equals, Greater Than, Greater Than Or Equals.
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/Equals.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddEquals.png";
-                    conditionItem.Condition = "Equals";
-                    conditionItem.FilterConditionType = FilterConditionType.Equals;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/DoesNotEqual.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddDoesNotEqual.png";
-                    conditionItem.Condition = "Does Not Equal";
-                    conditionItem.FilterConditionType = FilterConditionType.DoesNotEqual;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/LessThan.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddLessThan.png";
-                    conditionItem.Condition = "Less Than";
-                    conditionItem.FilterConditionType = FilterConditionType.LessThan;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/LessThanOrEquals.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddLessThanOrEquals.png";
-                    conditionItem.Condition = "Less Than Or Equals";
-                    conditionItem.FilterConditionType = FilterConditionType.LessThanOrEquals;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/GreaterThan.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddGreaterThan.png";
-                    conditionItem.Condition = "Greater Than";
-                    conditionItem.FilterConditionType = FilterConditionType.GreaterThan;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/GreaterThanOrEquals.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddGreaterThanOrEquals.png";
-                    conditionItem.Condition = "Greater Than Or Equals";
-                    conditionItem.FilterConditionType = FilterConditionType.GreaterThanOrEquals;
-                    conditionItemCollection.Add(conditionItem);
-                }
-
-                FilterConditionsCollection = conditionItemCollection;
-            }
-
-            return this.FilterConditionsCollection;
-        }
-        #endregion
-
-    }
-
-    /// <summary>
-    /// Column that shows text in a TextBlock and edits it in an XTextBox.
-    /// </summary>
-    public class TextColumn : Column
-    {
-        #region InstanceFields
-
-        private TextAlignment _textAlignment = TextAlignment.Left;
-        private TextWrapping _textWrapping = TextWrapping.Wrap;
-        /// <summary>
-        /// A value of -1 or any value of zero or less means no length limit is applied to the
-        /// editor.
-        /// </summary>
-        private int _maxLength = -1;
-
-        private Binding _displayElementBinding = null;
-
-        #endregion
-
-        #region Text&Editing
-
-        public TextAlignment TextAlignment
-        {
-            get { return _textAlignment; }
-            set { _textAlignment = value; }
-        }
-
-        public TextWrapping TextWrapping
-        {
-            get { return _textWrapping; }
             set
             {
-                _textWrapping = value;
+                _bitArrayIndex = value;
             }
         }
 
-        public int MaxLength
-        {
-            get { return _maxLength; }
-            set { _maxLength = value; }
-        }
+        public string Header { get; set; }
 
-        public virtual Binding DisplayElementBinding
+        public bool HideFilter
         {
-            get { return _displayElementBinding; }
+            get
+            {
+                return _hideFilter;
+            }
             set
             {
-                if (_displayElementBinding != value)
-                {
-                    _displayElementBinding = value;
+                _hideFilter = value;
+            }
+        }
 
-                    if (_displayElementBinding != null)
+        public string SortFieldName
+        {
+            get
+            {
+                return _sortFieldName;
+            }
+            set
+            {
+                _sortFieldName = value;
+            }
+        }
+
+        public SortFieldType SortFieldType
+        {
+            get
+            {
+                return _sortFieldType;
+            }
+            set
+            {
+                _sortFieldType = value;
+            }
+        }
+
+        public SortFieldValueType SortFieldValueType
+        {
+            get
+            {
+                return _sortFieldValueType;
+            }
+            set
+            {
+                _sortFieldValueType = value;
+            }
+        }
+
+        public SortOrder SortOrder
+        {
+            get
+            {
+                return _sortOrder;
+            }
+            set
+            {
+                _sortOrder = value;
+            }
+        }
+
+        public string FilterFieldName
+        {
+            get
+            {
+                return _filterFieldName;
+            }
+            set
+            {
+                _filterFieldName = value;
+            }
+        }
+
+        public FilterFieldType FilterFieldType
+        {
+            get
+            {
+                return _filterFieldType;
+            }
+            set
+            {
+                _filterFieldType = value;
+            }
+        }
+
+        public FilterFieldValueType FilterFieldValueType
+        {
+            get
+            {
+                return _filterFieldValueType;
+            }
+            set
+            {
+                _filterFieldValueType = value;
+            }
+        }
+
+        public string FilterConditionValue { get; set; }
+
+        public FilterConditionItem FilterConditionItem { get; set; }
+
+
+        public HeaderCell HeaderCell
+        {
+            get
+            {
+                return _headerCell;
+            }
+            internal set
+            {
+                _headerCell = value;
+            }
+        }
+
+        public bool HierarchyColumn
+        {
+            get
+            {
+                return _hierarchyColumn;
+            }
+            set
+            {
+                _hierarchyColumn = value;
+            }
+        }
+
+
+        private Binding _binding;
+        public virtual Binding Binding
+        {
+            get
+            {
+                return _binding;
+            }
+            set
+            {
+                // Every non-null Binding assigned here is changed in place to raise validation
+                // errors from exceptions. Binding objects shared with other columns are changed
+                // too.
+                if (_binding != value)
+                {
+                    _binding = value;
+                    if (_binding != null)
                     {
-                        // Binding errors from exceptions are reported as validation errors on the
-                        // display element. This is set when the binding is assigned, so a binding
-                        // instance already in use by an element cannot be changed this way.
-                        _displayElementBinding.ValidatesOnExceptions = true;
-                        _displayElementBinding.NotifyOnValidationError = true;
+                        _binding.ValidatesOnExceptions = true;
+                        _binding.NotifyOnValidationError = true;
                     }
                 }
             }
         }
 
-        #endregion
-
-        #region GenerateCellElement
-
-        public Border CreateCellElement()
+        private Binding _isCellReadOnly;
+        public virtual Binding IsCellReadOnly
         {
-            var cellElement = new Border();
-            cellElement.Background = new SolidColorBrush(Colors.Transparent);
-
-            var cellelement = new System.Windows.Controls.TextBlock();
-            cellelement.FontFamily = new System.Windows.Media.FontFamily("sans-serif");
-            cellelement.FontSize = 12;
-            cellelement.Foreground = new SolidColorBrush(Colors.Black);
-            cellelement.TextWrapping = _textWrapping;
-            if (_textAlignment == TextAlignment.Right)
+            get
             {
-                cellelement.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
+                return _isCellReadOnly;
             }
-            else if (_textAlignment == TextAlignment.Center)
+            set
             {
-                cellelement.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
+                if (_isCellReadOnly != value)
+                {
+                    _isCellReadOnly = value;
+                }
             }
-            else
-            {
-                cellelement.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-            }
-            cellelement.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-
-            // Right-aligned text also gets right padding of 4. Left and centre alignment get
-            // padding only on the left and top.
-            Thickness padding = new Thickness();
-            if (_textAlignment == TextAlignment.Right)
-            {
-                padding = new Thickness(4, 4, 4, 0);
-            }
-            else
-            {
-                padding = new Thickness(4, 4, 0, 0);
-            }
-            cellelement.Margin = padding;
-            // MaxHeight is the row limit minus the vertical margin. For example, MaxRowHeight 40
-            // with top 4 and bottom 0 gives 36. OwningTable must be set before cells are created.
-            if (OwningTable.MaxRowHeight > 0)
-            {
-                cellelement.MaxHeight = OwningTable.MaxRowHeight - (padding.Top + padding.Bottom);
-            }
-
-            // DisplayElementBinding wins over Binding, so display text can be formatted
-            // differently from the edited value.
-            if (DisplayElementBinding != null)
-            {
-                cellelement.SetBinding(System.Windows.Controls.TextBlock.TextProperty, DisplayElementBinding);
-            }
-            else if (Binding != null)
-            {
-                cellelement.SetBinding(System.Windows.Controls.TextBlock.TextProperty, Binding);
-            }
-            cellElement.Child = cellelement;
-            // Cells are at least 23 units high, even when the text is empty.
-            cellElement.MinHeight = 23;
-
-            return cellElement;
         }
 
-        public override FrameworkElement GenerateElement(Cell cell, object dataItem)
+        private bool _isReadOnlyColor = true;
+        public bool IsReadOnlyColor
         {
-            var cellElement = CreateCellElement();
-            cellElement.HorizontalAlignment = HorizontalAlignment.Stretch;
-            cellElement.VerticalAlignment = VerticalAlignment.Stretch ;
+            get
+            {
+                return _isReadOnlyColor;
+            }
 
-            return cellElement;
+            set
+            {
+                if (_isReadOnlyColor != value)
+                {
+                    _isReadOnlyColor = value;
+                }
+            }
         }
 
-        #endregion
-
-        #region GenerateEditingElement
-
-        public override FrameworkElement GenerateEditingElement(Cell cell, object dataItem)
+        private Binding _isCellInvalid;
+        public virtual Binding IsCellInvalid
         {
-            XTextBox txt = new XTextBox();
-            txt.FontFamily = new System.Windows.Media.FontFamily("sans-serif");
-            txt.FontSize = 12;
-            txt.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
-            txt.VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
-            txt.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
-            txt.TextWrapping = _textWrapping;
-            // AcceptsReturn allows line breaks in the text. The table does not get Enter to end
-            // the edit while this editor has focus.
-            txt.AcceptsReturn = true;
-            txt.Margin = new Thickness(1);
-            if (MaxLength > 0)
+            get
             {
-                txt.MaxLength = MaxLength;
+                return _isCellInvalid;
             }
-            txt.GotFocus += txt_GotFocus;
-
-            //bind data
-            if (Binding != null)
+            set
             {
-                //this was added because if we create a formerly readonly textbox and databind to element it generates an error
-                //Databinding cannot update source value because it is readonly
-                Binding dbinding = Util.CloneBinding(Binding);
-                // The copied binding leaves the shared Binding unchanged, so turning validation
-                // off here does not affect the display cells.
-                dbinding.ValidatesOnDataErrors = false;
-                dbinding.ValidatesOnExceptions = false;
-
-                txt.SetBinding(System.Windows.Controls.TextBox.TextProperty, dbinding);
+                if (_isCellInvalid != value)
+                {
+                    _isCellInvalid = value;
+                }
             }
- 
-            return txt;
         }
-        #endregion
-        #region Filters
+
+        private Binding _isCellDirty;
+        public virtual Binding IsCellDirty
+        {
+            get
+            {
+                return _isCellDirty;
+            }
+            set
+            {
+                if (_isCellDirty != value)
+                {
+                    _isCellDirty = value;
+                }
+            }
+        }
+
+        public virtual bool HasEditingElement
+        {
+            get
+            {
+                return true;
+            }
+        }
+
         /// <summary>
-        /// The filter editor is created once per column and then reused.
+        /// Idempotent. Header is copied only once, so later changes to Header do not reach an
+        /// existing HeaderCell.
         /// </summary>
-        public override FrameworkElement GetFilterControl()
+        public void CreateHeaderCell()
         {
-            if (this.FilterControl == null)
+            if (_headerCell != null)
             {
-                this.FilterControl = new XTextBox();
+                return;
             }
+            _headerCell = new HeaderCell();
+            _headerCell.Column = this;
+            _headerCell.Content = Header;
+        }
+
+        public virtual FrameworkElement GenerateElement(Cell cell, object dataItem)
+        {
+            return null;
+        }
+
+        public virtual FrameworkElement GenerateEditingElement(Cell cell, object dataItem)
+        {
+            return null;
+        }
+
+        public virtual FrameworkElement GetFilterControl()
+        {
             return FilterControl;
         }
 
-        public override FilterConditionItem GetDefaultFilterCondition()
+        public FrameworkElement FilterControl;
+
+        /// <summary>
+        /// The default condition is the first entry of GetFilterConditionItems. Overrides that
+        /// reorder that list change the default.
+        /// </summary>
+        public virtual FilterConditionItem GetDefaultFilterCondition()
         {
-            var items = GetFilterConditionItems();
-            if (items == null)
+            ObservableCollection<FilterConditionItem> coll = GetFilterConditionItems();
+            if (coll == null)
             {
                 return null;
             }
-            if (items.Count == 0)
+            if (coll.Count == 0)
             {
                 return null;
-            }
-            if (FilterFieldType == FilterFieldType.Text)
-            {
-                // Index 6 is Contains in the text list below. This is valid only while that list
-                // has at least 7 items in the order shown.
-                return items[6];//Contains
             }
 
-            return items[0];//equals
+            return coll[0];
         }
 
-        public override ObservableCollection<FilterConditionItem> GetFilterConditionItems()
+        protected ObservableCollection<FilterConditionItem> FilterConditionsCollection;
+
+        /// <summary>
+        /// Built once and cached in FilterConditionsCollection. Subclasses reuse this field for
+        /// their own lists.
+        /// </summary>
+        public virtual ObservableCollection<FilterConditionItem> GetFilterConditionItems()
         {
-            // The list is built once and cached. The field type at the first call decides which
-            // set of conditions the column keeps.
             if (FilterConditionsCollection == null)
             {
-                var conditionItemCollection = new ObservableCollection<FilterConditionItem>();
+                ObservableCollection<FilterConditionItem> coll = new ObservableCollection<FilterConditionItem>();
 
-                FilterConditionItem conditionItem = null;
+                FilterConditionItem item = null;
 
-                // The text list has eight conditions. Their order is used by
-                // GetDefaultFilterCondition.
-                if (FilterFieldType == FilterFieldType.Text)
-                {
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/Equals.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddEquals.png";
-                    conditionItem.Condition = "Equals";
-                    conditionItem.FilterConditionType = FilterConditionType.Equals;
-                    conditionItemCollection.Add(conditionItem);
+                item = new FilterConditionItem();
+                item.ImagePath = "/Integration.Controls;component/Images/Equals.png";
+                item.ImagePath2 = "/Integration.Controls;component/Images/ddEquals.png";
+                item.Condition = "Equals";
+                item.FilterConditionType = FilterConditionType.Equals;
+                coll.Add(item);
 
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/DoesNotEqual.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddDoesNotEqual.png";
-                    conditionItem.Condition = "Does Not Equal";
-                    conditionItem.FilterConditionType = FilterConditionType.DoesNotEqual;
-                    conditionItemCollection.Add(conditionItem);
+                item = new FilterConditionItem();
+                item.ImagePath = "/Integration.Controls;component/Images/DoesNotEqual.png";
+                item.ImagePath2 = "/Integration.Controls;component/Images/ddDoesNotEqual.png";
+                item.Condition = "Does Not Equal";
+                item.FilterConditionType = FilterConditionType.DoesNotEqual;
+                coll.Add(item);
 
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/StartsWith.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddStartsWith.png";
-                    conditionItem.Condition = "Starts With";
-                    conditionItem.FilterConditionType = FilterConditionType.StartsWith;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/DoesNotStartWith.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddDoesNotStartWith.png";
-                    conditionItem.Condition = "Does Not Start With";
-                    conditionItem.FilterConditionType = FilterConditionType.DoesNotStartWith;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/EndsWith.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddEndsWith.png";
-                    conditionItem.Condition = "Ends With";
-                    conditionItem.FilterConditionType = FilterConditionType.EndsWith;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/DoesNotEndWith.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddDoesNotEndWith.png";
-                    conditionItem.Condition = "Does Not End With";
-                    conditionItem.FilterConditionType = FilterConditionType.DoesNotEndWith;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/Contains.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddContains.png";
-                    conditionItem.Condition = "Contains";
-                    conditionItem.FilterConditionType = FilterConditionType.Contains;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/DoesNotContain.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddDoesNotContain.png";
-                    conditionItem.Condition = "Does Not Contain";
-                    conditionItem.FilterConditionType = FilterConditionType.DoesNotContain;
-                    conditionItemCollection.Add(conditionItem);
-                }
-                else
-                {
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/Equals.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddEquals.png";
-                    conditionItem.Condition = "Equals";
-                    conditionItem.FilterConditionType = FilterConditionType.Equals;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/DoesNotEqual.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddDoesNotEqual.png";
-                    conditionItem.Condition = "Does Not Equal";
-                    conditionItem.FilterConditionType = FilterConditionType.DoesNotEqual;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/LessThan.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddLessThan.png";
-                    conditionItem.Condition = "Less Than";
-                    conditionItem.FilterConditionType = FilterConditionType.LessThan;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/LessThanOrEquals.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddLessThanOrEquals.png";
-                    conditionItem.Condition = "Less Than Or Equals";
-                    conditionItem.FilterConditionType = FilterConditionType.LessThanOrEquals;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/GreaterThan.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddGreaterThan.png";
-                    conditionItem.Condition = "Greater Than";
-                    conditionItem.FilterConditionType = FilterConditionType.GreaterThan;
-                    conditionItemCollection.Add(conditionItem);
-
-                    conditionItem = new FilterConditionItem();
-                    conditionItem.ImagePath = "/Integration.Controls;component/Images/GreaterThanOrEquals.png";
-                    conditionItem.ImagePath2 = "/Integration.Controls;component/Images/ddGreaterThanOrEquals.png";
-                    conditionItem.Condition = "Greater Than Or Equals";
-                    conditionItem.FilterConditionType = FilterConditionType.GreaterThanOrEquals;
-                    conditionItemCollection.Add(conditionItem);
-                }
-
-                FilterConditionsCollection = conditionItemCollection;
+                FilterConditionsCollection = coll;
             }
-
-            return this.FilterConditionsCollection;
-        }
-        #endregion
-
-        #region Update&Validate
-
-        /// <summary>
-        /// The handler detaches itself first, so only the first focus selects all the text. Later
-        /// clicks place the caret as usual.
-        /// </summary>
-        private void txt_GotFocus(object sender, RoutedEventArgs e)
-        {
-            (sender as System.Windows.Controls.TextBox).GotFocus -= txt_GotFocus;
-
-            System.Windows.Controls.TextBox txt = sender as System.Windows.Controls.TextBox;
-            if (txt != null)
-            {
-                txt.SelectAll();
-            }
+            return FilterConditionsCollection;
         }
 
-        /// <summary>
-        /// Returns the text before editing, so the caller can keep the original value. Returns null
-        /// for elements that are not TextBoxes.
-        /// </summary>
-        public override object PrepareCellForEdit(FrameworkElement editingElement, RoutedEventArgs editingEventArgs)
-        {
-            System.Windows.Controls.TextBox t = editingElement as System.Windows.Controls.TextBox;
-            if (t == null)
-            {
-                return null;
-            }
 
-            return t.Text;
+        public virtual object PrepareCellForEdit(FrameworkElement editingElement, RoutedEventArgs editingEventArgs)
+        {
+            return null;
         }
 
-        /// <summary>
-        /// The source is updated only for TwoWay bindings, and NewValue is set only in that case.
-        /// </summary>
-        public override void CommitEditingElementBindings(Cell cell)
+        public virtual void RefreshCellContent(FrameworkElement element, string propertyName)
         {
-            //dont do this if readonly
-            if (cell.IsReadOnly)
-                return;
 
-            // When the content is not a TextBox, t is null and the next call throws.
-            System.Windows.Controls.TextBox t = cell.Content as System.Windows.Controls.TextBox;
-
-            //update the binding source property
-            System.Windows.Data.BindingExpression be = t.GetBindingExpression(System.Windows.Controls.TextBox.TextProperty);
-
-            if (be != null)
-            {
-                // The binding source is written only on commit, so the value is saved when the
-                // edit ends rather than on each key press.
-                if (be.ParentBinding.Mode == BindingMode.TwoWay)
-                {
-                    be.UpdateSource();
-                    cell.NewValue = t.Text;
-                }
-            }
         }
 
-        public override void FocusEditingElement(Cell cell)
+        protected internal virtual void CancelCellEdit(FrameworkElement editingElement, object uneditedValue)
         {
-            // Focuses the editor when one is present, and otherwise the cell itself.
+
+        }
+
+        public virtual void CommitEditingElementBindings(Cell cell)
+        {
+
+        }
+
+        public virtual void FocusElement(Cell cell)
+        {
+            // If Content is not a FrameworkElement, the as-cast gives null and Focus throws.
             if (cell.Content != null)
             {
-                if (cell.Content is System.Windows.Controls.TextBox)
-                {
-                    (cell.Content as System.Windows.Controls.TextBox).Focus();
-                }
-                else
-                {
-                    (cell.Content as FrameworkElement).Focus();
-                }
+                (cell.Content as FrameworkElement).Focus();
             }
             else
             {
@@ -741,15 +442,63 @@ namespace Integration.Controls
             }
         }
 
-        /// <summary>
-        /// No value check is done, so every edit is accepted.
-        /// </summary>
-        public override bool IsValidValue(Cell cell)
+        public virtual void FocusEditingElement(Cell cell)
+        {
+            if (cell.Content != null)
+            {
+                (cell.Content as FrameworkElement).Focus();
+            }
+            else
+            {
+                cell.Focus();
+            }
+        }
+
+        public virtual bool IsValidValue(Cell cell)
         {
             return true;
         }
 
-        #endregion
+        public virtual void OnCommitCanceled(Cell cell, object oldvalue, object newvalue)
+        {
 
+        }
+
+        /// <summary>
+        /// This uses only Binding.Path.Path, read by reflection on a public property of that name.
+        /// Nested or indexed paths find no property and return null. Binding must not be null.
+        /// </summary>
+        public virtual object GetSourceValue(object dataItem)
+        {
+            string propName = Binding.Path.Path;
+
+            System.Reflection.PropertyInfo pi = dataItem.GetType().GetProperty(propName);
+            if (pi != null)
+            {
+                return pi.GetValue(dataItem, null);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Silently does nothing when dataItem has no property matching the path. A value of the
+        /// wrong type makes SetValue throw.
+        /// </summary>
+        public virtual void SetSourceValue(object dataItem, object newValue)
+        {
+            string propName = Binding.Path.Path;
+
+            System.Reflection.PropertyInfo pi = dataItem.GetType().GetProperty(propName);
+
+            if (pi != null)
+            {
+                pi.SetValue(dataItem, newValue, null);
+            }
+
+        }
     }
+
+
+
+
 }

@@ -366,7 +366,7 @@ namespace Integration.Controls
 
 			double actualWidth = this._gripBarInitialWidth;
 
-			double minswidth = 4;
+			double minwidth = 4;
 			double maxwidth = 16000;
 			double newWidth = actualWidth;
 			if (xDelta >= 0)
@@ -379,9 +379,9 @@ namespace Integration.Controls
 			}
 			else
 			{
-				if (actualWidth + xDelta < minswidth)
+				if (actualWidth + xDelta < minwidth)
 				{
-					xDelta = -(actualWidth - minswidth);
+					xDelta = -(actualWidth - minwidth);
 				}
 				newWidth = actualWidth + xDelta;
 			}
@@ -509,10 +509,10 @@ namespace Integration.Controls
             if (this._tmpMouseLeftButtonDown && (!this._tmpMouseMovedAfterLeftButtonDownEvent))
             {
                 Point clickPoint = e.GetPosition(this);
-                double d1 = clickPoint.X - this._tmpPositionOnMouseLeftButtonDown.X;
+                double xMoved = clickPoint.X - this._tmpPositionOnMouseLeftButtonDown.X;
                 // Only horizontal movement counts toward the 5 pixel threshold that turns a press
                 // into a drag. Vertical movement is ignored.
-                if (d1 > 5 || d1 < -5)
+                if (xMoved > 5 || xMoved < -5)
                 {
                     this._tmpMouseMovedAfterLeftButtonDownEvent = true;
                 }
@@ -541,7 +541,7 @@ namespace Integration.Controls
                     {
                         // insert at the end
                         var column = this.Table.Columns[placementIndex - 1];
-                        var cell = (HeaderCell)column.HeaderCell;
+                        var cell = column.HeaderCell;
                         if (cell.Parent != null)
                         {
                             var point1 = cell.PointToScreen(new Point(0, 0));
@@ -550,7 +550,7 @@ namespace Integration.Controls
                     }
                     else
                     {
-                        var cell = (HeaderCell)this.Table.Columns[placementIndex].HeaderCell;
+                        var cell = this.Table.Columns[placementIndex].HeaderCell;
 
                         if (cell.Parent != null)
                         {
@@ -560,15 +560,14 @@ namespace Integration.Controls
 
                     this._shiftPopupBar.IsOpen = true;
                     var element = this._shiftPopupBar.Child as FrameworkElement;
-                    var d = xPos;
                     // Both popups are clamped so they do not pass the right edge of the primary
                     // screen. Other monitors are not considered.
-                    if (d + element.ActualWidth > SystemParameters.PrimaryScreenWidth)
+                    if (xPos + element.ActualWidth > SystemParameters.PrimaryScreenWidth)
                     {
-                        d = SystemParameters.PrimaryScreenWidth - element.ActualWidth;
+                        xPos = SystemParameters.PrimaryScreenWidth - element.ActualWidth;
                     }
 
-                    this._shiftPopupBar.HorizontalOffset = d;
+                    this._shiftPopupBar.HorizontalOffset = xPos;
                 }
             }
 
@@ -583,12 +582,12 @@ namespace Integration.Controls
             thickness.Top = this._shiftPopUpInitialMargin.Top;
 
             var child = this._shiftPopup.Child as FrameworkElement;
-            var c = thickness.Left;
-            if (c + child.ActualWidth > SystemParameters.PrimaryScreenWidth)
+            var popupX = thickness.Left;
+            if (popupX + child.ActualWidth > SystemParameters.PrimaryScreenWidth)
             {
-                c = SystemParameters.PrimaryScreenWidth - child.ActualWidth;
+                popupX = SystemParameters.PrimaryScreenWidth - child.ActualWidth;
             }
-            this._shiftPopup.HorizontalOffset = c;
+            this._shiftPopup.HorizontalOffset = popupX;
         }
 
 		private void HeaderCell_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -620,13 +619,13 @@ namespace Integration.Controls
 
             int index=-1;
             int oldIndex=-1;
-            bool isRowStatus = false;
+            bool isFixedColumn = false;
             oldIndex = this.Table.Columns.IndexOf(this.Column);
 
             int frozenIndex = 0;
             // Walks the leading columns. A drag is refused when this column is the
             // TableRowStatusColumn or one of the first FrozenColumnsCount other columns. Row
-            // status columns are skipped by the frozen count, and isRowStatus marks any column
+            // status columns are skipped by the frozen count, and isFixedColumn marks any column
             // that cannot be moved.
             foreach (var column in this.Table.Columns)
             {
@@ -635,7 +634,7 @@ namespace Integration.Controls
                     if (this.Column != column)
                         continue;
 
-                    isRowStatus = true;
+                    isFixedColumn = true;
                     break;
                 }
                 if (frozenIndex >= this.Table.FrozenColumnsCount)
@@ -643,13 +642,13 @@ namespace Integration.Controls
 
                 if (this.Column == column)
                 {
-                    isRowStatus = true;
+                    isFixedColumn = true;
                     break;
                 }
                 frozenIndex++;
             }
 
-            if (isRowStatus)
+            if (isFixedColumn)
             {
                 index = -1;
             }
@@ -861,7 +860,7 @@ namespace Integration.Controls
             var scrollStartX = desiredWidthOfFrozenColumns + this.Table.HorizontalOffset;
             var scrollEndX = this.Table.HorizontalOffset + scrollableWidth;
 
-            double desiredScrollablCellWidth = 0;
+            double desiredScrollableCellWidth = 0;
             frozenIndex = 0;
 
             Column cellAt = null;
@@ -880,9 +879,9 @@ namespace Integration.Controls
                     {
                         frozenIndex++;
                     }
-                    else if (desiredScrollablCellWidth >= scrollStartX || (desiredScrollablCellWidth + column.DesiredCellsWidth) > scrollStartX)
+                    else if (desiredScrollableCellWidth >= scrollStartX || (desiredScrollableCellWidth + column.DesiredCellsWidth) > scrollStartX)
                     {
-                        if (desiredScrollablCellWidth < scrollEndX)
+                        if (desiredScrollableCellWidth < scrollEndX)
                         {
                             isColumnVisible = true;
                         }
@@ -918,7 +917,7 @@ namespace Integration.Controls
                         break;
                     }
                 }
-                desiredScrollablCellWidth += column.DesiredCellsWidth;
+                desiredScrollableCellWidth += column.DesiredCellsWidth;
             }
             if (outputIndex < fixedColumnsCount)
             {

@@ -18,8 +18,8 @@ namespace Integration.Controls
         public double DesiredRowsHeight;
         public double DesiredRowsWidth;
 
-        public double MePh_Avail_Width;
-        public double MePh_Avail_Height;
+        public double MeasureAvailableWidth;
+        public double MeasureAvailableHeight;
         public double ROWHEIGHT_MINIMUM = 22;
         public List<Row> RecycledRows = new List<Row>();
 
@@ -72,8 +72,8 @@ namespace Integration.Controls
         {
             ControlLog.Text(System.Reflection.MethodBase.GetCurrentMethod());
 
-            MePh_Avail_Width = availableSize.Width;
-            MePh_Avail_Height = availableSize.Height;
+            MeasureAvailableWidth = availableSize.Width;
+            MeasureAvailableHeight = availableSize.Height;
 
             // Width is limited but height is unbounded, so each row reports its natural height.
             Size clip = new Size(availableSize.Width, Double.PositiveInfinity);
@@ -163,14 +163,14 @@ namespace Integration.Controls
             double total_rowsheight = 0;
             foreach (RowData new_data_it in new_rows_list)
             {
-                Row rrow = new_data_it.Row;
+                Row realized_row = new_data_it.Row;
 
-                if (rrow != null)
+                if (realized_row != null)
                 {
                     //Its possible table's column widths may not have been initialised yet for some cases. Like when Rowspresenter.measure doesn't get called after Table.Measure comleted only
                     //Hence Present row's cell is measured with size equal to current column_widths
-                    rrow.Measure(clip);
-                    new_data_it.DesiredHeight = rrow.DesiredSize.Height;
+                    realized_row.Measure(clip);
+                    new_data_it.DesiredHeight = realized_row.DesiredSize.Height;
                     new_data_it.IsHeightMeasured = true;
                     total_rowsheight += new_data_it.DesiredHeight;
                 }
@@ -574,7 +574,7 @@ namespace Integration.Controls
                 }
 
                 bool bIsCurrentRowByDefault = false;
-                if (currentdata == OwningTable.CurrentRowDATA)
+                if (currentdata == OwningTable.CurrentRowData)
                 {
                     bIsCurrentRowByDefault = true;
                 }
@@ -604,22 +604,22 @@ namespace Integration.Controls
             // measured, and it drives the scroll extent. The width is the widest realized row.
             DesiredRowsHeight = 0;
             DesiredRowsWidth = 0;
-            foreach (RowData old_data_it in new_rows_list)
+            foreach (RowData new_data_it in new_rows_list)
             {
-                if (old_data_it.Row != null)
+                if (new_data_it.Row != null)
                 {
-                    if (DesiredRowsWidth < old_data_it.Row.DesiredSize.Width)
+                    if (DesiredRowsWidth < new_data_it.Row.DesiredSize.Width)
                     {
-                        DesiredRowsWidth = old_data_it.Row.DesiredSize.Width;
+                        DesiredRowsWidth = new_data_it.Row.DesiredSize.Width;
                     }
                 }
 
-                if (old_data_it.IsHeightMeasured == false)
+                if (new_data_it.IsHeightMeasured == false)
                 {
-                    old_data_it.DesiredHeight = ROWHEIGHT_MINIMUM;
+                    new_data_it.DesiredHeight = ROWHEIGHT_MINIMUM;
                 }
 
-                DesiredRowsHeight += old_data_it.DesiredHeight;
+                DesiredRowsHeight += new_data_it.DesiredHeight;
             }
 
             // The level indicators in hierarchy columns are refreshed from each realized row's
@@ -644,7 +644,7 @@ namespace Integration.Controls
                 }
             }
 
-            OwningTable.ComputeVerticalSrollbarLayout(OwningTable.VerticalOffset);
+            OwningTable.ComputeScrollBarsLayout(OwningTable.VerticalOffset);
 
             OwningTable.VisibleRowsCount = this.Children.Count;
             OwningTable.UpdateRowsCount();
@@ -690,7 +690,7 @@ namespace Integration.Controls
                         break;
                     }
 
-                    if (rowdat == OwningTable.CurrentRowDATA)
+                    if (rowdat == OwningTable.CurrentRowData)
                     {
                         bIsCurrentRowByDefaultFoundinOffset = true;
                     }
@@ -719,7 +719,7 @@ namespace Integration.Controls
 
                 // If the current row lies above the offset it stays realized but gets an empty
                 // clip, and it takes up no vertical space.
-                if (bIsCurrentRowByDefaultFoundinOffset == true && rowit.RowData == OwningTable.CurrentRowDATA)
+                if (bIsCurrentRowByDefaultFoundinOffset == true && rowit.RowData == OwningTable.CurrentRowData)
                 {
                     RectangleGeometry currentrowhider = new RectangleGeometry();
                     currentrowhider.Rect = new Rect(0, 0, 0, 0);
@@ -814,7 +814,7 @@ namespace Integration.Controls
                 this.Children.Insert(index, row);
             }
 
-            double rowsavailablewidth = MePh_Avail_Width;
+            double rowsavailablewidth = MeasureAvailableWidth;
 
             // Before the first measure pass no available width has been recorded, so the row is
             // measured with unlimited width.

@@ -85,7 +85,7 @@ namespace Integration.Controls
 
         public Column CurrentColumn { get; set; }
 
-        public RowData CurrentRowDATA { get; set; }
+        public RowData CurrentRowData { get; set; }
 
         public Cell EditingCell { get; set; }
 
@@ -155,8 +155,8 @@ namespace Integration.Controls
                 }
 
                 CommitEdit(true);
-                bool hadSelection = CurrentRowDATA != null;
-                CurrentRowDATA = null;
+                bool hadSelection = CurrentRowData != null;
+                CurrentRowData = null;
                 CurrentColumn = null;
                 VerticalOffset = 0;
 
@@ -193,10 +193,10 @@ namespace Integration.Controls
             RebuildLists();
 
             // The current row went with its item: the selection is cleared.
-            if (CurrentRowDATA != null && DisplayData.GetDataItemRowData(CurrentRowDATA.DataItem) != CurrentRowDATA)
+            if (CurrentRowData != null && DisplayData.GetDataItemRowData(CurrentRowData.DataItem) != CurrentRowData)
             {
                 CommitEdit(false);
-                CurrentRowDATA = null;
+                CurrentRowData = null;
                 CurrentColumn = null;
                 OnItemsSelectionChanged(new List<object>());
             }
@@ -216,7 +216,7 @@ namespace Integration.Controls
             {
                 DisplayData.BuildFilteredList();
             }
-            DisplayData.InvalidateOwingTable();
+            DisplayData.InvalidateOwningTable();
         }
 
         #endregion
@@ -414,14 +414,14 @@ namespace Integration.Controls
         /// the horizontal bar from the columns' total width (TotalScrollWidth), each against the
         /// viewport, and puts their thumbs at the offsets.
         /// </summary>
-        public void ComputeVerticalSrollbarLayout(double verticalOffset)
+        public void ComputeScrollBarsLayout(double verticalOffset)
         {
             _updatingScrollBars = true;
             try
             {
                 if (_verticalScrollBar != null)
                 {
-                    double viewportHeight = RowsPresenter.MePh_Avail_Height;
+                    double viewportHeight = RowsPresenter.MeasureAvailableHeight;
                     if (double.IsInfinity(viewportHeight))
                     {
                         viewportHeight = RowsPresenter.DesiredRowsHeight;
@@ -435,7 +435,7 @@ namespace Integration.Controls
 
                 if (_horizontalScrollBar != null)
                 {
-                    double viewportWidth = RowsPresenter.MePh_Avail_Width;
+                    double viewportWidth = RowsPresenter.MeasureAvailableWidth;
                     if (double.IsInfinity(viewportWidth))
                     {
                         viewportWidth = ColumnHeadersPresenter.TotalScrollWidth;
@@ -537,7 +537,7 @@ namespace Integration.Controls
             CommitEdit(true);
             DisplayData.BuildFilteredList();
             VerticalOffset = 0;
-            DisplayData.InvalidateOwingTable();
+            DisplayData.InvalidateOwningTable();
         }
 
         #endregion
@@ -554,18 +554,18 @@ namespace Integration.Controls
                 return;
 
             RowData rowData = cell.Row.RowData;
-            if (rowData == CurrentRowDATA && cell.Column == CurrentColumn)
+            if (rowData == CurrentRowData && cell.Column == CurrentColumn)
                 return;
 
             CommitEdit(true);
 
-            bool rowChanged = rowData != CurrentRowDATA;
+            bool rowChanged = rowData != CurrentRowData;
             if (rowChanged)
             {
                 SetRowsSelection(false);
             }
 
-            CurrentRowDATA = rowData;
+            CurrentRowData = rowData;
             CurrentColumn = cell.Column;
             rowData.IsSelected = true;
             cell.Row.IsSelected = true;
@@ -589,7 +589,7 @@ namespace Integration.Controls
         {
             CommitEdit(true);
             SetRowsSelection(false);
-            CurrentRowDATA = null;
+            CurrentRowData = null;
             CurrentColumn = null;
             OnItemsSelectionChanged(new List<object>());
         }
@@ -648,7 +648,7 @@ namespace Integration.Controls
                 }
                 else
                 {
-                    cell.Column.OnCommmitCanceled(cell, _uneditedValue, cell.NewValue);
+                    cell.Column.OnCommitCanceled(cell, _uneditedValue, cell.NewValue);
                 }
             }
             _uneditedValue = null;
