@@ -874,7 +874,7 @@ namespace PLM.IXMEBEX.Utility
             ViewModel.LoadEORouteStepDataMappingInfoFromDB();
         }
 
-        private void FixEoRouteStepDataTab_LoadInfoFromDBButton_Click(object sender, RoutedEventArgs e)
+        private void FixEORouteStepDataTab_LoadInfoFromDBButton_Click(object sender, RoutedEventArgs e)
         {
             ViewModel.LoadEORouteStepDataMappingInfoFromDB();
         }
@@ -976,7 +976,7 @@ namespace PLM.IXMEBEX.Utility
             ViewModel.ExportRolesData();
         }
         
-        private void ExportTab_ExportPremissionsForPreferencesButton_Click(object sender, RoutedEventArgs e)
+        private void ExportTab_ExportPermissionsForPreferencesButton_Click(object sender, RoutedEventArgs e)
         {
             ViewModel.ExportPermissionPreferences();
         }

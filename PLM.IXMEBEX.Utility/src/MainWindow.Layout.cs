@@ -124,7 +124,7 @@ namespace PLM.IXMEBEX.Utility
         internal TextBox StandardTablesMappingTab_CommentsTextBox;
         internal Button StandardTablesMappingTab_SaveAsXMLButton;
         internal Button StandardTablesMappingTab_ExportCommentsToXMLButton;
-        internal TabItem Standard_TabItem_ProvFieldssMapping;
+        internal TabItem Standard_TabItem_ProvFieldsMapping;
         internal Integration.Controls.Table StandardFieldsMappingTab_ProvTablesMapping_Table;
         internal Integration.Controls.Table StandardFieldsMappingTab_ProvFieldsMapping_Table;
         internal Integration.Controls.Table StandardFieldsMappingTab_SourceFieldsList_Table;
@@ -155,10 +155,10 @@ namespace PLM.IXMEBEX.Utility
         internal Integration.Controls.Table CustomTab_AvailableCustomSourceListTypes_Table;
         internal Integration.Controls.Table CustomTab_AvailableCustomSourceListValues_Table;
         internal Integration.Controls.Table CustomTab_AvailableStandardSourceListValues_Table;
-        internal TabItem Customized_TabItem_NewlyAddedeSourceListTypes;
+        internal TabItem Customized_TabItem_NewlyAddedSourceListTypes;
         internal Integration.Controls.Table CustomTab_NewlyAddedCustomSourceListTypes_Table;
         internal Integration.Controls.Table CustomTab_NewlyAddedCustomSourceListValues_Table;
-        internal TabItem Customized_TabItem_MissingleSourceListTypes;
+        internal TabItem Customized_TabItem_MissingSourceListTypes;
         internal Integration.Controls.Table CustomTab_MissingSourceListTypes_Table;
         internal Integration.Controls.Table CustomTab_MissingStandardSourceListValues_Table;
         internal TabItem Customized_TabItem_SourceTables;
@@ -167,10 +167,10 @@ namespace PLM.IXMEBEX.Utility
         internal Integration.Controls.Table CustomTab_AvailableCustomSourceTablesList_Table;
         internal Integration.Controls.Table CustomTab_AvailableCustomSourceTableFields_Table;
         internal Integration.Controls.Table CustomTab_AvailableStandardSourceTableFields_Table;
-        internal TabItem Customized_TabItem_NewlyAddedeSourcetables;
+        internal TabItem Customized_TabItem_NewlyAddedSourceTables;
         internal Integration.Controls.Table CustomTab_NewlyAddedCustomSourceTablesList_Table;
         internal Integration.Controls.Table CustomTab_NewlyAddedCustomSourceTableFields_Table;
-        internal TabItem Customized_TabItem_MissingleSourceTables;
+        internal TabItem Customized_TabItem_MissingSourceTables;
         internal Integration.Controls.Table CustomTab_MissingSourceTablesList_Table;
         internal Integration.Controls.Table CustomTab_MissingStandardSourceTableFields_Table;
         internal TabItem CustomTab_Item_LogicalObjDefs;
@@ -182,7 +182,7 @@ namespace PLM.IXMEBEX.Utility
         internal Integration.Controls.Table CustomTab_AvailableCustomTargetListTypes_Table;
         internal Integration.Controls.Table CustomTab_AvailableCustomTargetListValues_Table;
         internal Integration.Controls.Table CustomTab_AvailableStandardTargetListValues_Table;
-        internal TabItem Customized_TabItem_NewlyAddedeTargetListTypes;
+        internal TabItem Customized_TabItem_NewlyAddedTargetListTypes;
         internal Integration.Controls.Table CustomTab_NewlyAddedCustomTargetListTypes_Table;
         internal Integration.Controls.Table CustomTab_NewlyAddedCustomTargetListValues_Table;
         internal TabItem Customized_TabItem_MissingTargetListTypes;
@@ -194,10 +194,10 @@ namespace PLM.IXMEBEX.Utility
         internal Integration.Controls.Table CustomTab_AvailableCustomTargetTablesList_Table;
         internal Integration.Controls.Table CustomTab_AvailableCustomTargetTableFields_Table;
         internal Integration.Controls.Table CustomTab_AvailableStandardTargetTableFields_Table;
-        internal TabItem Customized_TabItem_NewlyAddedeTargettables;
+        internal TabItem Customized_TabItem_NewlyAddedTargetTables;
         internal Integration.Controls.Table CustomTab_NewlyAddedCustomTargetTablesList_Table;
         internal Integration.Controls.Table CustomTab_NewlyAddedCustomTargetTableFields_Table;
-        internal TabItem Customized_TabItem_MissingleTargetTables;
+        internal TabItem Customized_TabItem_MissingTargetTables;
         internal Integration.Controls.Table CustomTab_MissingTargetTablesList_Table;
         internal Integration.Controls.Table CustomTab_MissingStandardTargetTableFields_Table;
         internal TabItem Customized_TabItem_ListTypesMapping;
@@ -225,7 +225,7 @@ namespace PLM.IXMEBEX.Utility
         internal TextBox CustomTablesMappingTab_CommentsTextBox;
         internal Button CustomTablesMappingTab_SaveAsXMLButton;
         internal Button CustomTablesMappingTab_ExportCommentsToXMLButton;
-        internal TabItem Customized_TabItem_ProvFieldssMapping;
+        internal TabItem Customized_TabItem_ProvFieldsMapping;
         internal Integration.Controls.Table CustomFieldsMappingTab_ProvTablesMapping_Table;
         internal Integration.Controls.Table CustomFieldsMappingTab_ProvFieldsMapping_Table;
         internal Integration.Controls.Table CustomFieldsMappingTab_SourceFieldsList_Table;
@@ -276,7 +276,7 @@ namespace PLM.IXMEBEX.Utility
         internal TabItem InitialCorrection_TabItem_EoRouteSystem;
         internal Integration.Controls.Table EORouteSystemCorrectionTable;
         internal Button FixEoRouteSysTab_GenerateInfoButton;
-        internal Button FixEORouteSysTab_LoadInfoFromDBButton;
+        internal Button FixEoRouteSysTab_LoadInfoFromDBButton;
         internal Button FixUsersTab_SaveUsersMappingInfoToDBButton2;
         internal TabItem InitialCorrection_TabItem_RouteStepData;
         internal Integration.Controls.Table RouteStepDataCorrectionTable;
@@ -324,7 +324,7 @@ namespace PLM.IXMEBEX.Utility
         internal Integration.Controls.Table ProjMasksTable;
         internal TabItem Corrections_TabItem_TargetMaskNextKeys;
         internal Button MaskNextKeysTab_AddNextKeyButton;
-        internal Button MaskNextKeysTab_DeleteNextKeyButtonButton;
+        internal Button MaskNextKeysTab_DeleteNextKeyButton;
         internal Integration.Controls.Table MigMaskNextKeysTable;
         internal TabItem Corrections_TabItem_SyncRules;
         internal Button SyncRulesTab_GenerateRulesButton;
@@ -362,7 +362,7 @@ namespace PLM.IXMEBEX.Utility
         internal Integration.Controls.Table PreConversionsTable;
         internal TabItem TabItem_ExportAsXML;
         internal Button ExportTab_ExportRolesAndRoleActionsButton;
-        internal Button ExportTab_ExportPremissionsForPreferencesButton;
+        internal Button ExportTab_ExportPermissionsForPreferencesButton;
         internal Button ExportTab_ExportMappingRulesButton;
         internal Button ExportTab_ExportMaskDefinitionButton;
         internal Button ExportTab_ExportSyncRulesButton;
@@ -444,7 +444,7 @@ namespace PLM.IXMEBEX.Utility
             GenerateCustomTablesMappingListButton = NewButton(GenerateCustomTablesMappingListButton_Click);
             UpdateCustomListTypesMappingButton = NewButton(UpdateCustomListTypesMappingButton_Click);
             UpdateCustomTablesMappingButton = NewButton(UpdateCustomTablesMappingButton_Click);
-            SaveMetadataToDBButton = NewButton(SaveMetadataToDBButtonButton_Click);
+            SaveMetadataToDBButton = NewButton(SaveMetadataToDBButton_Click);
             Database_TabItem_Custom = NewTabItem(StackRows(
                 CustomDB_Server_TextBox, CustomDB_Username_TextBox, CustomDB_UserPassword_TextBox, CustomDB_Database_TextBox,
                 ButtonBar(CustomDB_SetConnectionDetailsButton, CustomDB_TestConnectionDetailsButton),
@@ -561,7 +561,7 @@ namespace PLM.IXMEBEX.Utility
             StandardFieldsMappingTab_ClearFieldMappingButton = NewButton(StandardFieldsMappingTab_ClearFieldMappingButton_Click);
             StandardFieldsMappingTab_MapFieldButton = NewButton(StandardFieldsMappingTab_MapFieldButton_Click);
             StandardFieldsMappingTab_GuessFieldsMappingButton = NewButton(StandardFieldsMappingTab_GuessFieldsMappingButton_Click);
-            Standard_TabItem_ProvFieldssMapping = NewTabItem(StackRows(
+            Standard_TabItem_ProvFieldsMapping = NewTabItem(StackRows(
                 SideBySide(StandardFieldsMappingTab_ProvTablesMapping_Table, StandardFieldsMappingTab_ProvFieldsMapping_Table, StandardFieldsMappingTab_SourceFieldsList_Table),
                 ButtonBar(StandardFieldsMappingTab_SaveAsXMLButton, StandardFieldsMappingTab_ClearFieldMappingButton, StandardFieldsMappingTab_MapFieldButton, StandardFieldsMappingTab_GuessFieldsMappingButton)));
 
@@ -584,7 +584,7 @@ namespace PLM.IXMEBEX.Utility
 
             Standard_TabControl = NewTabControl(Standard_TabItem_SourceListTypes, Standard_TabItem_SourceTables, Standard_TabItem_LogicalObjDefs,
                 Standard_TabItem_TargetListTypes, Standard_TabItem_TargetTables, Standard_TabItem_ListTypesMapping, Standard_TabItem_ListValuesMapping,
-                Standard_TabItem_ProvTablesMapping, Standard_TabItem_ProvFieldssMapping, Standard_TabItem_MigrationProfile);
+                Standard_TabItem_ProvTablesMapping, Standard_TabItem_ProvFieldsMapping, Standard_TabItem_MigrationProfile);
             TabItem_Standard = NewTabItem(Standard_TabControl);
 
             // Customized
@@ -594,11 +594,11 @@ namespace PLM.IXMEBEX.Utility
             Customized_TabItem_AvailableSourceListTypes = NewTabItem(SideBySide(CustomTab_AvailableCustomSourceListTypes_Table, CustomTab_AvailableCustomSourceListValues_Table, CustomTab_AvailableStandardSourceListValues_Table));
             CustomTab_NewlyAddedCustomSourceListTypes_Table = NewTable(CustomTab_NewlyAddedCustomSourceListTypes_Table_ItemsSelectionChanged);
             CustomTab_NewlyAddedCustomSourceListValues_Table = NewTable(null);
-            Customized_TabItem_NewlyAddedeSourceListTypes = NewTabItem(SideBySide(CustomTab_NewlyAddedCustomSourceListTypes_Table, CustomTab_NewlyAddedCustomSourceListValues_Table));
+            Customized_TabItem_NewlyAddedSourceListTypes = NewTabItem(SideBySide(CustomTab_NewlyAddedCustomSourceListTypes_Table, CustomTab_NewlyAddedCustomSourceListValues_Table));
             CustomTab_MissingSourceListTypes_Table = NewTable(CustomTab_MissingSourceListTypes_Table_ItemsSelectionChanged);
             CustomTab_MissingStandardSourceListValues_Table = NewTable(null);
-            Customized_TabItem_MissingleSourceListTypes = NewTabItem(SideBySide(CustomTab_MissingSourceListTypes_Table, CustomTab_MissingStandardSourceListValues_Table));
-            Customized_SourceListTypes_TabControl = NewTabControl(Customized_TabItem_AvailableSourceListTypes, Customized_TabItem_NewlyAddedeSourceListTypes, Customized_TabItem_MissingleSourceListTypes);
+            Customized_TabItem_MissingSourceListTypes = NewTabItem(SideBySide(CustomTab_MissingSourceListTypes_Table, CustomTab_MissingStandardSourceListValues_Table));
+            Customized_SourceListTypes_TabControl = NewTabControl(Customized_TabItem_AvailableSourceListTypes, Customized_TabItem_NewlyAddedSourceListTypes, Customized_TabItem_MissingSourceListTypes);
             Customized_TabItem_SourceListTypes = NewTabItem(Customized_SourceListTypes_TabControl);
 
             CustomTab_AvailableCustomSourceTablesList_Table = NewTable(CustomTab_AvailableCustomSourceTablesList_Table_ItemsSelectionChanged);
@@ -607,11 +607,11 @@ namespace PLM.IXMEBEX.Utility
             Customized_TabItem_AvailableSourceTables = NewTabItem(SideBySide(CustomTab_AvailableCustomSourceTablesList_Table, CustomTab_AvailableCustomSourceTableFields_Table, CustomTab_AvailableStandardSourceTableFields_Table));
             CustomTab_NewlyAddedCustomSourceTablesList_Table = NewTable(CustomTab_NewlyAddedCustomSourceTablesList_Table_ItemsSelectionChanged);
             CustomTab_NewlyAddedCustomSourceTableFields_Table = NewTable(null);
-            Customized_TabItem_NewlyAddedeSourcetables = NewTabItem(SideBySide(CustomTab_NewlyAddedCustomSourceTablesList_Table, CustomTab_NewlyAddedCustomSourceTableFields_Table));
+            Customized_TabItem_NewlyAddedSourceTables = NewTabItem(SideBySide(CustomTab_NewlyAddedCustomSourceTablesList_Table, CustomTab_NewlyAddedCustomSourceTableFields_Table));
             CustomTab_MissingSourceTablesList_Table = NewTable(CustomTab_MissingSourceTablesList_Table_ItemsSelectionChanged);
             CustomTab_MissingStandardSourceTableFields_Table = NewTable(null);
-            Customized_TabItem_MissingleSourceTables = NewTabItem(SideBySide(CustomTab_MissingSourceTablesList_Table, CustomTab_MissingStandardSourceTableFields_Table));
-            Customized_SourceTables_TabControl = NewTabControl(Customized_TabItem_AvailableSourceTables, Customized_TabItem_NewlyAddedeSourcetables, Customized_TabItem_MissingleSourceTables);
+            Customized_TabItem_MissingSourceTables = NewTabItem(SideBySide(CustomTab_MissingSourceTablesList_Table, CustomTab_MissingStandardSourceTableFields_Table));
+            Customized_SourceTables_TabControl = NewTabControl(Customized_TabItem_AvailableSourceTables, Customized_TabItem_NewlyAddedSourceTables, Customized_TabItem_MissingSourceTables);
             Customized_TabItem_SourceTables = NewTabItem(Customized_SourceTables_TabControl);
 
             CustomTab_SourceLogicalObjectsList_Table = NewTable(CustomTab_SourceLogicalObjectsList_Table_ItemsSelectionChanged);
@@ -624,11 +624,11 @@ namespace PLM.IXMEBEX.Utility
             Customized_TabItem_AvailableSourceListTypes1 = NewTabItem(SideBySide(CustomTab_AvailableCustomTargetListTypes_Table, CustomTab_AvailableCustomTargetListValues_Table, CustomTab_AvailableStandardTargetListValues_Table));
             CustomTab_NewlyAddedCustomTargetListTypes_Table = NewTable(CustomTab_NewlyAddedCustomTargetListTypes_Table_ItemsSelectionChanged);
             CustomTab_NewlyAddedCustomTargetListValues_Table = NewTable(null);
-            Customized_TabItem_NewlyAddedeTargetListTypes = NewTabItem(SideBySide(CustomTab_NewlyAddedCustomTargetListTypes_Table, CustomTab_NewlyAddedCustomTargetListValues_Table));
+            Customized_TabItem_NewlyAddedTargetListTypes = NewTabItem(SideBySide(CustomTab_NewlyAddedCustomTargetListTypes_Table, CustomTab_NewlyAddedCustomTargetListValues_Table));
             CustomTab_MissingTargetListTypes_Table = NewTable(CustomTab_MissingTargetListTypes_Table_ItemsSelectionChanged);
             CustomTab_MissingStandardTargetListValues_Table = NewTable(null);
             Customized_TabItem_MissingTargetListTypes = NewTabItem(SideBySide(CustomTab_MissingTargetListTypes_Table, CustomTab_MissingStandardTargetListValues_Table));
-            Customized_SourceListTypes_TabControl1 = NewTabControl(Customized_TabItem_AvailableSourceListTypes1, Customized_TabItem_NewlyAddedeTargetListTypes, Customized_TabItem_MissingTargetListTypes);
+            Customized_SourceListTypes_TabControl1 = NewTabControl(Customized_TabItem_AvailableSourceListTypes1, Customized_TabItem_NewlyAddedTargetListTypes, Customized_TabItem_MissingTargetListTypes);
             Customized_TabItem_SourceListTypes1 = NewTabItem(Customized_SourceListTypes_TabControl1);
 
             CustomTab_AvailableCustomTargetTablesList_Table = NewTable(CustomTab_AvailableCustomTargetTablesList_Table_ItemsSelectionChanged);
@@ -637,11 +637,11 @@ namespace PLM.IXMEBEX.Utility
             Customized_TabItem_AvailableTargetTables = NewTabItem(SideBySide(CustomTab_AvailableCustomTargetTablesList_Table, CustomTab_AvailableCustomTargetTableFields_Table, CustomTab_AvailableStandardTargetTableFields_Table));
             CustomTab_NewlyAddedCustomTargetTablesList_Table = NewTable(CustomTab_NewlyAddedCustomTargetTablesList_Table_ItemsSelectionChanged);
             CustomTab_NewlyAddedCustomTargetTableFields_Table = NewTable(null);
-            Customized_TabItem_NewlyAddedeTargettables = NewTabItem(SideBySide(CustomTab_NewlyAddedCustomTargetTablesList_Table, CustomTab_NewlyAddedCustomTargetTableFields_Table));
+            Customized_TabItem_NewlyAddedTargetTables = NewTabItem(SideBySide(CustomTab_NewlyAddedCustomTargetTablesList_Table, CustomTab_NewlyAddedCustomTargetTableFields_Table));
             CustomTab_MissingTargetTablesList_Table = NewTable(CustomTab_MissingTargetTablesList_Table_ItemsSelectionChanged);
             CustomTab_MissingStandardTargetTableFields_Table = NewTable(null);
-            Customized_TabItem_MissingleTargetTables = NewTabItem(SideBySide(CustomTab_MissingTargetTablesList_Table, CustomTab_MissingStandardTargetTableFields_Table));
-            Customized_TargetTables_TabControl = NewTabControl(Customized_TabItem_AvailableTargetTables, Customized_TabItem_NewlyAddedeTargettables, Customized_TabItem_MissingleTargetTables);
+            Customized_TabItem_MissingTargetTables = NewTabItem(SideBySide(CustomTab_MissingTargetTablesList_Table, CustomTab_MissingStandardTargetTableFields_Table));
+            Customized_TargetTables_TabControl = NewTabControl(Customized_TabItem_AvailableTargetTables, Customized_TabItem_NewlyAddedTargetTables, Customized_TabItem_MissingTargetTables);
             Customized_TabItem_TargetTablesList = NewTabItem(Customized_TargetTables_TabControl);
 
             CustomListTypesMappingTab_SourceListTypes_Table = NewTable(CustomListTypesMappingTab_SourceListTypes_Table_ItemsSelectionChanged);
@@ -690,13 +690,13 @@ namespace PLM.IXMEBEX.Utility
             CustomFieldsMappingTab_ClearFieldMappingButton = NewButton(CustomFieldsMappingTab_ClearFieldMappingButton_Click);
             CustomFieldsMappingTab_MapFieldButton = NewButton(CustomFieldsMappingTab_MapFieldButton_Click);
             CustomFieldsMappingTab_GuessFieldsMappingButton = NewButton(CustomFieldsMappingTab_GuessFieldsMappingButton_Click);
-            Customized_TabItem_ProvFieldssMapping = NewTabItem(StackRows(
+            Customized_TabItem_ProvFieldsMapping = NewTabItem(StackRows(
                 SideBySide(CustomFieldsMappingTab_ProvTablesMapping_Table, CustomFieldsMappingTab_ProvFieldsMapping_Table, CustomFieldsMappingTab_SourceFieldsList_Table),
                 ButtonBar(CustomFieldsMappingTab_SaveAsXMLButton, CustomFieldsMappingTab_ClearFieldMappingButton, CustomFieldsMappingTab_MapFieldButton, CustomFieldsMappingTab_GuessFieldsMappingButton)));
 
             Customized_TabControl = NewTabControl(Customized_TabItem_SourceListTypes, Customized_TabItem_SourceTables, CustomTab_Item_LogicalObjDefs,
                 Customized_TabItem_SourceListTypes1, Customized_TabItem_TargetTablesList, Customized_TabItem_ListTypesMapping,
-                Customized_TabItem_ListValuesMapping, Customized_TabItem_ProvTablesMapping, Customized_TabItem_ProvFieldssMapping);
+                Customized_TabItem_ListValuesMapping, Customized_TabItem_ProvTablesMapping, Customized_TabItem_ProvFieldsMapping);
             TabItem_Customized = NewTabItem(Customized_TabControl);
 
             // Pre-loaded data
@@ -758,10 +758,10 @@ namespace PLM.IXMEBEX.Utility
 
             EORouteSystemCorrectionTable = NewTable(null);
             FixEoRouteSysTab_GenerateInfoButton = NewButton(FixEoRouteSysTab_GenerateInfoButton_Click);
-            FixEORouteSysTab_LoadInfoFromDBButton = NewButton(FixEoRouteSysTab_LoadInfoFromDBButton_Click);
+            FixEoRouteSysTab_LoadInfoFromDBButton = NewButton(FixEoRouteSysTab_LoadInfoFromDBButton_Click);
             FixUsersTab_SaveUsersMappingInfoToDBButton2 = NewButton(FixEoRouteSysTab_SaveInfoToDBButton_Click);
             InitialCorrection_TabItem_EoRouteSystem = NewTabItem(StackRows(EORouteSystemCorrectionTable,
-                ButtonBar(FixEoRouteSysTab_GenerateInfoButton, FixEORouteSysTab_LoadInfoFromDBButton, FixUsersTab_SaveUsersMappingInfoToDBButton2)));
+                ButtonBar(FixEoRouteSysTab_GenerateInfoButton, FixEoRouteSysTab_LoadInfoFromDBButton, FixUsersTab_SaveUsersMappingInfoToDBButton2)));
 
             RouteStepDataCorrectionTable = NewTable(null);
             FixRouteStepTab_GenerateInfoButton = NewButton(FixRouteStepTab_GenerateInfoButton_Click);
@@ -772,7 +772,7 @@ namespace PLM.IXMEBEX.Utility
 
             EORouteStepDataCorrectionTable = NewTable(null);
             FixEORouteStepDataTab_GenerateInfoButton = NewButton(FixEORouteStepDataTab_GenerateInfoButton_Click);
-            FixEORouteStepDataTab_LoadInfoFromDBButton = NewButton(FixEoRouteStepDataTab_LoadInfoFromDBButton_Click);
+            FixEORouteStepDataTab_LoadInfoFromDBButton = NewButton(FixEORouteStepDataTab_LoadInfoFromDBButton_Click);
             FixEORouteStepDataTab_SaveInfoToDBButton = NewButton(FixEORouteStepDataTab_SaveInfoToDBButton_Click);
             InitialCorrection_TabItem_EoRouteStepData = NewTabItem(StackRows(EORouteStepDataCorrectionTable,
                 ButtonBar(FixEORouteStepDataTab_GenerateInfoButton, FixEORouteStepDataTab_LoadInfoFromDBButton, FixEORouteStepDataTab_SaveInfoToDBButton)));
@@ -822,9 +822,9 @@ namespace PLM.IXMEBEX.Utility
             Corrections_TabItem_TargetMaskPLMProjects = NewTabItem(StackRows(ButtonBar(MasksProjectsTab_AddProjectButton, MasksProjectsTab_DeleteProjectButton), ProjMasksTable));
 
             MaskNextKeysTab_AddNextKeyButton = NewButton(MaskNextKeysTab_AddNextKeyButton_Click);
-            MaskNextKeysTab_DeleteNextKeyButtonButton = NewButton(MaskNextKeysTab_DeleteNextKeyButtonButton_Click);
+            MaskNextKeysTab_DeleteNextKeyButton = NewButton(MaskNextKeysTab_DeleteNextKeyButton_Click);
             MigMaskNextKeysTable = NewTable(MigMaskNextKeysTable_ItemsSelectionChanged);
-            Corrections_TabItem_TargetMaskNextKeys = NewTabItem(StackRows(ButtonBar(MaskNextKeysTab_AddNextKeyButton, MaskNextKeysTab_DeleteNextKeyButtonButton), MigMaskNextKeysTable));
+            Corrections_TabItem_TargetMaskNextKeys = NewTabItem(StackRows(ButtonBar(MaskNextKeysTab_AddNextKeyButton, MaskNextKeysTab_DeleteNextKeyButton), MigMaskNextKeysTable));
 
             Corrections_TabControl_TargetMasks = NewTabControl(Corrections_TabItem_TargetMask, Corrections_TabItem_TargetMaskSegments, Corrections_TabItem_TargetMaskConditions,
                 Corrections_TabItem_TargetMaskPLMProjects, Corrections_TabItem_TargetMaskNextKeys);
@@ -893,7 +893,7 @@ namespace PLM.IXMEBEX.Utility
 
             // Export as XML
             ExportTab_ExportRolesAndRoleActionsButton = NewButton(ExportTab_ExportRolesAndRoleActionsButton_Click);
-            ExportTab_ExportPremissionsForPreferencesButton = NewButton(ExportTab_ExportPremissionsForPreferencesButton_Click);
+            ExportTab_ExportPermissionsForPreferencesButton = NewButton(ExportTab_ExportPermissionsForPreferencesButton_Click);
             ExportTab_ExportMappingRulesButton = NewButton(ExportTab_ExportMappingRulesButton_Click);
             ExportTab_ExportMaskDefinitionButton = NewButton(ExportTab_ExportMaskDefinitionButton_Click);
             ExportTab_ExportSyncRulesButton = NewButton(ExportTab_ExportSyncRulesButton_Click);
@@ -904,7 +904,7 @@ namespace PLM.IXMEBEX.Utility
             ThumbnailImages_Regenerate_CheckBox = NewCheckBox(null);
             ExportTab_ExportThumbnailImagesButton = NewButton(ExportTab_ExportThumbnailImagesButton_Click);
             TabItem_ExportAsXML = NewTabItem(StackRows(
-                ButtonBar(ExportTab_ExportRolesAndRoleActionsButton, ExportTab_ExportPremissionsForPreferencesButton, ExportTab_ExportMappingRulesButton, ExportTab_ExportMaskDefinitionButton,
+                ButtonBar(ExportTab_ExportRolesAndRoleActionsButton, ExportTab_ExportPermissionsForPreferencesButton, ExportTab_ExportMappingRulesButton, ExportTab_ExportMaskDefinitionButton,
                     ExportTab_ExportSyncRulesButton, ExportTab_ExportSecurityRulesButton, ExportTab_ExportTextDataAsXMLButton),
                 ButtonBar(ThumbNailImages_FromDate_DatePicker, ThumbNailImages_ToDate_DatePicker, ThumbnailImages_Regenerate_CheckBox, ExportTab_ExportThumbnailImagesButton)));
 

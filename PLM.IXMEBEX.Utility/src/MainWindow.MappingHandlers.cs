@@ -888,7 +888,7 @@ namespace PLM.IXMEBEX.Utility
 
         }
 
-        private void SaveMetadataToDBButtonButton_Click(object sender, RoutedEventArgs e)
+        private void SaveMetadataToDBButton_Click(object sender, RoutedEventArgs e)
         {
             ViewModel.SaveMetadataToDB();
         }

@@ -102,7 +102,7 @@ namespace PLM.IXMEBEX.Utility {
 			MigMaskNextKeySubsetColl.Add(mnk);
 		}
 
-		private void MaskNextKeysTab_DeleteNextKeyButtonButton_Click(object sender, RoutedEventArgs e) {
+		private void MaskNextKeysTab_DeleteNextKeyButton_Click(object sender, RoutedEventArgs e) {
 			if (SelectedMaskNextKey == null)
 				return;
 			
