@@ -176,9 +176,9 @@ namespace PLM.IXMEBEX.Utility
         internal TabItem CustomTab_Item_LogicalObjDefs;
         internal Integration.Controls.Table CustomTab_SourceLogicalObjectsList_Table;
         internal Integration.Controls.Table CustomTab_SourceLogicalObjectsAttrsList_Table;
-        internal TabItem Customized_TabItem_SourceListTypes1;
-        internal TabControl Customized_SourceListTypes_TabControl1;
-        internal TabItem Customized_TabItem_AvailableSourceListTypes1;
+        internal TabItem Customized_TabItem_TargetListTypes;
+        internal TabControl Customized_TargetListTypes_TabControl;
+        internal TabItem Customized_TabItem_AvailableTargetListTypes;
         internal Integration.Controls.Table CustomTab_AvailableCustomTargetListTypes_Table;
         internal Integration.Controls.Table CustomTab_AvailableCustomTargetListValues_Table;
         internal Integration.Controls.Table CustomTab_AvailableStandardTargetListValues_Table;
@@ -272,12 +272,12 @@ namespace PLM.IXMEBEX.Utility
         internal Integration.Controls.Table RouteSystemCorrectionTable;
         internal Button FixRouteSysTab_GenerateInfoButton;
         internal Button FixRouteSysTab_LoadInfoFromDBButton;
-        internal Button FixUsersTab_SaveUsersMappingInfoToDBButton1;
+        internal Button FixRouteSysTab_SaveInfoToDBButton;
         internal TabItem InitialCorrection_TabItem_EoRouteSystem;
         internal Integration.Controls.Table EORouteSystemCorrectionTable;
         internal Button FixEoRouteSysTab_GenerateInfoButton;
         internal Button FixEoRouteSysTab_LoadInfoFromDBButton;
-        internal Button FixUsersTab_SaveUsersMappingInfoToDBButton2;
+        internal Button FixEoRouteSysTab_SaveInfoToDBButton;
         internal TabItem InitialCorrection_TabItem_RouteStepData;
         internal Integration.Controls.Table RouteStepDataCorrectionTable;
         internal Button FixRouteStepTab_GenerateInfoButton;
@@ -621,15 +621,15 @@ namespace PLM.IXMEBEX.Utility
             CustomTab_AvailableCustomTargetListTypes_Table = NewTable(CustomTab_AvailableCustomTargetListTypes_Table_ItemsSelectionChanged);
             CustomTab_AvailableCustomTargetListValues_Table = NewTable(null);
             CustomTab_AvailableStandardTargetListValues_Table = NewTable(null);
-            Customized_TabItem_AvailableSourceListTypes1 = NewTabItem(SideBySide(CustomTab_AvailableCustomTargetListTypes_Table, CustomTab_AvailableCustomTargetListValues_Table, CustomTab_AvailableStandardTargetListValues_Table));
+            Customized_TabItem_AvailableTargetListTypes = NewTabItem(SideBySide(CustomTab_AvailableCustomTargetListTypes_Table, CustomTab_AvailableCustomTargetListValues_Table, CustomTab_AvailableStandardTargetListValues_Table));
             CustomTab_NewlyAddedCustomTargetListTypes_Table = NewTable(CustomTab_NewlyAddedCustomTargetListTypes_Table_ItemsSelectionChanged);
             CustomTab_NewlyAddedCustomTargetListValues_Table = NewTable(null);
             Customized_TabItem_NewlyAddedTargetListTypes = NewTabItem(SideBySide(CustomTab_NewlyAddedCustomTargetListTypes_Table, CustomTab_NewlyAddedCustomTargetListValues_Table));
             CustomTab_MissingTargetListTypes_Table = NewTable(CustomTab_MissingTargetListTypes_Table_ItemsSelectionChanged);
             CustomTab_MissingStandardTargetListValues_Table = NewTable(null);
             Customized_TabItem_MissingTargetListTypes = NewTabItem(SideBySide(CustomTab_MissingTargetListTypes_Table, CustomTab_MissingStandardTargetListValues_Table));
-            Customized_SourceListTypes_TabControl1 = NewTabControl(Customized_TabItem_AvailableSourceListTypes1, Customized_TabItem_NewlyAddedTargetListTypes, Customized_TabItem_MissingTargetListTypes);
-            Customized_TabItem_SourceListTypes1 = NewTabItem(Customized_SourceListTypes_TabControl1);
+            Customized_TargetListTypes_TabControl = NewTabControl(Customized_TabItem_AvailableTargetListTypes, Customized_TabItem_NewlyAddedTargetListTypes, Customized_TabItem_MissingTargetListTypes);
+            Customized_TabItem_TargetListTypes = NewTabItem(Customized_TargetListTypes_TabControl);
 
             CustomTab_AvailableCustomTargetTablesList_Table = NewTable(CustomTab_AvailableCustomTargetTablesList_Table_ItemsSelectionChanged);
             CustomTab_AvailableCustomTargetTableFields_Table = NewTable(null);
@@ -695,7 +695,7 @@ namespace PLM.IXMEBEX.Utility
                 ButtonBar(CustomFieldsMappingTab_SaveAsXMLButton, CustomFieldsMappingTab_ClearFieldMappingButton, CustomFieldsMappingTab_MapFieldButton, CustomFieldsMappingTab_GuessFieldsMappingButton)));
 
             Customized_TabControl = NewTabControl(Customized_TabItem_SourceListTypes, Customized_TabItem_SourceTables, CustomTab_Item_LogicalObjDefs,
-                Customized_TabItem_SourceListTypes1, Customized_TabItem_TargetTablesList, Customized_TabItem_ListTypesMapping,
+                Customized_TabItem_TargetListTypes, Customized_TabItem_TargetTablesList, Customized_TabItem_ListTypesMapping,
                 Customized_TabItem_ListValuesMapping, Customized_TabItem_ProvTablesMapping, Customized_TabItem_ProvFieldsMapping);
             TabItem_Customized = NewTabItem(Customized_TabControl);
 
@@ -752,16 +752,16 @@ namespace PLM.IXMEBEX.Utility
             RouteSystemCorrectionTable = NewTable(null);
             FixRouteSysTab_GenerateInfoButton = NewButton(FixRouteSysTab_GenerateInfoButton_Click);
             FixRouteSysTab_LoadInfoFromDBButton = NewButton(FixRouteSysTab_LoadInfoFromDBButton_Click);
-            FixUsersTab_SaveUsersMappingInfoToDBButton1 = NewButton(FixRouteSysTab_SaveInfoToDBButton_Click);
+            FixRouteSysTab_SaveInfoToDBButton = NewButton(FixRouteSysTab_SaveInfoToDBButton_Click);
             InitialCorrection_TabItem_RouteSystem = NewTabItem(StackRows(RouteSystemCorrectionTable,
-                ButtonBar(FixRouteSysTab_GenerateInfoButton, FixRouteSysTab_LoadInfoFromDBButton, FixUsersTab_SaveUsersMappingInfoToDBButton1)));
+                ButtonBar(FixRouteSysTab_GenerateInfoButton, FixRouteSysTab_LoadInfoFromDBButton, FixRouteSysTab_SaveInfoToDBButton)));
 
             EORouteSystemCorrectionTable = NewTable(null);
             FixEoRouteSysTab_GenerateInfoButton = NewButton(FixEoRouteSysTab_GenerateInfoButton_Click);
             FixEoRouteSysTab_LoadInfoFromDBButton = NewButton(FixEoRouteSysTab_LoadInfoFromDBButton_Click);
-            FixUsersTab_SaveUsersMappingInfoToDBButton2 = NewButton(FixEoRouteSysTab_SaveInfoToDBButton_Click);
+            FixEoRouteSysTab_SaveInfoToDBButton = NewButton(FixEoRouteSysTab_SaveInfoToDBButton_Click);
             InitialCorrection_TabItem_EoRouteSystem = NewTabItem(StackRows(EORouteSystemCorrectionTable,
-                ButtonBar(FixEoRouteSysTab_GenerateInfoButton, FixEoRouteSysTab_LoadInfoFromDBButton, FixUsersTab_SaveUsersMappingInfoToDBButton2)));
+                ButtonBar(FixEoRouteSysTab_GenerateInfoButton, FixEoRouteSysTab_LoadInfoFromDBButton, FixEoRouteSysTab_SaveInfoToDBButton)));
 
             RouteStepDataCorrectionTable = NewTable(null);
             FixRouteStepTab_GenerateInfoButton = NewButton(FixRouteStepTab_GenerateInfoButton_Click);
