@@ -234,9 +234,9 @@ namespace PLM.IXMEBEX.Utility
         internal Button CustomFieldsMappingTab_MapFieldButton;
         internal Button CustomFieldsMappingTab_GuessFieldsMappingButton;
         internal TabItem TabItem_PreLoadedData;
-        internal Button buttonSddRoles;
-        internal Button buttonSddMasks;
-        internal Integration.Controls.Table sddTable;
+        internal Button PreLoadedDataTab_RolesButton;
+        internal Button PreLoadedDataTab_MasksButton;
+        internal Integration.Controls.Table PreLoadedDataTable;
         internal TabItem TabItem_TextFields;
         internal Integration.Controls.Table TextsFieldsQueriesTable;
         internal TextBox TextFieldsTab_SqlQueryTextBox;
@@ -700,10 +700,10 @@ namespace PLM.IXMEBEX.Utility
             TabItem_Customized = NewTabItem(Customized_TabControl);
 
             // Pre-loaded data
-            buttonSddRoles = NewButton(ButtonSddRoles_Click);
-            buttonSddMasks = NewButton(ButtonSddMasks_Click);
-            sddTable = NewTable(null);
-            TabItem_PreLoadedData = NewTabItem(StackRows(ButtonBar(buttonSddRoles, buttonSddMasks), sddTable));
+            PreLoadedDataTab_RolesButton = NewButton(PreLoadedDataTab_RolesButton_Click);
+            PreLoadedDataTab_MasksButton = NewButton(PreLoadedDataTab_MasksButton_Click);
+            PreLoadedDataTable = NewTable(null);
+            TabItem_PreLoadedData = NewTabItem(StackRows(ButtonBar(PreLoadedDataTab_RolesButton, PreLoadedDataTab_MasksButton), PreLoadedDataTable));
 
             // Text fields
             TextsFieldsQueriesTable = NewTable(TextsFieldsQueriesTable_ItemsSelectionChanged);

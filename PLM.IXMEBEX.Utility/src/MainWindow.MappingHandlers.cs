@@ -635,10 +635,10 @@ namespace PLM.IXMEBEX.Utility
         /// Builds the grid's row type at runtime from ClassInfo. The binding paths must equal the
         /// attribute names, or the columns stay empty.
         /// </summary>
-        private void ButtonSddRoles_Click(object sender, RoutedEventArgs e)
+        private void PreLoadedDataTab_RolesButton_Click(object sender, RoutedEventArgs e)
         {
-            Integration.Controls.Table table = this.sddTable;
-            // Columns are cleared first because both Sdd buttons share sddTable.
+            Integration.Controls.Table table = this.PreLoadedDataTable;
+            // Columns are cleared first because both buttons of this tab share PreLoadedDataTable.
             table.Columns.Clear();
 
             Integration.Controls.Column column = null;
@@ -724,9 +724,9 @@ namespace PLM.IXMEBEX.Utility
         /// <summary>
         /// Same runtime-type grid as the roles button, with three string attributes.
         /// </summary>
-        private void ButtonSddMasks_Click(object sender, RoutedEventArgs e)
+        private void PreLoadedDataTab_MasksButton_Click(object sender, RoutedEventArgs e)
         {
-            Integration.Controls.Table table = this.sddTable;
+            Integration.Controls.Table table = this.PreLoadedDataTable;
             table.Columns.Clear();
             Integration.Controls.Column column = null;
             Binding binding = null;
