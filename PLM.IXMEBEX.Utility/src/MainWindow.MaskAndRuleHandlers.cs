@@ -78,28 +78,28 @@ namespace PLM.IXMEBEX.Utility {
 			if (SelectedMask == null)
 				return;
 
-			MigMask mm = null;
+			MigMask migMask = null;
 			// The next key takes clas and keyn from the MigMask whose mask matches the selected
 			// MASK_ID, compared without regard to case, so "abc" matches "ABC".
 			foreach (MigMask m in ViewModel.MigMaskColl) {
 				if (string.Compare(m.mask, SelectedMask.MASK_ID, true) == 0) {
-					mm = m;
+					migMask = m;
 					break;
 				}
 			}
 
 			// With no MigMask for the selected MASK_ID there is no clas and keyn to take.
-			if (mm == null)
+			if (migMask == null)
 				return;
 
-			MigMaskNextKey mnk = new MigMaskNextKey();
-			mnk.mask  = mm.mask;
-			mnk.clas  = mm.clas;
-			mnk.keyn  = mm.keyn;
-			mnk.IsNew = true;
+			MigMaskNextKey nextKey = new MigMaskNextKey();
+			nextKey.mask  = migMask.mask;
+			nextKey.clas  = migMask.clas;
+			nextKey.keyn  = migMask.keyn;
+			nextKey.IsNew = true;
 
-			ViewModel.MigMaskNextKeyColl.Add(mnk);
-			MigMaskNextKeySubsetColl.Add(mnk);
+			ViewModel.MigMaskNextKeyColl.Add(nextKey);
+			MigMaskNextKeySubsetColl.Add(nextKey);
 		}
 
 		private void MaskNextKeysTab_DeleteNextKeyButton_Click(object sender, RoutedEventArgs e) {
@@ -148,14 +148,14 @@ namespace PLM.IXMEBEX.Utility {
 		/// </remarks>
 		private void SyncRulesTab_AddSyncRuleButton_Click(object sender, RoutedEventArgs e) {
 			// add a new sync rule.
-			MigSyncRules mmc = new MigSyncRules();
+			MigSyncRules syncRule = new MigSyncRules();
 			// "-1" marks a sync rule that has not been stored yet; RecordStatus New is what the
 			// delete handler checks.
-			mmc.ZZID = "-1";
-			mmc.RecordStatus = RecordStatus.New;
+			syncRule.ZZID = "-1";
+			syncRule.RecordStatus = RecordStatus.New;
 
 			// Sync rules have no per-parent subset, so only the full collection is updated.
-			ViewModel.MigSyncRulesColl.Add(mmc);
+			ViewModel.MigSyncRulesColl.Add(syncRule);
 		}
 		/// <summary>
 		/// Deletes a MigSyncRules
@@ -202,15 +202,15 @@ namespace PLM.IXMEBEX.Utility {
 		       return;
 
 			// update the MigSecurityRuleCondition list with the rec.RULE_ID contidions
-			string cm = SelectedSecRule.RULE_ID;
+			string ruleId = SelectedSecRule.RULE_ID;
 
 			SecRulesDBQueryTextBox.Text = SelectedSecRule.DB_QUERY;
 
 			// Rows flagged Deleted keep their RULE_ID, so they are added to the subset again and
 			// still appear.
-			foreach(MigSecurityRuleCondition mmc in ViewModel.MigSecRulesConditionColl) {
-				if (string.Compare(mmc.RULE_ID, cm, true)==0) {
-					MigSecRulesConditionSubsetColl.Add(mmc);
+			foreach(MigSecurityRuleCondition condition in ViewModel.MigSecRulesConditionColl) {
+				if (string.Compare(condition.RULE_ID, ruleId, true)==0) {
+					MigSecRulesConditionSubsetColl.Add(condition);
 				}
 			}
 		}
@@ -237,15 +237,15 @@ namespace PLM.IXMEBEX.Utility {
 			if (SelectedSecRule == null)
 				return;
 
-			MigSecurityRuleCondition mmc = new MigSecurityRuleCondition();
+			MigSecurityRuleCondition condition = new MigSecurityRuleCondition();
 			// The condition inherits the selected rule's RULE_ID so it is shown again when that
 			// rule is selected later.
-			mmc.RULE_ID       = SelectedSecRule.RULE_ID;
-			mmc.RecordStatus  = RecordStatus.New;
+			condition.RULE_ID       = SelectedSecRule.RULE_ID;
+			condition.RecordStatus  = RecordStatus.New;
 
 			// Added to both collections, in the same order as for mask conditions.
-			ViewModel.MigSecRulesConditionColl.Add(mmc);
-			MigSecRulesConditionSubsetColl.Add(mmc);
+			ViewModel.MigSecRulesConditionColl.Add(condition);
+			MigSecRulesConditionSubsetColl.Add(condition);
 		}
 		/// <summary>
 		/// Deletes a MigSecurityRuleCondition
