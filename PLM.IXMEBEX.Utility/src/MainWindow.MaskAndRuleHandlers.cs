@@ -425,7 +425,7 @@ namespace PLM.IXMEBEX.Utility {
 		#endregion   << TEXT FIELDS QUERIES TAB >>
 
 
-		#region >>  *General* METHODS  <<< TEMP 
+		#region >>  *General* METHODS  <<<
 		private void PreChecksTab_ValidateAsciiFileNames_Click(object sender, RoutedEventArgs e) {
 			ViewModel.ValidateAsciiFileNames();
 		}
@@ -441,7 +441,7 @@ namespace PLM.IXMEBEX.Utility {
 			if (analysed)
 				MessageBox.Show("Object revisions analysed.");
 		}
-		#endregion   << *General* METHODS >>> // TEMp
+		#endregion   << *General* METHODS >>>
 
 
 	}
