@@ -1208,14 +1208,14 @@ namespace PLM.IXMEBEX.Utility
             if (StandardTab_SelectedLogicalObjectDef == null)
                 return;
 
-            foreach (LogicalObjAttrDef loadObj in ViewModel.StandardSourceLogicalObjectAttrDefsColl)
+            foreach (LogicalObjAttrDef attrDef in ViewModel.StandardSourceLogicalObjectAttrDefsColl)
             {
                 // ObjTitle and LinkTitle must both match, ignoring case, for an attribute to
                 // belong to the selected object or link definition.
-                if (String.Compare(loadObj.ObjTitle, StandardTab_SelectedLogicalObjectDef.ObjTitle, true) == 0 && 
-                    String.Compare(loadObj.LinkTitle, StandardTab_SelectedLogicalObjectDef.LinkTitle, true) == 0)
+                if (String.Compare(attrDef.ObjTitle, StandardTab_SelectedLogicalObjectDef.ObjTitle, true) == 0 && 
+                    String.Compare(attrDef.LinkTitle, StandardTab_SelectedLogicalObjectDef.LinkTitle, true) == 0)
                 {
-                    StandardTab_LogicalObjectsAttrsListSubsetColl.Add(loadObj);
+                    StandardTab_LogicalObjectsAttrsListSubsetColl.Add(attrDef);
                 }
             }
         }

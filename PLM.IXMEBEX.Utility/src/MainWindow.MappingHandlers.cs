@@ -151,10 +151,10 @@ namespace PLM.IXMEBEX.Utility
         /// </summary>
         private void StandardListTypesMappingTab_DeleteButton_Click(object sender, RoutedEventArgs e)
         {
-            var selectedHandbookMapping = StandardListTypesMappingTab_SelectedListTypesMapping;
-            if (selectedHandbookMapping != null)
+            var selectedListMapping = StandardListTypesMappingTab_SelectedListTypesMapping;
+            if (selectedListMapping != null)
             {
-                ViewModel.StandardListMappingColl.Remove(selectedHandbookMapping);
+                ViewModel.StandardListMappingColl.Remove(selectedListMapping);
             }
         }
         #endregion
@@ -373,10 +373,10 @@ namespace PLM.IXMEBEX.Utility
 
         private void CustomListTypesMappingTab_DeleteButton_Click(object sender, RoutedEventArgs e)
         {
-            var selectedHandbookMapping = CustomListTypesMappingTab_SelectedListTypesMapping;
-            if (selectedHandbookMapping != null)
+            var selectedListMapping = CustomListTypesMappingTab_SelectedListTypesMapping;
+            if (selectedListMapping != null)
             {
-                ViewModel.CustomListMappingColl.Remove(selectedHandbookMapping);
+                ViewModel.CustomListMappingColl.Remove(selectedListMapping);
             }
         }
 
@@ -437,14 +437,14 @@ namespace PLM.IXMEBEX.Utility
 
             // The loop has no break, so if several standard mappings match, the last one in the
             // collection is used.
-            foreach (ListMapping handbookListMapping in ViewModel.StandardListMappingColl)
+            foreach (ListMapping candidateMapping in ViewModel.StandardListMappingColl)
             {
-                if (string.Compare(handbookListMapping.TypeName, customListMapping.TypeName, true) == 0 &&
-                    string.Compare(handbookListMapping.Domain, customListMapping.Domain, true) == 0 &&
-                    string.Compare(handbookListMapping.VBScriptName, customListMapping.VBScriptName, true) == 0 &&
-                    string.Compare(handbookListMapping.VBScriptFunctionName, customListMapping.VBScriptFunctionName, true) == 0)
+                if (string.Compare(candidateMapping.TypeName, customListMapping.TypeName, true) == 0 &&
+                    string.Compare(candidateMapping.Domain, customListMapping.Domain, true) == 0 &&
+                    string.Compare(candidateMapping.VBScriptName, customListMapping.VBScriptName, true) == 0 &&
+                    string.Compare(candidateMapping.VBScriptFunctionName, customListMapping.VBScriptFunctionName, true) == 0)
                 {
-                    standardListMapping = handbookListMapping;
+                    standardListMapping = candidateMapping;
                 }
             }
             // With no matching standard mapping nothing changes, and custom values keep their
@@ -456,14 +456,14 @@ namespace PLM.IXMEBEX.Utility
             foreach(ListValueMapping customValueMapping in customListMapping.ValueMappingsList)
             {
                 string valueDesc = customValueMapping.ValueDescription;
-                foreach(ListValueMapping handbookValueMapping in standardListMapping.ValueMappingsList)
+                foreach(ListValueMapping standardValueMapping in standardListMapping.ValueMappingsList)
                 {
                     // The third argument false makes this compare case-sensitive, unlike the
                     // list-type match above.
-                    if(string.Compare(handbookValueMapping.ValueDescription, valueDesc, false) == 0)
+                    if(string.Compare(standardValueMapping.ValueDescription, valueDesc, false) == 0)
                     {
-                        customValueMapping.ConstantID = handbookValueMapping.ConstantID;
-                        customValueMapping.ConstantDescription = handbookValueMapping.ConstantDescription;
+                        customValueMapping.ConstantID = standardValueMapping.ConstantID;
+                        customValueMapping.ConstantDescription = standardValueMapping.ConstantDescription;
                         break;
                     }
                 }

@@ -48,14 +48,14 @@ namespace PLM.IXMEBEX.Utility
             if (CustomTab_SelectedLogicalObjectDef == null)
                 return;
 
-            foreach (LogicalObjAttrDef taObjAttrDefRef in ViewModel.CustomSourceLogicalObjectAttrDefsColl)
+            foreach (LogicalObjAttrDef attrDefRef in ViewModel.CustomSourceLogicalObjectAttrDefsColl)
             {
                 // Both titles must match. Matching on ObjTitle alone would also pull in attributes
                 // from other links of the same object.
-                if (string.Compare(taObjAttrDefRef.ObjTitle, CustomTab_SelectedLogicalObjectDef.ObjTitle, true) == 0 &&
-                    string.Compare(taObjAttrDefRef.LinkTitle, CustomTab_SelectedLogicalObjectDef.LinkTitle, true) == 0)
+                if (string.Compare(attrDefRef.ObjTitle, CustomTab_SelectedLogicalObjectDef.ObjTitle, true) == 0 &&
+                    string.Compare(attrDefRef.LinkTitle, CustomTab_SelectedLogicalObjectDef.LinkTitle, true) == 0)
                 {
-                    CustomTab_LogicalObjectsAttrsListSubsetColl.Add(taObjAttrDefRef);
+                    CustomTab_LogicalObjectsAttrsListSubsetColl.Add(attrDefRef);
                 }
             }
         }
@@ -947,38 +947,38 @@ namespace PLM.IXMEBEX.Utility
             {
                 // The first table map for this table supplies the preconditions, variables and
                 // source tables. Later duplicates are ignored.
-                foreach (IxmebexTableMap taTableMapRef in ViewModel.IXMEBEXTablesManager.IxmebexTableMapColl)
+                foreach (IxmebexTableMap tableMapRef in ViewModel.IXMEBEXTablesManager.IxmebexTableMapColl)
                 {
-                    if(string.Compare(taTableMapRef.LnTable, MigProfileTab_Selected_IxmebexLnTable.Table, ignoreCase: true) == 0)
+                    if(string.Compare(tableMapRef.LnTable, MigProfileTab_Selected_IxmebexLnTable.Table, ignoreCase: true) == 0)
                     {
-                        prtx = taTableMapRef.Prtx;
-                        variables = taTableMapRef.Variables;
-                        sourceTables = taTableMapRef.SourceTables;
+                        prtx = tableMapRef.Prtx;
+                        variables = tableMapRef.Variables;
+                        sourceTables = tableMapRef.SourceTables;
                         break;
                     }
                 }
 
                 // No break here, so with several rules of the same code the last one wins.
-                foreach (IxmebexTableMapRule taTableMapRuleRef in ViewModel.IXMEBEXTablesManager.IxmebexTableMapRuleColl)
+                foreach (IxmebexTableMapRule tableMapRuleRef in ViewModel.IXMEBEXTablesManager.IxmebexTableMapRuleColl)
                 {
-                    if (string.Compare(taTableMapRuleRef.LnTable, MigProfileTab_Selected_IxmebexLnTable.Table, ignoreCase: true) == 0)
+                    if (string.Compare(tableMapRuleRef.LnTable, MigProfileTab_Selected_IxmebexLnTable.Table, ignoreCase: true) == 0)
                     {
                         // The code is compared ignoring case, so "d" and "D" are treated the same.
                         // Any other code is ignored.
-                        if(string.Compare(taTableMapRuleRef.Icod, "D", ignoreCase: true)==0)
-                            selectDXquery = taTableMapRuleRef.Query;
-                        else if (string.Compare(taTableMapRuleRef.Icod, "S", ignoreCase: true) == 0)
-                            selectSXquery = taTableMapRuleRef.Query;
-                        else if (string.Compare(taTableMapRuleRef.Icod, "X", ignoreCase: true) == 0)
-                            selectXXXquery = taTableMapRuleRef.Query;
+                        if(string.Compare(tableMapRuleRef.Icod, "D", ignoreCase: true)==0)
+                            selectDXquery = tableMapRuleRef.Query;
+                        else if (string.Compare(tableMapRuleRef.Icod, "S", ignoreCase: true) == 0)
+                            selectSXquery = tableMapRuleRef.Query;
+                        else if (string.Compare(tableMapRuleRef.Icod, "X", ignoreCase: true) == 0)
+                            selectXXXquery = tableMapRuleRef.Query;
                     }
                 }
 
-                foreach (IxmebexFieldMapRule taFieldMapRuleRef in ViewModel.IXMEBEXTablesManager.IxmebexFieldMapRuleColl)
+                foreach (IxmebexFieldMapRule fieldMapRuleRef in ViewModel.IXMEBEXTablesManager.IxmebexFieldMapRuleColl)
                 {
-                    if (string.Compare(taFieldMapRuleRef.LnTable, MigProfileTab_Selected_IxmebexLnTable.Table, ignoreCase: true) == 0)
+                    if (string.Compare(fieldMapRuleRef.LnTable, MigProfileTab_Selected_IxmebexLnTable.Table, ignoreCase: true) == 0)
                     {
-                        MigProfileTab_IxmebexLnFieldMappingRulesSubsetColl.Add(taFieldMapRuleRef);
+                        MigProfileTab_IxmebexLnFieldMappingRulesSubsetColl.Add(fieldMapRuleRef);
                     }
                 }
             }
@@ -1012,14 +1012,14 @@ namespace PLM.IXMEBEX.Utility
             if (e.AddedItems.Count > 0)
                 selectedItem = e.AddedItems[0];
 
-            var taIxmebexLibrary = selectedItem as IxmebexLibrary;
+            var selectedLibrary = selectedItem as IxmebexLibrary;
             // Defaults to empty so the text box is cleared instead of keeping the previous
             // library's functions.
-            string taLibraryFunctions = "";
-            if (taIxmebexLibrary != null)
-                taLibraryFunctions = taIxmebexLibrary.Functions;
+            string libraryFunctions = "";
+            if (selectedLibrary != null)
+                libraryFunctions = selectedLibrary.Functions;
 
-            LibrariesFunctions_textBox.Text = taLibraryFunctions;
+            LibrariesFunctions_textBox.Text = libraryFunctions;
         }
         #endregion
     }
