@@ -391,15 +391,10 @@ namespace PLM.IXMEBEX.Utility
 
         private void StandardDB_SetConnectionDetailsButton_Click(object sender, RoutedEventArgs e)
         {
-            string server = null;
-            string userName = null;
-            string password = null;
-            string database = null;
-
-            server = StandardDB_Server_TextBox.Text;
-            userName = StandardDB_Username_TextBox.Text;
-            password = StandardDB_UserPassword_TextBox.Password;
-            database = StandardDB_Database_TextBox.Text;
+            string server = StandardDB_Server_TextBox.Text;
+            string userName = StandardDB_Username_TextBox.Text;
+            string password = StandardDB_UserPassword_TextBox.Password;
+            string database = StandardDB_Database_TextBox.Text;
 
             // Only stores the details; the Test handlers go through TestAndSetConnectionDetails.
             ViewModel.SetConnectionDetails(DmDatabaseType.Standard, server, userName, password, database);
@@ -407,15 +402,10 @@ namespace PLM.IXMEBEX.Utility
 
         private void DCADB_SetConnectionDetailsButton_Click(object sender, RoutedEventArgs e)
         {
-            string server = null;
-            string userName = null;
-            string password = null;
-            string database = null;
-
-            server = DCADB_Server_TextBox.Text;
-            userName = DCADB_Username_TextBox.Text;
-            password = DCADB_UserPassword_TextBox.Password;
-            database = DCADB_Database_TextBox.Text;
+            string server = DCADB_Server_TextBox.Text;
+            string userName = DCADB_Username_TextBox.Text;
+            string password = DCADB_UserPassword_TextBox.Password;
+            string database = DCADB_Database_TextBox.Text;
 
             // The IXMEBEX fields map to the IXMEBEX_App database type.
             ViewModel.SetConnectionDetails(DmDatabaseType.IXMEBEX_App, server, userName, password, database);
@@ -423,60 +413,40 @@ namespace PLM.IXMEBEX.Utility
 
         private void CustomDB_SetConnectionDetailsButton_Click(object sender, RoutedEventArgs e)
         {
-            string server = null;
-            string userName = null;
-            string password = null;
-            string database = null;
-
-            server = CustomDB_Server_TextBox.Text;
-            userName = CustomDB_Username_TextBox.Text;
-            password = CustomDB_UserPassword_TextBox.Password;
-            database = CustomDB_Database_TextBox.Text;
+            string server = CustomDB_Server_TextBox.Text;
+            string userName = CustomDB_Username_TextBox.Text;
+            string password = CustomDB_UserPassword_TextBox.Password;
+            string database = CustomDB_Database_TextBox.Text;
 
             ViewModel.SetConnectionDetails(DmDatabaseType.Custom, server, userName, password, database);
         }
 
         private void StandardDB_TestConnectionDetailsButton_Click(object sender, RoutedEventArgs e)
         {
-            string server = null;
-            string userName = null;
-            string password = null;
-            string database = null;
-
-            server = StandardDB_Server_TextBox.Text;
-            userName = StandardDB_Username_TextBox.Text;
-            password = StandardDB_UserPassword_TextBox.Password;
-            database = StandardDB_Database_TextBox.Text;
+            string server = StandardDB_Server_TextBox.Text;
+            string userName = StandardDB_Username_TextBox.Text;
+            string password = StandardDB_UserPassword_TextBox.Password;
+            string database = StandardDB_Database_TextBox.Text;
 
             ViewModel.TestAndSetConnectionDetails(DmDatabaseType.Standard, server, userName, password, database);
         }
 
         private void DCADB_TestConnectionDetailsButton_Click(object sender, RoutedEventArgs e)
         {
-            string server = null;
-            string userName = null;
-            string password = null;
-            string database = null;
-
-            server = DCADB_Server_TextBox.Text;
-            userName = DCADB_Username_TextBox.Text;
-            password = DCADB_UserPassword_TextBox.Password;
-            database = DCADB_Database_TextBox.Text;
+            string server = DCADB_Server_TextBox.Text;
+            string userName = DCADB_Username_TextBox.Text;
+            string password = DCADB_UserPassword_TextBox.Password;
+            string database = DCADB_Database_TextBox.Text;
 
             ViewModel.TestAndSetConnectionDetails(DmDatabaseType.IXMEBEX_App, server, userName, password, database);
         }
 
         private void CustomDB_TestConnectionDetailsButton_Click(object sender, RoutedEventArgs e)
         {
-            string server = null;
-            string userName = null;
-            string password = null;
-            string database = null;
-
-            server = CustomDB_Server_TextBox.Text;
-            userName = CustomDB_Username_TextBox.Text;
-            password = CustomDB_UserPassword_TextBox.Password;
-            database = CustomDB_Database_TextBox.Text;
+            string server = CustomDB_Server_TextBox.Text;
+            string userName = CustomDB_Username_TextBox.Text;
+            string password = CustomDB_UserPassword_TextBox.Password;
+            string database = CustomDB_Database_TextBox.Text;
 
             ViewModel.TestAndSetConnectionDetails(DmDatabaseType.Custom, server, userName, password, database);
         }

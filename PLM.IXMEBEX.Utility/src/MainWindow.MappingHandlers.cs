@@ -21,9 +21,9 @@ namespace PLM.IXMEBEX.Utility
         /// </summary>
         private void CustomFieldsMappingTab_ProvTablesMapping_Table_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            // The vm variable is unused. The check only makes the handler do nothing until the
-            // DataContext is a MainWindowViewModel.
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            // The check only makes the handler do nothing until the DataContext is a
+            // MainWindowViewModel.
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -75,7 +75,7 @@ namespace PLM.IXMEBEX.Utility
 
         private void CustomFieldsMappingTab_ProvFieldsMapping_Table_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -86,7 +86,7 @@ namespace PLM.IXMEBEX.Utility
 
         private void CustomFieldsMappingTab_SourceFieldsList_Table_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -430,9 +430,8 @@ namespace PLM.IXMEBEX.Utility
         /// </summary>
         private void CustomListValuesMappingTab_ReAdjustButton_Click(object sender, RoutedEventArgs e)
         {
-            ListMapping customListMapping = null;
+            ListMapping customListMapping = this.CustomListValuesMappingTab_SelectedListMapping;
             ListMapping standardListMapping = null;
-            customListMapping = this.CustomListValuesMappingTab_SelectedListMapping;
             if (customListMapping == null) return;
 
             // The loop has no break, so if several standard mappings match, the last one in the
@@ -573,7 +572,7 @@ namespace PLM.IXMEBEX.Utility
         /// </summary>
         private void MasksTable_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -648,8 +647,7 @@ namespace PLM.IXMEBEX.Utility
             classInfo.ClassName = "Roles";
             classInfo.BaseClassType = typeof(Integration.Controls.BasePropertyChanged);
 
-            AttributeInfo attrInfo = null;
-            attrInfo = new AttributeInfo();
+            AttributeInfo attrInfo = new AttributeInfo();
             attrInfo.AttributeName = "Role";
             attrInfo.AttributeType = typeof(string);
             attrInfo.IsVirtual = true;
@@ -699,10 +697,8 @@ namespace PLM.IXMEBEX.Utility
             var roleProp = tableItemType.GetProperty("Role");
             var descriptionProp = tableItemType.GetProperty("Description");
 
-            ObservableCollection<Object> itemsList = null;
+            ObservableCollection<Object> itemsList = new ObservableCollection<Object>();
             Object itemObj = null;
-
-            itemsList = new ObservableCollection<Object>();
 
             #region Sample Hard coded values
 
@@ -735,8 +731,7 @@ namespace PLM.IXMEBEX.Utility
             classInfo.ClassName = "Masks";
             classInfo.BaseClassType = typeof(Integration.Controls.BasePropertyChanged);
 
-            AttributeInfo attrInfo = null;
-            attrInfo = new AttributeInfo();
+            AttributeInfo attrInfo = new AttributeInfo();
             attrInfo.AttributeName = "Mask";
             attrInfo.AttributeType = typeof(string);
             attrInfo.IsVirtual = true;
@@ -797,10 +792,8 @@ namespace PLM.IXMEBEX.Utility
             var descriptionProp = tableItemType.GetProperty("Description");
             var lengthProp = tableItemType.GetProperty("Length");
 
-            ObservableCollection<Object> itemsList = null;
+            ObservableCollection<Object> itemsList = new ObservableCollection<Object>();
             Object itemObj = null;
-
-            itemsList = new ObservableCollection<Object>();
 
             #region Sample Hard coded values
 
@@ -902,7 +895,7 @@ namespace PLM.IXMEBEX.Utility
 
         private void MigMaskSegmentsTable_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -914,7 +907,7 @@ namespace PLM.IXMEBEX.Utility
         #region MaskConditions Table event handlers
         private void MigMaskConditionsTable_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -925,7 +918,7 @@ namespace PLM.IXMEBEX.Utility
         #region MigMasks Table event handlers
         private void MigMasksTable_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -936,7 +929,7 @@ namespace PLM.IXMEBEX.Utility
         #region MaskNextKeys Table event handlers
         private void MigMaskNextKeysTable_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];

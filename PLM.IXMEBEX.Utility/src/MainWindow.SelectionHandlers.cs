@@ -766,8 +766,6 @@ namespace PLM.IXMEBEX.Utility
             if (StandardListValuesMappingTab_SelectedListMapping == null)
                 return;
 
-            // selectedSourceList is read but not used below.
-            SourceList selectedSourceList = StandardListValuesMappingTab_SelectedListMapping.SourceList;
             TargetList selectedTargetList = StandardListValuesMappingTab_SelectedListMapping.TargetList;
             foreach (ListValueMapping valueMappingRef in StandardListValuesMappingTab_SelectedListMapping.ValueMappingsList)
             {
@@ -869,10 +867,9 @@ namespace PLM.IXMEBEX.Utility
                 }
             }
 
-            SourceTable sourceTable = null;
             // The null-conditional operator gives null when no mapping is selected, so the field
             // loop below is skipped.
-            sourceTable = StandardFieldsMappingTab_SelectedProvTableMapping?.SourceBaseTable;
+            SourceTable sourceTable = StandardFieldsMappingTab_SelectedProvTableMapping?.SourceBaseTable;
             if (sourceTable != null)
             {
                 foreach (SourceField sourceFieldRef in sourceTable.Fields)
