@@ -32,7 +32,7 @@ namespace PLM.IXMEBEX.Utility
         private string _old_pdm_obj_id = "";
         private string _old_pdm_obj_ui_label = "";
         private string _old_pdm_fld_id = "";
-        private string _old_pdm_fld_nme = "";
+        private string _old_pdm_fld_name = "";
         private string _old_pdm_fld_ui_label = "";
         private string _old_pdm_fld_ui_type = "";
         private string _old_pdm_fld_len = "";
@@ -197,11 +197,11 @@ namespace PLM.IXMEBEX.Utility
         }
         public string OLD_PDM_FLD_NAME
         {
-            get { return _old_pdm_fld_nme; }
+            get { return _old_pdm_fld_name; }
             set
             {
-                if (value == _old_pdm_fld_nme) return;
-                _old_pdm_fld_nme = value;
+                if (value == _old_pdm_fld_name) return;
+                _old_pdm_fld_name = value;
                 OnPropertyChanged();
             }
         }

@@ -13,7 +13,7 @@ namespace PLM.IXMEBEX.Utility
         private string _revision = string.Empty;
         private string _objType = string.Empty;
         private string _objKey = string.Empty;
-        private string _objRevi = string.Empty;
+        private string _objRevision = string.Empty;
         private string _thumbnailType = string.Empty;
         /// <summary>
         /// Held as a string, not a bool, so any text can be stored.
@@ -82,13 +82,13 @@ namespace PLM.IXMEBEX.Utility
         }
         public string ObjectRevision
         {
-            get { return _objRevi; }
+            get { return _objRevision; }
             set
             {
-                if (value == _objRevi)
+                if (value == _objRevision)
                     return;
 
-                _objRevi = value;
+                _objRevision = value;
 
                 OnPropertyChanged("ObjectRevision");
             }
