@@ -1067,11 +1067,11 @@ namespace PLM.IXMEBEX.Utility
             }
 
             // Refresh Mask Next Key Ambiguous list
-            foreach (MigMaskNextKey mgn in ViewModel.MigMaskNextKeyColl)
+            foreach (MigMaskNextKey mmnk in ViewModel.MigMaskNextKeyColl)
             {
-                if (String.Compare(mgn.mask, selectedMaskId, true) == 0)
+                if (String.Compare(mmnk.mask, selectedMaskId, true) == 0)
                 {
-                    MigMaskNextKeySubsetColl.Add(mgn);
+                    MigMaskNextKeySubsetColl.Add(mmnk);
                 }
             }
         }
