@@ -592,8 +592,7 @@ namespace PLM.IXMEBEX.Utility
 
         private void ComponentsTab_AddNewComponentButton_Click(object sender, RoutedEventArgs e)
         {
-            Component component = new Component();
-            ViewModel.ComponentsColl.Add(component);
+            ViewModel.ComponentsColl.Add(new Component());
         }
 
         private void ComponentsTab_SaveComponentsButton_Click(object sender, RoutedEventArgs e)
