@@ -21,9 +21,9 @@ namespace PLM.IXMEBEX.Utility
         /// </summary>
         private void CustomFieldsMappingTab_ProvTablesMapping_Table_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            // The vm variable is unused. The check only makes the handler do nothing until the
-            // DataContext is a MainWindowViewModel.
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            // The check only makes the handler do nothing until the DataContext is a
+            // MainWindowViewModel.
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -75,7 +75,7 @@ namespace PLM.IXMEBEX.Utility
 
         private void CustomFieldsMappingTab_ProvFieldsMapping_Table_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -86,7 +86,7 @@ namespace PLM.IXMEBEX.Utility
 
         private void CustomFieldsMappingTab_SourceFieldsList_Table_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -151,10 +151,10 @@ namespace PLM.IXMEBEX.Utility
         /// </summary>
         private void StandardListTypesMappingTab_DeleteButton_Click(object sender, RoutedEventArgs e)
         {
-            var selectedHandbookMapping = StandardListTypesMappingTab_SelectedListTypesMapping;
-            if (selectedHandbookMapping != null)
+            var selectedListMapping = StandardListTypesMappingTab_SelectedListTypesMapping;
+            if (selectedListMapping != null)
             {
-                ViewModel.StandardListMappingColl.Remove(selectedHandbookMapping);
+                ViewModel.StandardListMappingColl.Remove(selectedListMapping);
             }
         }
         #endregion
@@ -373,10 +373,10 @@ namespace PLM.IXMEBEX.Utility
 
         private void CustomListTypesMappingTab_DeleteButton_Click(object sender, RoutedEventArgs e)
         {
-            var selectedHandbookMapping = CustomListTypesMappingTab_SelectedListTypesMapping;
-            if (selectedHandbookMapping != null)
+            var selectedListMapping = CustomListTypesMappingTab_SelectedListTypesMapping;
+            if (selectedListMapping != null)
             {
-                ViewModel.CustomListMappingColl.Remove(selectedHandbookMapping);
+                ViewModel.CustomListMappingColl.Remove(selectedListMapping);
             }
         }
 
@@ -430,21 +430,20 @@ namespace PLM.IXMEBEX.Utility
         /// </summary>
         private void CustomListValuesMappingTab_ReAdjustButton_Click(object sender, RoutedEventArgs e)
         {
-            ListMapping customListMapping = null;
+            ListMapping customListMapping = this.CustomListValuesMappingTab_SelectedListMapping;
             ListMapping standardListMapping = null;
-            customListMapping = this.CustomListValuesMappingTab_SelectedListMapping;
             if (customListMapping == null) return;
 
             // The loop has no break, so if several standard mappings match, the last one in the
             // collection is used.
-            foreach (ListMapping handbookListMapping in ViewModel.StandardListMappingColl)
+            foreach (ListMapping candidateMapping in ViewModel.StandardListMappingColl)
             {
-                if (string.Compare(handbookListMapping.TypeName, customListMapping.TypeName, true) == 0 &&
-                    string.Compare(handbookListMapping.Domain, customListMapping.Domain, true) == 0 &&
-                    string.Compare(handbookListMapping.VBScriptName, customListMapping.VBScriptName, true) == 0 &&
-                    string.Compare(handbookListMapping.VBScriptFunctionName, customListMapping.VBScriptFunctionName, true) == 0)
+                if (string.Compare(candidateMapping.TypeName, customListMapping.TypeName, true) == 0 &&
+                    string.Compare(candidateMapping.Domain, customListMapping.Domain, true) == 0 &&
+                    string.Compare(candidateMapping.VBScriptName, customListMapping.VBScriptName, true) == 0 &&
+                    string.Compare(candidateMapping.VBScriptFunctionName, customListMapping.VBScriptFunctionName, true) == 0)
                 {
-                    standardListMapping = handbookListMapping;
+                    standardListMapping = candidateMapping;
                 }
             }
             // With no matching standard mapping nothing changes, and custom values keep their
@@ -456,14 +455,14 @@ namespace PLM.IXMEBEX.Utility
             foreach(ListValueMapping customValueMapping in customListMapping.ValueMappingsList)
             {
                 string valueDesc = customValueMapping.ValueDescription;
-                foreach(ListValueMapping handbookValueMapping in standardListMapping.ValueMappingsList)
+                foreach(ListValueMapping standardValueMapping in standardListMapping.ValueMappingsList)
                 {
                     // The third argument false makes this compare case-sensitive, unlike the
                     // list-type match above.
-                    if(string.Compare(handbookValueMapping.ValueDescription, valueDesc, false) == 0)
+                    if(string.Compare(standardValueMapping.ValueDescription, valueDesc, false) == 0)
                     {
-                        customValueMapping.ConstantID = handbookValueMapping.ConstantID;
-                        customValueMapping.ConstantDescription = handbookValueMapping.ConstantDescription;
+                        customValueMapping.ConstantID = standardValueMapping.ConstantID;
+                        customValueMapping.ConstantDescription = standardValueMapping.ConstantDescription;
                         break;
                     }
                 }
@@ -573,7 +572,7 @@ namespace PLM.IXMEBEX.Utility
         /// </summary>
         private void MasksTable_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -635,10 +634,10 @@ namespace PLM.IXMEBEX.Utility
         /// Builds the grid's row type at runtime from ClassInfo. The binding paths must equal the
         /// attribute names, or the columns stay empty.
         /// </summary>
-        private void ButtonSddRoles_Click(object sender, RoutedEventArgs e)
+        private void PreLoadedDataTab_RolesButton_Click(object sender, RoutedEventArgs e)
         {
-            Integration.Controls.Table table = this.sddTable;
-            // Columns are cleared first because both Sdd buttons share sddTable.
+            Integration.Controls.Table table = this.PreLoadedDataTable;
+            // Columns are cleared first because both buttons of this tab share PreLoadedDataTable.
             table.Columns.Clear();
 
             Integration.Controls.Column column = null;
@@ -648,8 +647,7 @@ namespace PLM.IXMEBEX.Utility
             classInfo.ClassName = "Roles";
             classInfo.BaseClassType = typeof(Integration.Controls.BasePropertyChanged);
 
-            AttributeInfo attrInfo = null;
-            attrInfo = new AttributeInfo();
+            AttributeInfo attrInfo = new AttributeInfo();
             attrInfo.AttributeName = "Role";
             attrInfo.AttributeType = typeof(string);
             attrInfo.IsVirtual = true;
@@ -699,10 +697,8 @@ namespace PLM.IXMEBEX.Utility
             var roleProp = tableItemType.GetProperty("Role");
             var descriptionProp = tableItemType.GetProperty("Description");
 
-            ObservableCollection<Object> itemsList = null;
+            ObservableCollection<Object> itemsList = new ObservableCollection<Object>();
             Object itemObj = null;
-
-            itemsList = new ObservableCollection<Object>();
 
             #region Sample Hard coded values
 
@@ -724,9 +720,9 @@ namespace PLM.IXMEBEX.Utility
         /// <summary>
         /// Same runtime-type grid as the roles button, with three string attributes.
         /// </summary>
-        private void ButtonSddMasks_Click(object sender, RoutedEventArgs e)
+        private void PreLoadedDataTab_MasksButton_Click(object sender, RoutedEventArgs e)
         {
-            Integration.Controls.Table table = this.sddTable;
+            Integration.Controls.Table table = this.PreLoadedDataTable;
             table.Columns.Clear();
             Integration.Controls.Column column = null;
             Binding binding = null;
@@ -735,8 +731,7 @@ namespace PLM.IXMEBEX.Utility
             classInfo.ClassName = "Masks";
             classInfo.BaseClassType = typeof(Integration.Controls.BasePropertyChanged);
 
-            AttributeInfo attrInfo = null;
-            attrInfo = new AttributeInfo();
+            AttributeInfo attrInfo = new AttributeInfo();
             attrInfo.AttributeName = "Mask";
             attrInfo.AttributeType = typeof(string);
             attrInfo.IsVirtual = true;
@@ -797,10 +792,8 @@ namespace PLM.IXMEBEX.Utility
             var descriptionProp = tableItemType.GetProperty("Description");
             var lengthProp = tableItemType.GetProperty("Length");
 
-            ObservableCollection<Object> itemsList = null;
+            ObservableCollection<Object> itemsList = new ObservableCollection<Object>();
             Object itemObj = null;
-
-            itemsList = new ObservableCollection<Object>();
 
             #region Sample Hard coded values
 
@@ -888,7 +881,7 @@ namespace PLM.IXMEBEX.Utility
 
         }
 
-        private void SaveMetadataToDBButtonButton_Click(object sender, RoutedEventArgs e)
+        private void SaveMetadataToDBButton_Click(object sender, RoutedEventArgs e)
         {
             ViewModel.SaveMetadataToDB();
         }
@@ -902,7 +895,7 @@ namespace PLM.IXMEBEX.Utility
 
         private void MigMaskSegmentsTable_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -914,7 +907,7 @@ namespace PLM.IXMEBEX.Utility
         #region MaskConditions Table event handlers
         private void MigMaskConditionsTable_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -925,7 +918,7 @@ namespace PLM.IXMEBEX.Utility
         #region MigMasks Table event handlers
         private void MigMasksTable_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];
@@ -936,7 +929,7 @@ namespace PLM.IXMEBEX.Utility
         #region MaskNextKeys Table event handlers
         private void MigMaskNextKeysTable_ItemsSelectionChanged(object sender, Integration.Controls.ItemsSelectionChangedEventArgs e)
         {
-            if (!(this.DataContext is MainWindowViewModel vm)) return;
+            if (!(this.DataContext is MainWindowViewModel)) return;
 
             object selectedObj = null;
             if (e.AddedItems.Count > 0) selectedObj = e.AddedItems[0];

@@ -391,15 +391,10 @@ namespace PLM.IXMEBEX.Utility
 
         private void StandardDB_SetConnectionDetailsButton_Click(object sender, RoutedEventArgs e)
         {
-            string server = null;
-            string userName = null;
-            string password = null;
-            string database = null;
-
-            server = StandardDB_Server_TextBox.Text;
-            userName = StandardDB_Username_TextBox.Text;
-            password = StandardDB_UserPassword_TextBox.Password;
-            database = StandardDB_Database_TextBox.Text;
+            string server = StandardDB_Server_TextBox.Text;
+            string userName = StandardDB_Username_TextBox.Text;
+            string password = StandardDB_UserPassword_TextBox.Password;
+            string database = StandardDB_Database_TextBox.Text;
 
             // Only stores the details; the Test handlers go through TestAndSetConnectionDetails.
             ViewModel.SetConnectionDetails(DmDatabaseType.Standard, server, userName, password, database);
@@ -407,15 +402,10 @@ namespace PLM.IXMEBEX.Utility
 
         private void DCADB_SetConnectionDetailsButton_Click(object sender, RoutedEventArgs e)
         {
-            string server = null;
-            string userName = null;
-            string password = null;
-            string database = null;
-
-            server = DCADB_Server_TextBox.Text;
-            userName = DCADB_Username_TextBox.Text;
-            password = DCADB_UserPassword_TextBox.Password;
-            database = DCADB_Database_TextBox.Text;
+            string server = DCADB_Server_TextBox.Text;
+            string userName = DCADB_Username_TextBox.Text;
+            string password = DCADB_UserPassword_TextBox.Password;
+            string database = DCADB_Database_TextBox.Text;
 
             // The IXMEBEX fields map to the IXMEBEX_App database type.
             ViewModel.SetConnectionDetails(DmDatabaseType.IXMEBEX_App, server, userName, password, database);
@@ -423,60 +413,40 @@ namespace PLM.IXMEBEX.Utility
 
         private void CustomDB_SetConnectionDetailsButton_Click(object sender, RoutedEventArgs e)
         {
-            string server = null;
-            string userName = null;
-            string password = null;
-            string database = null;
-
-            server = CustomDB_Server_TextBox.Text;
-            userName = CustomDB_Username_TextBox.Text;
-            password = CustomDB_UserPassword_TextBox.Password;
-            database = CustomDB_Database_TextBox.Text;
+            string server = CustomDB_Server_TextBox.Text;
+            string userName = CustomDB_Username_TextBox.Text;
+            string password = CustomDB_UserPassword_TextBox.Password;
+            string database = CustomDB_Database_TextBox.Text;
 
             ViewModel.SetConnectionDetails(DmDatabaseType.Custom, server, userName, password, database);
         }
 
         private void StandardDB_TestConnectionDetailsButton_Click(object sender, RoutedEventArgs e)
         {
-            string server = null;
-            string userName = null;
-            string password = null;
-            string database = null;
-
-            server = StandardDB_Server_TextBox.Text;
-            userName = StandardDB_Username_TextBox.Text;
-            password = StandardDB_UserPassword_TextBox.Password;
-            database = StandardDB_Database_TextBox.Text;
+            string server = StandardDB_Server_TextBox.Text;
+            string userName = StandardDB_Username_TextBox.Text;
+            string password = StandardDB_UserPassword_TextBox.Password;
+            string database = StandardDB_Database_TextBox.Text;
 
             ViewModel.TestAndSetConnectionDetails(DmDatabaseType.Standard, server, userName, password, database);
         }
 
         private void DCADB_TestConnectionDetailsButton_Click(object sender, RoutedEventArgs e)
         {
-            string server = null;
-            string userName = null;
-            string password = null;
-            string database = null;
-
-            server = DCADB_Server_TextBox.Text;
-            userName = DCADB_Username_TextBox.Text;
-            password = DCADB_UserPassword_TextBox.Password;
-            database = DCADB_Database_TextBox.Text;
+            string server = DCADB_Server_TextBox.Text;
+            string userName = DCADB_Username_TextBox.Text;
+            string password = DCADB_UserPassword_TextBox.Password;
+            string database = DCADB_Database_TextBox.Text;
 
             ViewModel.TestAndSetConnectionDetails(DmDatabaseType.IXMEBEX_App, server, userName, password, database);
         }
 
         private void CustomDB_TestConnectionDetailsButton_Click(object sender, RoutedEventArgs e)
         {
-            string server = null;
-            string userName = null;
-            string password = null;
-            string database = null;
-
-            server = CustomDB_Server_TextBox.Text;
-            userName = CustomDB_Username_TextBox.Text;
-            password = CustomDB_UserPassword_TextBox.Password;
-            database = CustomDB_Database_TextBox.Text;
+            string server = CustomDB_Server_TextBox.Text;
+            string userName = CustomDB_Username_TextBox.Text;
+            string password = CustomDB_UserPassword_TextBox.Password;
+            string database = CustomDB_Database_TextBox.Text;
 
             ViewModel.TestAndSetConnectionDetails(DmDatabaseType.Custom, server, userName, password, database);
         }
@@ -622,8 +592,7 @@ namespace PLM.IXMEBEX.Utility
 
         private void ComponentsTab_AddNewComponentButton_Click(object sender, RoutedEventArgs e)
         {
-            Component component = new Component();
-            ViewModel.ComponentsColl.Add(component);
+            ViewModel.ComponentsColl.Add(new Component());
         }
 
         private void ComponentsTab_SaveComponentsButton_Click(object sender, RoutedEventArgs e)
@@ -874,7 +843,7 @@ namespace PLM.IXMEBEX.Utility
             ViewModel.LoadEORouteStepDataMappingInfoFromDB();
         }
 
-        private void FixEoRouteStepDataTab_LoadInfoFromDBButton_Click(object sender, RoutedEventArgs e)
+        private void FixEORouteStepDataTab_LoadInfoFromDBButton_Click(object sender, RoutedEventArgs e)
         {
             ViewModel.LoadEORouteStepDataMappingInfoFromDB();
         }
@@ -976,7 +945,7 @@ namespace PLM.IXMEBEX.Utility
             ViewModel.ExportRolesData();
         }
         
-        private void ExportTab_ExportPremissionsForPreferencesButton_Click(object sender, RoutedEventArgs e)
+        private void ExportTab_ExportPermissionsForPreferencesButton_Click(object sender, RoutedEventArgs e)
         {
             ViewModel.ExportPermissionPreferences();
         }
@@ -1097,11 +1066,11 @@ namespace PLM.IXMEBEX.Utility
             }
 
             // Refresh Mask Next Key Ambiguous list
-            foreach (MigMaskNextKey mgn in ViewModel.MigMaskNextKeyColl)
+            foreach (MigMaskNextKey mmnk in ViewModel.MigMaskNextKeyColl)
             {
-                if (String.Compare(mgn.mask, selectedMaskId, true) == 0)
+                if (String.Compare(mmnk.mask, selectedMaskId, true) == 0)
                 {
-                    MigMaskNextKeySubsetColl.Add(mgn);
+                    MigMaskNextKeySubsetColl.Add(mmnk);
                 }
             }
         }
@@ -1208,14 +1177,14 @@ namespace PLM.IXMEBEX.Utility
             if (StandardTab_SelectedLogicalObjectDef == null)
                 return;
 
-            foreach (LogicalObjAttrDef loadObj in ViewModel.StandardSourceLogicalObjectAttrDefsColl)
+            foreach (LogicalObjAttrDef attrDef in ViewModel.StandardSourceLogicalObjectAttrDefsColl)
             {
                 // ObjTitle and LinkTitle must both match, ignoring case, for an attribute to
                 // belong to the selected object or link definition.
-                if (String.Compare(loadObj.ObjTitle, StandardTab_SelectedLogicalObjectDef.ObjTitle, true) == 0 && 
-                    String.Compare(loadObj.LinkTitle, StandardTab_SelectedLogicalObjectDef.LinkTitle, true) == 0)
+                if (String.Compare(attrDef.ObjTitle, StandardTab_SelectedLogicalObjectDef.ObjTitle, true) == 0 && 
+                    String.Compare(attrDef.LinkTitle, StandardTab_SelectedLogicalObjectDef.LinkTitle, true) == 0)
                 {
-                    StandardTab_LogicalObjectsAttrsListSubsetColl.Add(loadObj);
+                    StandardTab_LogicalObjectsAttrsListSubsetColl.Add(attrDef);
                 }
             }
         }
