@@ -830,7 +830,7 @@ namespace PLM.IXMEBEX.Utility
 
         private void FixEoRouteSysTab_GenerateInfoButton_Click(object sender, RoutedEventArgs e)
         {
-            ViewModel.GeneratEORouteSysCmdMappingInfo();
+            ViewModel.GenerateEoRouteSysCmdMappingInfo();
             ViewModel.LoadEoRouteSysCmdMappingInfoFromDB();
         }
 
@@ -890,7 +890,7 @@ namespace PLM.IXMEBEX.Utility
 
         private void tcTablesTab_LoadInfoFromDBButton_Click(object sender, RoutedEventArgs e)
         {
-            ViewModel.LoadtcTablesInfoFromDB();
+            ViewModel.LoadTcTablesInfoFromDB();
         }
 
         #endregion

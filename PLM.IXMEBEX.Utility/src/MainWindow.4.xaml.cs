@@ -61,7 +61,7 @@ namespace PLM.IXMEBEX.Utility
         }
 
         /// <summary>
-        /// Fills the table subset with every entry in tcTablesColl whose TypeName equals the
+        /// Fills the table subset with every entry in TcTablesColl whose TypeName equals the
         /// selected table info's TypeName, ignoring case. Several entries can match.
         /// </summary>
         private void TcTablesInfoTab_ItemsSelectionChanged(object sender, ItemsSelectionChangedEventArgs e)
@@ -80,7 +80,7 @@ namespace PLM.IXMEBEX.Utility
             if (TCTablesTab_SelectedTable == null)
                 return;
 
-            foreach (TCTables tcTableRef in ViewModel.tcTablesColl)
+            foreach (TCTables tcTableRef in ViewModel.TcTablesColl)
             {
                 if (string.Compare(tcTableRef.TypeName, TCTablesTab_SelectedTable.TypeName, true) == 0)
                 {

@@ -232,7 +232,7 @@ namespace PLM.IXMEBEX.Utility
         }
         #endregion - Save-Business Objects-To-DB
 
-        public void LoadtcTablesInfoFromDB()
+        public void LoadTcTablesInfoFromDB()
         {
             SqlConnection sqlCon = null;
             List<DbRow> lstDbRows = new List<DbRow>();
@@ -265,7 +265,7 @@ namespace PLM.IXMEBEX.Utility
 
             // Cleared and re-initialized before loading, so a failed query leaves only what the
             // initializer adds.
-            tcTablesColl.Clear();
+            TcTablesColl.Clear();
             InitializeTcTablesInfoListColl();
             foreach (DbRow dbRow in lstDbRows)
             {
@@ -286,9 +286,9 @@ namespace PLM.IXMEBEX.Utility
                 obj.IsoCode = isoCode;
                 obj.UpdatedOn = updatedOn;
 
-                tcTablesColl.Add(obj);
+                TcTablesColl.Add(obj);
             }
-            var collCounty = tcTablesColl.Count();
+            var collCounty = TcTablesColl.Count();
         }
 
 
@@ -874,7 +874,7 @@ namespace PLM.IXMEBEX.Utility
             saved &= SaveProvisionalTablesMappingToDB(databaseType, collectionType);
 
             //Import Standard Descriptive Names Info to DB
-            saved &= SaveDescripitiveNamesInfoToDB(databaseType, collectionType);
+            saved &= SaveDescriptiveNamesInfoToDB(databaseType, collectionType);
 
             //Custom Collection Type
             collectionType = CollectionType.Custom;
@@ -898,7 +898,7 @@ namespace PLM.IXMEBEX.Utility
             saved &= SaveProvisionalTablesMappingToDB(databaseType, collectionType);
 
             //Import Custom Descriptive Names Info to DB
-            saved &= SaveDescripitiveNamesInfoToDB(databaseType, collectionType);
+            saved &= SaveDescriptiveNamesInfoToDB(databaseType, collectionType);
 
             IsBusy = false;
             if (saved)

@@ -55,7 +55,7 @@ namespace PLM.IXMEBEX.Utility
 
         public ObservableCollection<object> TabsInfoListColl { get; } = new ObservableCollection<object>();
         public ObservableCollection<object> TcTablesInfoListColl { get; } = new ObservableCollection<object>();
-        public ObservableCollection<object> tcTablesColl { get; } = new ObservableCollection<object>();
+        public ObservableCollection<object> TcTablesColl { get; } = new ObservableCollection<object>();
         public ObservableCollection<object> ComponentsColl { get; } = new ObservableCollection<object>();
         public ObservableCollection<object> PreConversionOperationsColl { get; } = new ObservableCollection<object>();
         public ObservableCollection<object> PreChecksColl { get; } = new ObservableCollection<object>();

@@ -603,7 +603,7 @@ namespace PLM.IXMEBEX.Utility
         /// The type only decides the TYPE value and which rows are deleted. An error while reading
         /// the file is shown in a message box, as a database error is.
         /// </summary>
-        public bool SaveDescripitiveNamesInfoToDB(DmDatabaseType databaseType, CollectionType collectionType)
+        public bool SaveDescriptiveNamesInfoToDB(DmDatabaseType databaseType, CollectionType collectionType)
         {
             DataSet descNamesDataset = new DataSet();
 

@@ -959,7 +959,7 @@ namespace PLM.IXMEBEX.Utility
         /// <summary>
         /// Generates the EO Route System Command mapping info and inserts data into MIG_CORRECT_EO_RT_SYS_CMD if it does not exist.
         /// </summary>
-        public void GeneratEORouteSysCmdMappingInfo()
+        public void GenerateEoRouteSysCmdMappingInfo()
         {
             SqlConnection sqlConnection = null;
 
