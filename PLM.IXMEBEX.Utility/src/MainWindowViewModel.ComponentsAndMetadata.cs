@@ -174,7 +174,6 @@ namespace PLM.IXMEBEX.Utility
 
                 MigEORouteStepColl.Add(migRouteStepObj);
             }
-            var collCounty = MigEORouteStepColl.Count();
         }
 
         public void SaveEORouteStepDataInfoToDB()
@@ -288,7 +287,6 @@ namespace PLM.IXMEBEX.Utility
 
                 TcTablesColl.Add(obj);
             }
-            var collCounty = TcTablesColl.Count();
         }
 
 

@@ -655,7 +655,6 @@ namespace PLM.IXMEBEX.Utility
                 MigSyncRulesColl.Add(migSyncRules);
             }
 
-            int count = SyncRulesColl.Count();
         }
         #endregion
 

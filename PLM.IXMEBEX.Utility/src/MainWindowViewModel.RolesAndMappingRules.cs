@@ -35,9 +35,9 @@ namespace PLM.IXMEBEX.Utility
 				SqlTransaction tran = conn.BeginTransaction(IsolationLevel.ReadCommitted);
 				string cmd = string.Empty;
 				cmd = "SELECT ROLE_ID, DESCRIPTION, USER_TYPE FROM ROLE ORDER BY ROLE_ID";
-				role_strs = this.DBConnMgr.QueryDB(conn, tran, cmd, new object[0]);
+				role_strs = this.DBConnMgr.QueryDB(conn, tran, cmd);
 				cmd = "SELECT ROLE_ID, OBJECT, LINK, REF_OBJECT, ACTION, ACTION_ALLOWED, ADMIN_OVERRIDE, UPDATED_ON FROM ROLE_ACTIONS ORDER BY ROLE_ID, OBJECT, LINK, REF_OBJECT, ACTION";
-				role_action_strs = this.DBConnMgr.QueryDB(conn, tran, cmd, new object[0]);
+				role_action_strs = this.DBConnMgr.QueryDB(conn, tran, cmd);
 				// Commit and Close are skipped when a query throws. The catch below reports the
 				// error and the finally closes the connection.
 				tran.Commit();
@@ -129,7 +129,6 @@ namespace PLM.IXMEBEX.Utility
 		public void GenerateMappingRulesInfo()
 		{
 			SqlConnection conn = null;
-			new List<DbRow>();
 			conn = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom));
 			try
 			{
@@ -153,7 +152,7 @@ namespace PLM.IXMEBEX.Utility
 					}
 				}
 				viewcmd = "EXEC MIG_GENERATE_MAPPING_RULES_Sp";
-				this.DBConnMgr.QueryDB(conn, tran, viewcmd, new object[0]);
+				this.DBConnMgr.QueryDB(conn, tran, viewcmd);
 				tran.Commit();
 				tran = null;
 				conn.Close();
@@ -189,7 +188,7 @@ namespace PLM.IXMEBEX.Utility
 				// This SELECT includes PDM_FLD_DNAME, which the export query below leaves out. The
 				// loop reads that column, so removing it here makes the indexer throw.
 				cmd = "SELECT     ZZ_ID    ,TEMPLATE    ,CAD_OBJ_ID    ,CAD_OBJ_UI_LABEL    ,CAD_FLD_ID    ,CAD_FLD_UI_LABEL    ,CAD_FLD_UI_TYPE    ,CAD_FLD_LEN    ,DIRECTION    ,PDM_OBJ_ID    ,PDM_OBJ_UI_LABEL    ,PDM_FLD_ID    ,PDM_FLD_DNAME   ,PDM_FLD_UI_LABEL    ,PDM_FLD_UI_TYPE    ,PDM_FLD_LEN    ,EXTRA_DATA    ,UPDATED_ON    ,UPDT_CAD_WHEN_NOT_FLD    ,TO_UPPER_CASE    ,NEW_PDM_OBJ_ID    ,NEW_PDM_OBJ_UI_LABEL    ,NEW_PDM_FLD_ID    ,NEW_PDM_FLD_UI_LABEL    ,NEW_PDM_FLD_UI_TYPE    ,NEW_PDM_FLD_LEN FROM MIG_MAPPING_RULES ORDER BY TEMPLATE, CAD_OBJ_ID, CAD_FLD_ID, DIRECTION, PDM_OBJ_ID, PDM_FLD_ID";
-				map_rule_strs = this.DBConnMgr.QueryDB(conn, tran, cmd, new object[0]);
+				map_rule_strs = this.DBConnMgr.QueryDB(conn, tran, cmd);
 				tran.Commit();
 				tran = null;
 				conn.Close();
@@ -274,7 +273,6 @@ namespace PLM.IXMEBEX.Utility
 				});
 				attrcnt++;
 			}
-			this.MappingRulesColl.Count<object>();
 		}
 
 		/// <summary>
@@ -290,11 +288,10 @@ namespace PLM.IXMEBEX.Utility
 			{
 				conn.Open();
 				SqlTransaction tran = conn.BeginTransaction(IsolationLevel.ReadCommitted);
-				string cmd = string.Empty;
-				string cmd1 = string.Empty;
-				string cmd2 = string.Empty;
-				cmd = "DELETE FROM MIG_MAPPING_RULES WHERE ZZ_ID = @zz_id ";
-				cmd1 = "UPDATE MIG_MAPPING_RULES SET     NEW_PDM_OBJ_ID = @new_pdm_obj_id    ,NEW_PDM_OBJ_UI_LABEL = @new_pdm_obj_ui_label    ,NEW_PDM_FLD_ID = @new_pdm_fld_id    ,NEW_PDM_FLD_UI_LABEL = @new_pdm_fld_ui_label    ,PDM_FLD_DNAME = @new_pdm_fld_descriptive_name    ,NEW_PDM_FLD_UI_TYPE = @new_pdm_fld_ui_type WHERE ZZ_ID = @zz_id ";
+				string cmdDelete = string.Empty;
+				string cmdUpdate = string.Empty;
+				cmdDelete = "DELETE FROM MIG_MAPPING_RULES WHERE ZZ_ID = @zz_id ";
+				cmdUpdate = "UPDATE MIG_MAPPING_RULES SET     NEW_PDM_OBJ_ID = @new_pdm_obj_id    ,NEW_PDM_OBJ_UI_LABEL = @new_pdm_obj_ui_label    ,NEW_PDM_FLD_ID = @new_pdm_fld_id    ,NEW_PDM_FLD_UI_LABEL = @new_pdm_fld_ui_label    ,PDM_FLD_DNAME = @new_pdm_fld_descriptive_name    ,NEW_PDM_FLD_UI_TYPE = @new_pdm_fld_ui_type WHERE ZZ_ID = @zz_id ";
 				// A new rule is inserted with the columns that the load selects; UPDATED_ON is set by
 				// the server in UTC, as the sync-rule save sets updt.
 				string[] insertColumns = { "ZZ_ID", "TEMPLATE", "CAD_OBJ_ID", "CAD_OBJ_UI_LABEL", "CAD_FLD_ID", "CAD_FLD_UI_LABEL", "CAD_FLD_UI_TYPE", "CAD_FLD_LEN", "DIRECTION",
@@ -309,10 +306,9 @@ namespace PLM.IXMEBEX.Utility
 				// would change the collection while it is being enumerated.
 				foreach (MappingRule mappingRule in this.MappingRulesColl)
 				{
-					cmd2 = cmd;
 					if (mappingRule.RecordStatus == RecordStatus.Deleted)
 					{
-						SqlCommand cmd_block = new SqlCommand(cmd2, conn, tran);
+						SqlCommand cmd_block = new SqlCommand(cmdDelete, conn, tran);
 						cmd_block.Parameters.Add("@zz_id", System.Data.SqlDbType.VarChar).Value = mappingRule.ZZ_ID;
 						cmd_block.CommandType = System.Data.CommandType.Text;
 						cmd_block.ExecuteNonQuery();
@@ -321,60 +317,59 @@ namespace PLM.IXMEBEX.Utility
 				}
 				// Deleted rules are still in the collection here; they are neither ToUpdate nor
 				// New, so a rule is never updated once it has been deleted.
-				foreach (MappingRule mappingRule3 in this.MappingRulesColl)
+				foreach (MappingRule mappingRule in this.MappingRulesColl)
 				{
-					if (mappingRule3.RecordStatus == RecordStatus.ToUpdate)
+					if (mappingRule.RecordStatus == RecordStatus.ToUpdate)
 					{
-						cmd2 = cmd1;
-						SqlCommand cmd_block2 = new SqlCommand(cmd2, conn, tran);
-						cmd_block2.Parameters.Add("@new_pdm_obj_id", System.Data.SqlDbType.VarChar).Value = mappingRule3.NEW_PDM_OBJ_ID;
-						cmd_block2.Parameters.Add("@new_pdm_obj_ui_label", System.Data.SqlDbType.VarChar).Value = mappingRule3.NEW_PDM_OBJ_UI_LABEL;
-						cmd_block2.Parameters.Add("@new_pdm_fld_id", System.Data.SqlDbType.VarChar).Value = mappingRule3.NEW_PDM_FLD_ID;
-						cmd_block2.Parameters.Add("@new_pdm_fld_ui_label", System.Data.SqlDbType.VarChar).Value = mappingRule3.NEW_PDM_FLD_UI_LABEL;
+						SqlCommand cmd_block2 = new SqlCommand(cmdUpdate, conn, tran);
+						cmd_block2.Parameters.Add("@new_pdm_obj_id", System.Data.SqlDbType.VarChar).Value = mappingRule.NEW_PDM_OBJ_ID;
+						cmd_block2.Parameters.Add("@new_pdm_obj_ui_label", System.Data.SqlDbType.VarChar).Value = mappingRule.NEW_PDM_OBJ_UI_LABEL;
+						cmd_block2.Parameters.Add("@new_pdm_fld_id", System.Data.SqlDbType.VarChar).Value = mappingRule.NEW_PDM_FLD_ID;
+						cmd_block2.Parameters.Add("@new_pdm_fld_ui_label", System.Data.SqlDbType.VarChar).Value = mappingRule.NEW_PDM_FLD_UI_LABEL;
 						// The descriptive name is written to PDM_FLD_DNAME. That is the column
 						// both old and new names are loaded from.
-						cmd_block2.Parameters.Add("@new_pdm_fld_descriptive_name", System.Data.SqlDbType.VarChar).Value = mappingRule3.NEW_PDM_FLD_DESCRIPTIVE_NAME;
-						cmd_block2.Parameters.Add("@new_pdm_fld_ui_type", System.Data.SqlDbType.VarChar).Value = mappingRule3.NEW_PDM_FLD_UI_TYPE;
-						cmd_block2.Parameters.Add("@zz_id", System.Data.SqlDbType.VarChar).Value = mappingRule3.ZZ_ID;
+						cmd_block2.Parameters.Add("@new_pdm_fld_descriptive_name", System.Data.SqlDbType.VarChar).Value = mappingRule.NEW_PDM_FLD_DESCRIPTIVE_NAME;
+						cmd_block2.Parameters.Add("@new_pdm_fld_ui_type", System.Data.SqlDbType.VarChar).Value = mappingRule.NEW_PDM_FLD_UI_TYPE;
+						cmd_block2.Parameters.Add("@zz_id", System.Data.SqlDbType.VarChar).Value = mappingRule.ZZ_ID;
 						cmd_block2.CommandType = System.Data.CommandType.Text;
 						int num = cmd_block2.ExecuteNonQuery();
 						// A rule stays ToUpdate when no row has its ZZ_ID, because zero rows were
 						// affected. It is then retried on the next save.
 						if (num > 0)
 						{
-							MappingRulesSavedColl.Add(mappingRule3);
+							MappingRulesSavedColl.Add(mappingRule);
 						}
 					}
-					else if (mappingRule3.RecordStatus == RecordStatus.New)
+					else if (mappingRule.RecordStatus == RecordStatus.New)
 					{
-						mappingRule3.ZZ_ID = (++max_zz_id).ToString();
-						object[] values = { mappingRule3.ZZ_ID, mappingRule3.TEMPLATE, mappingRule3.CAD_OBJ_ID, mappingRule3.CAD_OBJ_UI_LABEL, mappingRule3.CAD_FLD_ID, mappingRule3.CAD_FLD_UI_LABEL,
-							mappingRule3.CAD_FLD_UI_TYPE, mappingRule3.CAD_FLD_LEN, mappingRule3.DIRECTION, mappingRule3.OLD_PDM_OBJ_ID, mappingRule3.OLD_PDM_OBJ_UI_LABEL, mappingRule3.OLD_PDM_FLD_ID,
-							mappingRule3.NEW_PDM_FLD_DESCRIPTIVE_NAME, mappingRule3.OLD_PDM_FLD_UI_LABEL, mappingRule3.OLD_PDM_FLD_UI_TYPE, mappingRule3.OLD_PDM_FLD_LEN, mappingRule3.EXTRA_DATA,
-							mappingRule3.UPDT_CAD_WHEN_NOT_FLD, mappingRule3.TO_UPPER_CASE, mappingRule3.NEW_PDM_OBJ_ID, mappingRule3.NEW_PDM_OBJ_UI_LABEL, mappingRule3.NEW_PDM_FLD_ID,
-							mappingRule3.NEW_PDM_FLD_UI_LABEL, mappingRule3.NEW_PDM_FLD_UI_TYPE, mappingRule3.NEW_PDM_FLD_LEN };
+						mappingRule.ZZ_ID = (++max_zz_id).ToString();
+						object[] values = { mappingRule.ZZ_ID, mappingRule.TEMPLATE, mappingRule.CAD_OBJ_ID, mappingRule.CAD_OBJ_UI_LABEL, mappingRule.CAD_FLD_ID, mappingRule.CAD_FLD_UI_LABEL,
+							mappingRule.CAD_FLD_UI_TYPE, mappingRule.CAD_FLD_LEN, mappingRule.DIRECTION, mappingRule.OLD_PDM_OBJ_ID, mappingRule.OLD_PDM_OBJ_UI_LABEL, mappingRule.OLD_PDM_FLD_ID,
+							mappingRule.NEW_PDM_FLD_DESCRIPTIVE_NAME, mappingRule.OLD_PDM_FLD_UI_LABEL, mappingRule.OLD_PDM_FLD_UI_TYPE, mappingRule.OLD_PDM_FLD_LEN, mappingRule.EXTRA_DATA,
+							mappingRule.UPDT_CAD_WHEN_NOT_FLD, mappingRule.TO_UPPER_CASE, mappingRule.NEW_PDM_OBJ_ID, mappingRule.NEW_PDM_OBJ_UI_LABEL, mappingRule.NEW_PDM_FLD_ID,
+							mappingRule.NEW_PDM_FLD_UI_LABEL, mappingRule.NEW_PDM_FLD_UI_TYPE, mappingRule.NEW_PDM_FLD_LEN };
 						SqlCommand cmd_block3 = new SqlCommand(cmdInsert, conn, tran);
 						for (int i = 0; i < insertColumns.Length; i++)
 						{
-							cmd_block3.Parameters.Add("@" + insertColumns[i], System.Data.SqlDbType.VarChar).Value = values[i] ?? (object)DBNull.Value;
+							cmd_block3.Parameters.Add("@" + insertColumns[i], System.Data.SqlDbType.VarChar).Value = values[i] ?? DBNull.Value;
 						}
 						cmd_block3.CommandType = System.Data.CommandType.Text;
 						cmd_block3.ExecuteNonQuery();
-						MappingRulesSavedColl.Add(mappingRule3);
+						MappingRulesSavedColl.Add(mappingRule);
 					}
 				}
 				tran.Commit();
 				tran = null;
 				// The status is reset before the rule leaves the collection, so no stale
 				// Deleted state remains on the object.
-				foreach (MappingRule mappingRule2 in MappingRulesToRemoveColl)
+				foreach (MappingRule removedRule in MappingRulesToRemoveColl)
 				{
-					mappingRule2.RecordStatus = RecordStatus.Unchanged;
-					this.MappingRulesColl.Remove(mappingRule2);
+					removedRule.RecordStatus = RecordStatus.Unchanged;
+					this.MappingRulesColl.Remove(removedRule);
 				}
-				foreach (MappingRule mappingRule4 in MappingRulesSavedColl)
+				foreach (MappingRule savedRule in MappingRulesSavedColl)
 				{
-					mappingRule4.RecordStatus = RecordStatus.Unchanged;
+					savedRule.RecordStatus = RecordStatus.Unchanged;
 				}
 				conn.Close();
 				conn = null;
@@ -397,7 +392,6 @@ namespace PLM.IXMEBEX.Utility
 		public void GenerateMappingRulesList()
 		{
 			SqlConnection conn = null;
-			new List<DbRow>();
 			conn = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom));
 			try
 			{
@@ -405,7 +399,7 @@ namespace PLM.IXMEBEX.Utility
 				SqlTransaction tran = conn.BeginTransaction(IsolationLevel.ReadCommitted);
 				string cmd = string.Empty;
 				cmd = "EXEC MIG_GENERATE_MAPPING_RULES_Sp";
-				this.DBConnMgr.QueryDB(conn, tran, cmd, new object[0]);
+				this.DBConnMgr.QueryDB(conn, tran, cmd);
 				tran.Commit();
 				tran = null;
 				conn.Close();
@@ -442,7 +436,7 @@ namespace PLM.IXMEBEX.Utility
 				// Unlike the load query, this SELECT has no PDM_FLD_DNAME, so the descriptive name
 				// never reaches the XML.
 				cmd = "SELECT     ZZ_ID    ,TEMPLATE    ,CAD_OBJ_ID    ,CAD_OBJ_UI_LABEL    ,CAD_FLD_ID    ,CAD_FLD_UI_LABEL    ,CAD_FLD_UI_TYPE    ,CAD_FLD_LEN    ,DIRECTION    ,PDM_OBJ_ID    ,PDM_OBJ_UI_LABEL    ,PDM_FLD_ID    ,PDM_FLD_UI_LABEL    ,PDM_FLD_UI_TYPE    ,PDM_FLD_LEN    ,EXTRA_DATA    ,UPDATED_ON    ,UPDT_CAD_WHEN_NOT_FLD    ,TO_UPPER_CASE    ,NEW_PDM_OBJ_ID    ,NEW_PDM_OBJ_UI_LABEL    ,NEW_PDM_FLD_ID    ,NEW_PDM_FLD_UI_LABEL    ,NEW_PDM_FLD_UI_TYPE    ,NEW_PDM_FLD_LEN FROM MIG_MAPPING_RULES ORDER BY TEMPLATE, CAD_OBJ_ID, CAD_FLD_ID, DIRECTION, PDM_OBJ_ID, PDM_FLD_ID";
-				map_rule_strs = this.DBConnMgr.QueryDB(conn, tran, cmd, new object[0]);
+				map_rule_strs = this.DBConnMgr.QueryDB(conn, tran, cmd);
 				tran.Commit();
 				tran = null;
 				conn.Close();
@@ -594,7 +588,7 @@ namespace PLM.IXMEBEX.Utility
 				SqlTransaction tran = conn.BeginTransaction(IsolationLevel.ReadCommitted);
 				string cmd = string.Empty;
 				cmd = "SELECT     PROP_ID    ,APP_NAME    ,CATEGORY    ,PROP_NAME    ,PROP_VALUE    ,PROP_GUI_TYPE    ,ALLOWED_USER    ,UPDATED_ON FROM SYS_PROPS ORDER BY PROP_ID, APP_NAME";
-				map_rule_strs = this.DBConnMgr.QueryDB(conn, tran, cmd, new object[0]);
+				map_rule_strs = this.DBConnMgr.QueryDB(conn, tran, cmd);
 				tran.Commit();
 				tran = null;
 				conn.Close();
@@ -710,7 +704,6 @@ namespace PLM.IXMEBEX.Utility
 		public void GenerateMaskDefinitionsInfo()
 		{
 			SqlConnection conn = null;
-			new List<DbRow>();
 			conn = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom));
 			try
 			{
@@ -731,7 +724,7 @@ namespace PLM.IXMEBEX.Utility
 					}
 				}
 				viewcmd = "EXEC MIG_MASKS_Sp";
-				this.DBConnMgr.QueryDB(conn, tran, viewcmd, new object[0]);
+				this.DBConnMgr.QueryDB(conn, tran, viewcmd);
 				tran.Commit();
 				tran = null;
 				conn.Close();

@@ -70,11 +70,10 @@ item.ZZ_ID = ZZID;
 item.Vault = SiteKey;
 item.Description = Description;
 // Any DEFAULT_SITE text other than "0" counts as default. For example, "1" and "Y" both give true.
-item.IsDefaultVault = DefaultSite == "0" ? false : true;
+item.IsDefaultVault = DefaultSite != "0";
 MigVaultsColl.Add(item);
 
 		}
-MigVaultsColl.Count();
 	}
 		/// <summary>
 		/// Returns the description of the first table whose name matches ignoring case. Custom
@@ -348,7 +347,6 @@ item.Comments = Comments;
 MigSettingsColl.Add(item);
 
 		}
-MigSettingsColl.Count();
 }
 		/// <summary>
 		/// Writes MigSettingsColl back to MIG_SETTINGS in one transaction, keyed by NAME: rows
