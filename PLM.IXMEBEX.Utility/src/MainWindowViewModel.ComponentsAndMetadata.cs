@@ -389,8 +389,6 @@ namespace PLM.IXMEBEX.Utility
         private int T_CheckIfComponentExists(SqlConnection sqlCon, string name)
         {
             int result = -1;
-            string sql = string.Empty;
-            Object resultObj = new Object();
             try
             {
                 // OBJECT_ID resolves the name, including a schema prefix if given; the count is 1
@@ -969,16 +967,16 @@ namespace PLM.IXMEBEX.Utility
                 dtSourceTypeValuesInfo.Columns.Add(new DataColumn("VALUE_ID", typeof(int)));
                 dtSourceTypeValuesInfo.Columns.Add(new DataColumn("DESCRIPTION", typeof(String)));
 
-                foreach (SourceList obj in sourceListCollection)
+                foreach (SourceList sourceList in sourceListCollection)
                 {
                     // Yields "Standard" or "Custom", the same literals the deletes above filter
                     // on, so a reload replaces exactly the rows it wrote before.
                     var type = collectionType.ToString();
-                    var typeName = (obj.TypeName != null) ? obj.TypeName : "";
+                    var typeName = (sourceList.TypeName != null) ? sourceList.TypeName : "";
                     // A missing description falls back to the type name, not to an empty string,
                     // so every MIG_SOURCE_LIST row carries some description.
-                    var description = (obj.Description != null) ? obj.Description : typeName;
-                    var comments = (obj.Comments != null) ? obj.Comments : "";
+                    var description = (sourceList.Description != null) ? sourceList.Description : typeName;
+                    var comments = (sourceList.Comments != null) ? sourceList.Comments : "";
 
                     DataRow drSrcTypes = dtSourceTypesInfo.NewRow();
                     drSrcTypes["TYPE"] = type;
@@ -987,11 +985,11 @@ namespace PLM.IXMEBEX.Utility
                     drSrcTypes["COMMENTS"] = comments;
                     dtSourceTypesInfo.Rows.Add(drSrcTypes);
 
-                    foreach (SourceListValue obj1 in obj.Values)
+                    foreach (SourceListValue sourceListValue in sourceList.Values)
                     {
                         // Both branches yield the same value, so a zero ValueID is stored as zero.
-                        var valueID = (obj1.ValueID != 0) ? obj1.ValueID : 0;
-                        var shortDesc = (obj1.ShortDescription != null) ? obj1.ShortDescription : "";
+                        var valueID = (sourceListValue.ValueID != 0) ? sourceListValue.ValueID : 0;
+                        var shortDesc = (sourceListValue.ShortDescription != null) ? sourceListValue.ShortDescription : "";
 
                         DataRow drSrcTypeValues = dtSourceTypeValuesInfo.NewRow();
                         drSrcTypeValues["TYPE"] = type;

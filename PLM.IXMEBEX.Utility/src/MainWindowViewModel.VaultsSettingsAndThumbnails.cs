@@ -22,14 +22,14 @@ public partial class MainWindowViewModel : NotifyPropertyChangedBase
 		/// </summary>
 		public void LoadVaultDefinitionsInfoFromDB()
 {
-SqlConnection GetActiveProjectConnection = null;
+SqlConnection conn = null;
 List<DbRow> DBInfoRows = new List<DbRow>(); 
-GetActiveProjectConnection = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom)); 
+conn = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom)); 
 {
 try
 {
-GetActiveProjectConnection.Open();
-SqlTransaction myTrans = GetActiveProjectConnection.BeginTransaction(IsolationLevel.ReadCommitted);
+conn.Open();
+SqlTransaction myTrans = conn.BeginTransaction(IsolationLevel.ReadCommitted);
 string sqlText = string.Empty;
 
 sqlText =
@@ -41,19 +41,19 @@ sqlText =
 "FROM MIG_SITE JOIN SITE " +
 "  ON SITE.SITE_KEY = MIG_SITE.SITE_KEY " +
 "ORDER BY MIG_SITE.SITE_KEY";
-DBInfoRows = this.DBConnMgr.QueryDB(GetActiveProjectConnection, myTrans, sqlText);
+DBInfoRows = this.DBConnMgr.QueryDB(conn, myTrans, sqlText);
 // The transaction only wraps a read, so committing it changes no data.
 myTrans.Commit(); 
 myTrans = null;
-GetActiveProjectConnection.Close(); 
-GetActiveProjectConnection = null;
+conn.Close(); 
+conn = null;
 }
 catch (Exception ex)
 { MessageBox.Show(ex.Message); }
 finally
 {
-if (GetActiveProjectConnection != null)
-	GetActiveProjectConnection.Close();
+if (conn != null)
+	conn.Close();
 }
 }
 // This runs even after a failed query, so the list is emptied rather than left holding the
@@ -158,9 +158,9 @@ MigVaultsColl.Add(item);
 		{
 string Filename = string.Empty;
 string CondScriptExportType = string.Empty;
-SqlConnection GetActiveProjectConnection = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom)); 
+SqlConnection conn = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom)); 
 SqlCommand CurrentVaultCmd = null;
-GetActiveProjectConnection.Open();
+conn.Open();
 // With both dates, a row matches if either CREATED_ON or UPDATED_ON falls in the range. With no
 // dates, every row is read. With one date, the bound on that side is open-ended.
 if (fromDate.HasValue && toDate.HasValue)
@@ -187,7 +187,7 @@ else if (fromDate.HasValue && !toDate.HasValue)
 }
 try
 {
-CurrentVaultCmd = new SqlCommand("MIG_FILE_IMAGES_EXPORT_Sp", GetActiveProjectConnection);
+CurrentVaultCmd = new SqlCommand("MIG_FILE_IMAGES_EXPORT_Sp", conn);
 CurrentVaultCmd.CommandType = CommandType.StoredProcedure;
 CurrentVaultCmd.Parameters.Add(new SqlParameter("@Path", this.ThumbnailImagesDirectory));
 CurrentVaultCmd.Parameters.Add(new SqlParameter("@FromDate", fromDate));
@@ -199,7 +199,7 @@ DataTable DocProps = new DataTable();
 
 var Thumbnails = new List<ThumbnailImage>();				
 // The WHERE text is only ever one of the fixed strings above; the dates are passed as parameters.
-CurrentVaultCmd = new SqlCommand("SELECT * FROM MIG_FILE_IMAGES " + CondScriptExportType, GetActiveProjectConnection);
+CurrentVaultCmd = new SqlCommand("SELECT * FROM MIG_FILE_IMAGES " + CondScriptExportType, conn);
 CurrentVaultCmd.CommandType = CommandType.Text;
 CurrentVaultCmd.Parameters.Add(new SqlParameter("@FromDate", fromDate));
 CurrentVaultCmd.Parameters.Add(new SqlParameter("@ToDate", toDate));
@@ -254,7 +254,7 @@ return;
 }
 finally
 {
-GetActiveProjectConnection.Close();
+conn.Close();
 }
 MessageBox.Show("Thumbnails Images exported successfully to directory:\n" + ThumbnailImagesDirectory + "\n" + string.Format("Saved the file {0} successfully.", Filename));
 		}
@@ -264,40 +264,40 @@ MessageBox.Show("Thumbnails Images exported successfully to directory:\n" + Thum
 /// </summary>
 public void GenerateMigSettingsInfoFromDB()
 {
-SqlConnection GetActiveProjectConnection = null;
-GetActiveProjectConnection = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom)); 
+SqlConnection conn = null;
+conn = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom)); 
 {
 try
 {
-GetActiveProjectConnection.Open();
-SqlTransaction myTrans = GetActiveProjectConnection.BeginTransaction(IsolationLevel.ReadCommitted);
+conn.Open();
+SqlTransaction myTrans = conn.BeginTransaction(IsolationLevel.ReadCommitted);
 string sqlText = string.Empty;
 sqlText =@"SELECT COUNT(*) AS COUNT FROM MIG_SETTINGS";
-if (CheckIfDataAlreadyExists(GetActiveProjectConnection, myTrans, sqlText))
+if (CheckIfDataAlreadyExists(conn, myTrans, sqlText))
 {						MessageBoxResult dlgResult;
 	dlgResult = MessageBox.Show(VerifyGeneratedDataWarningString, "Warning", MessageBoxButton.YesNo);
 if (dlgResult.Equals(MessageBoxResult.No))
 {
 	myTrans.Commit(); 
 	myTrans = null;
-	GetActiveProjectConnection.Close(); 
-	GetActiveProjectConnection = null;
+	conn.Close(); 
+	conn = null;
 	return;
 }
 }
 sqlText =@"EXEC MIG_CREATE_ENTRIES_IN_MIG_SETTINGS_Sp"; 
-DBConnMgr.QueryDB(GetActiveProjectConnection, myTrans, sqlText);
+DBConnMgr.QueryDB(conn, myTrans, sqlText);
 myTrans.Commit(); 
 myTrans = null;
-GetActiveProjectConnection.Close(); 
-GetActiveProjectConnection = null;
+conn.Close(); 
+conn = null;
 }
 catch (Exception ex)
 { MessageBox.Show(ex.Message); return; }
 finally
 {
-if (GetActiveProjectConnection != null)
-	GetActiveProjectConnection.Close();
+if (conn != null)
+	conn.Close();
 }
 }
 MessageBox.Show("Settings information generated.");
@@ -308,30 +308,30 @@ MessageBox.Show("Settings information generated.");
 		/// </summary>
 		public void LoadMigSettingsInfoFromDB()
 		{
-SqlConnection GetActiveProjectConnection = null; 
+SqlConnection conn = null; 
 List<DbRow> DBInfoRows = new List<DbRow>();
-GetActiveProjectConnection = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom)); 
+conn = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom)); 
 {
 try
 {
-GetActiveProjectConnection.Open();
-SqlTransaction myTrans = GetActiveProjectConnection.BeginTransaction(IsolationLevel.ReadCommitted);
+conn.Open();
+SqlTransaction myTrans = conn.BeginTransaction(IsolationLevel.ReadCommitted);
 string sqlText = string.Empty;
 
 sqlText =@"SELECT     NAME    ,VALUE    ,COMMENTS FROM MIG_SETTINGS ORDER BY NAME";
 
-DBInfoRows = this.DBConnMgr.QueryDB(GetActiveProjectConnection, myTrans, sqlText);
+DBInfoRows = this.DBConnMgr.QueryDB(conn, myTrans, sqlText);
 myTrans.Commit(); 
 myTrans = null;
-GetActiveProjectConnection.Close(); 
-GetActiveProjectConnection = null;
+conn.Close(); 
+conn = null;
 }
 catch (Exception ex)
 { MessageBox.Show(ex.Message); }
 finally
 {
-if (GetActiveProjectConnection != null)
-	GetActiveProjectConnection.Close();
+if (conn != null)
+	conn.Close();
 }
 }
 MigSettingsColl.Clear();
@@ -356,12 +356,12 @@ MigSettingsColl.Add(item);
 		/// </summary>
 		public void SaveMigSettingsInfoToDB()
 {
-SqlConnection GetActiveProjectConnection = null;
-GetActiveProjectConnection = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom));
+SqlConnection conn = null;
+conn = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom));
 try
 {
-GetActiveProjectConnection.Open();
-SqlTransaction myTrans = GetActiveProjectConnection.BeginTransaction(IsolationLevel.ReadCommitted);
+conn.Open();
+SqlTransaction myTrans = conn.BeginTransaction(IsolationLevel.ReadCommitted);
 List<MigSetting> savedItems = new List<MigSetting>();
 foreach (MigSetting item in MigSettingsColl)
 {
@@ -372,7 +372,7 @@ foreach (MigSetting item in MigSettingsColl)
 		sqlText = @"INSERT INTO MIG_SETTINGS (NAME, VALUE, COMMENTS) VALUES (@name, @value, @comments)";
 	else
 		sqlText = @"UPDATE MIG_SETTINGS SET VALUE = @value, COMMENTS = @comments WHERE NAME = @name";
-	SqlCommand cmd = new SqlCommand(sqlText, GetActiveProjectConnection, myTrans);
+	SqlCommand cmd = new SqlCommand(sqlText, conn, myTrans);
 	cmd.Parameters.Add("@name", SqlDbType.VarChar).Value = (object)item.Name ?? DBNull.Value;
 	cmd.Parameters.Add("@value", SqlDbType.VarChar).Value = (object)item.Value ?? DBNull.Value;
 	cmd.Parameters.Add("@comments", SqlDbType.VarChar).Value = (object)item.Comments ?? DBNull.Value;
@@ -381,8 +381,8 @@ foreach (MigSetting item in MigSettingsColl)
 }
 myTrans.Commit(); 
 myTrans = null;
-GetActiveProjectConnection.Close(); 
-GetActiveProjectConnection = null;
+conn.Close(); 
+conn = null;
 foreach (MigSetting item in savedItems)
 {
 	if (item.RecordStatus == RecordStatus.Deleted)
@@ -394,8 +394,8 @@ catch (Exception ex)
 { MessageBox.Show(ex.Message); }
 finally
 {
-if (GetActiveProjectConnection != null)
-	GetActiveProjectConnection.Close();
+if (conn != null)
+	conn.Close();
 }
 }
 		public void ReadDataDump()
@@ -419,30 +419,30 @@ writer = null;
         /// </summary>
         public void ValidateAsciiFileNames()
         {
-            SqlConnection GetActiveProjectConnection = null;
+            SqlConnection conn = null;
             List<DbRow> DBInfoRows = new List<DbRow>();
-            GetActiveProjectConnection = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom)); 
+            conn = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom)); 
             {
                 try
                 {
-                    GetActiveProjectConnection.Open();
-                    SqlTransaction myTrans = GetActiveProjectConnection.BeginTransaction(IsolationLevel.ReadCommitted);
+                    conn.Open();
+                    SqlTransaction myTrans = conn.BeginTransaction(IsolationLevel.ReadCommitted);
                     string sqlText = string.Empty;
 
                     sqlText = "SELECT DSET_KEY, DSET_NAME FROM DATASET ORDER BY DSET_KEY, DSET_NAME";
 
-                    DBInfoRows = this.DBConnMgr.QueryDB(GetActiveProjectConnection, myTrans, sqlText);
+                    DBInfoRows = this.DBConnMgr.QueryDB(conn, myTrans, sqlText);
                     myTrans.Commit(); 
                     myTrans = null;
-                    GetActiveProjectConnection.Close(); 
-                    GetActiveProjectConnection = null;
+                    conn.Close(); 
+                    conn = null;
                 }
                 catch (Exception ex)
                 { MessageBox.Show(ex.Message); return; }
                 finally
                 {
-                    if (GetActiveProjectConnection != null)
-                        GetActiveProjectConnection.Close();
+                    if (conn != null)
+                        conn.Close();
                 }
             }
 

@@ -15,9 +15,9 @@ namespace PLM.IXMEBEX.Utility
         {
             this.DBConnMgr = dBConnMgr;
             SqlConnection sqlConnection = null;
-            List<DbRow> lstRow1 = new List<DbRow>();
-            List<DbRow> lstRow2 = new List<DbRow>();
-            List<DbRow> lstRow3 = new List<DbRow>();
+            List<DbRow> revisionRowsByZZID = new List<DbRow>();
+            List<DbRow> revisionRowsByZZSysTime = new List<DbRow>();
+            List<DbRow> historyRows = new List<DbRow>();
 
             // All three reads share one connection and one Serializable transaction, so rows
             // cannot be added or removed between them. The transaction is only committed,
@@ -78,7 +78,7 @@ namespace PLM.IXMEBEX.Utility
 
                 // The same table is read twice, once ordered by ZZ_ID and once by ZZ_SYSTIME.
                 // Comparing the two orders later shows where timestamps disagree with ids.
-                lstRow1 = DBConnMgr.QueryDB(sqlConnection, sqlTrans, strSql);
+                revisionRowsByZZID = DBConnMgr.QueryDB(sqlConnection, sqlTrans, strSql);
 
                 if (string.Compare(objectType, "ITEM", true) == 0)
                 {
@@ -123,7 +123,7 @@ namespace PLM.IXMEBEX.Utility
                         " FROM FOLDER ORDER BY FOLDER_KEY, ZZ_SYSTIME";
                 }
 
-                lstRow2 = DBConnMgr.QueryDB(sqlConnection, sqlTrans, strSql);
+                revisionRowsByZZSysTime = DBConnMgr.QueryDB(sqlConnection, sqlTrans, strSql);
 
                 if (string.Compare(objectType, "ITEM", true) == 0)
                 {
@@ -141,7 +141,7 @@ namespace PLM.IXMEBEX.Utility
                         " FROM CHECK_ITEM " +
                         " ORDER BY ITEM_KEY_FROM, ZZ_ID ";
 
-                    lstRow3 = DBConnMgr.QueryDB(sqlConnection, sqlTrans, strSql);
+                    historyRows = DBConnMgr.QueryDB(sqlConnection, sqlTrans, strSql);
                 }
                 else if (string.Compare(objectType, "DOC", true) == 0)
                 {
@@ -159,7 +159,7 @@ namespace PLM.IXMEBEX.Utility
                         "  FROM CHECK_DOC " +
                         " ORDER BY DOC_KEY_FROM, ZZ_ID";
 
-                    lstRow3 = DBConnMgr.QueryDB(sqlConnection, sqlTrans, strSql);
+                    historyRows = DBConnMgr.QueryDB(sqlConnection, sqlTrans, strSql);
                 }
                 else if (string.Compare(objectType, "FOLDER", true) == 0)
                 {
@@ -177,7 +177,7 @@ namespace PLM.IXMEBEX.Utility
                         " FROM CHECK_FOLDER " +
                         " ORDER BY FOLDER_KEY_FROM, ZZ_ID";
 
-                    lstRow3 = DBConnMgr.QueryDB(sqlConnection, sqlTrans, strSql);
+                    historyRows = DBConnMgr.QueryDB(sqlConnection, sqlTrans, strSql);
                 }
 
                 sqlTrans.Commit();
@@ -201,7 +201,7 @@ namespace PLM.IXMEBEX.Utility
             // Rows arrive sorted by key then ZZ_ID, so each object's RevisionsListByZZID ends up
             // in ZZ_ID order. The dictionary merges repeated keys into one PlmObject, while
             // lstPlmObject keeps first-seen order for the export.
-            foreach (DbRow row in lstRow1)
+            foreach (DbRow row in revisionRowsByZZID)
             {
                 string objKey = row["OBJ_KEY"];
                 PlmObject PO = null;
@@ -231,7 +231,7 @@ namespace PLM.IXMEBEX.Utility
             }
             // Objects are created only from the ZZ_ID-ordered rows. A key that appears only in
             // this second read is ignored.
-            foreach (DbRow row in lstRow2)
+            foreach (DbRow row in revisionRowsByZZSysTime)
             {
                 string objKey = row["OBJ_KEY"];
                 PlmObject PO = null;
@@ -254,8 +254,8 @@ namespace PLM.IXMEBEX.Utility
             }
 
             // History rows are attached by OBJ_KEY_FROM only. Rows whose key has no revision row
-            // in lstRow1 are dropped.
-            foreach (DbRow row in lstRow3)
+            // in revisionRowsByZZID are dropped.
+            foreach (DbRow row in historyRows)
             {
                 string objKey = row["OBJ_KEY_FROM"];
                 PlmObject PO = null;
