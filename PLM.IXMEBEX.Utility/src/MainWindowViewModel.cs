@@ -8,7 +8,6 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using Integration.Controls;
-using CreateLegacyDataModel = PLM.IXMEBEX.Utility;
 
 namespace PLM.IXMEBEX.Utility
 {
@@ -271,14 +270,14 @@ namespace PLM.IXMEBEX.Utility
                 domain = mappingElement.Attribute("Domain").Value;
                 vbScriptName = ((vbScriptNameAttribute != null) ? vbScriptNameAttribute.Value : "");
                 vbScriptFunctionName = ((vbScriptFunctionNameAttribute != null) ? vbScriptFunctionNameAttribute.Value : "");
-                CreateLegacyDataModel.ListMapping listMapping = new CreateLegacyDataModel.ListMapping
+                ListMapping listMapping = new ListMapping
                 {
                     TypeName = typeName,
                     Domain = domain,
                     VBScriptName = vbScriptName,
                     VBScriptFunctionName = vbScriptFunctionName
                 };
-                foreach (CreateLegacyDataModel.SourceList sourceList in sourceListColl)
+                foreach (SourceList sourceList in sourceListColl)
                 {
                     if (string.Compare(sourceList.TypeName, typeName, ignoreCase: true) == 0)
                     {
@@ -286,7 +285,7 @@ namespace PLM.IXMEBEX.Utility
                         break;
                     }
                 }
-                foreach (CreateLegacyDataModel.TargetList targetList in targetListColl)
+                foreach (TargetList targetList in targetListColl)
                 {
                     if (string.Compare(targetList.Domain, domain, ignoreCase: true) == 0)
                     {
@@ -303,9 +302,9 @@ namespace PLM.IXMEBEX.Utility
                 // Value mappings are seeded from the source list's values. The XML can only assign
                 // constants to ValueIDs that already exist there, and XML rows with unknown
                 // ValueIDs are ignored.
-                foreach (CreateLegacyDataModel.SourceListValue sourceListValue in listMapping.SourceList.Values)
+                foreach (SourceListValue sourceListValue in listMapping.SourceList.Values)
                 {
-                    CreateLegacyDataModel.ListValueMapping listValueMapping = new CreateLegacyDataModel.ListValueMapping();
+                    ListValueMapping listValueMapping = new ListValueMapping();
                     listValueMapping.ValueID = sourceListValue.ValueID;
                     listValueMapping.ValueDescription = sourceListValue.ShortDescription;
                     listMapping.ValueMappingsList.Add(listValueMapping);
@@ -321,8 +320,8 @@ namespace PLM.IXMEBEX.Utility
                     // non-numeric text.
                     valueId = Convert.ToInt32(valueIdText);
                     constantId = Convert.ToInt32(constantText);
-                    CreateLegacyDataModel.ListValueMapping matchingValueMapping = null;
-                    foreach (CreateLegacyDataModel.ListValueMapping valueMapping in listMapping.ValueMappingsList)
+                    ListValueMapping matchingValueMapping = null;
+                    foreach (ListValueMapping valueMapping in listMapping.ValueMappingsList)
                     {
                         if (valueMapping.ValueID == valueId)
                         {
@@ -339,7 +338,7 @@ namespace PLM.IXMEBEX.Utility
                         continue;
                     }
                     // If no target value has this ConstantID, ConstantDescription is not assigned.
-                    foreach (CreateLegacyDataModel.TargetListValue targetListValue in listMapping.TargetList.Values)
+                    foreach (TargetListValue targetListValue in listMapping.TargetList.Values)
                     {
                         if (targetListValue.ConstantID == constantId)
                         {
@@ -358,12 +357,12 @@ namespace PLM.IXMEBEX.Utility
         /// </summary>
         public void UpdateCustomListMappingColl()
         {
-            foreach (CreateLegacyDataModel.ListMapping standardMapping in StandardListMappingColl)
+            foreach (ListMapping standardMapping in StandardListMappingColl)
             {
                 string typeName = standardMapping.TypeName;
                 string domain = standardMapping.Domain;
                 bool mappingFound = false;
-                foreach (CreateLegacyDataModel.ListMapping customMapping in CustomListMappingColl)
+                foreach (ListMapping customMapping in CustomListMappingColl)
                 {
                     // All four keys must match, ignoring case. A custom mapping that differs only
                     // in its VBScript names does not count, so the standard one is added alongside
@@ -378,14 +377,14 @@ namespace PLM.IXMEBEX.Utility
                 {
                     continue;
                 }
-                CreateLegacyDataModel.ListMapping listMapping = new CreateLegacyDataModel.ListMapping
+                ListMapping listMapping = new ListMapping
                 {
                     TypeName = standardMapping.TypeName,
                     Domain = standardMapping.Domain,
                     VBScriptName = standardMapping.VBScriptName,
                     VBScriptFunctionName = standardMapping.VBScriptFunctionName
                 };
-                foreach (CreateLegacyDataModel.SourceList sourceList in CustomSourceListColl)
+                foreach (SourceList sourceList in CustomSourceListColl)
                 {
                     if (string.Compare(sourceList.TypeName, typeName, ignoreCase: true) == 0)
                     {
@@ -393,7 +392,7 @@ namespace PLM.IXMEBEX.Utility
                         break;
                     }
                 }
-                foreach (CreateLegacyDataModel.TargetList targetList in CustomTargetListColl)
+                foreach (TargetList targetList in CustomTargetListColl)
                 {
                     if (string.Compare(targetList.Domain, domain, ignoreCase: true) == 0)
                     {
@@ -407,14 +406,14 @@ namespace PLM.IXMEBEX.Utility
                 {
                     continue;
                 }
-                foreach (CreateLegacyDataModel.SourceListValue sourceListValue in listMapping.SourceList.Values)
+                foreach (SourceListValue sourceListValue in listMapping.SourceList.Values)
                 {
-                    CreateLegacyDataModel.ListValueMapping listValueMapping = new CreateLegacyDataModel.ListValueMapping();
+                    ListValueMapping listValueMapping = new ListValueMapping();
                     listValueMapping.ValueID = sourceListValue.ValueID;
                     listValueMapping.ValueDescription = sourceListValue.ShortDescription;
                     // Constants come from the standard mapping by ValueID. Source values that are
                     // absent from the standard mapping get no ConstantID assigned here.
-                    foreach (CreateLegacyDataModel.ListValueMapping referenceMapping in standardMapping.ValueMappingsList)
+                    foreach (ListValueMapping referenceMapping in standardMapping.ValueMappingsList)
                     {
                         if (referenceMapping.ValueID == listValueMapping.ValueID)
                         {
@@ -426,7 +425,7 @@ namespace PLM.IXMEBEX.Utility
                     // left unset.
                     if (listMapping.TargetList != null)
                     {
-                        foreach (CreateLegacyDataModel.TargetListValue targetListValue in listMapping.TargetList.Values)
+                        foreach (TargetListValue targetListValue in listMapping.TargetList.Values)
                         {
                             if (targetListValue.ConstantID == listValueMapping.ConstantID)
                             {
@@ -440,7 +439,7 @@ namespace PLM.IXMEBEX.Utility
                 CustomListMappingColl.Add(listMapping);
             }
             // Saving runs even when nothing was added.
-            SaveListMapping(CreateLegacyDataModel.DmDatabaseType.Custom);
+            SaveListMapping(DmDatabaseType.Custom);
         }
 
         /// <summary>
@@ -469,15 +468,15 @@ namespace PLM.IXMEBEX.Utility
             // The skeleton comes from the target tables, not from the XML. XML entries naming a
             // target table that doesn't exist are ignored, and tables with no XML entry stay
             // unmapped.
-            foreach (CreateLegacyDataModel.TargetTable targetTable in targetTablesColl)
+            foreach (TargetTable targetTable in targetTablesColl)
             {
-                CreateLegacyDataModel.ProvTableMapping provTableMapping = new CreateLegacyDataModel.ProvTableMapping();
+                ProvTableMapping provTableMapping = new ProvTableMapping();
                 provTableMapping.TargetTable = targetTable;
                 provTableMapping.TargetTableName = targetTable.Name;
                 provTableMapping.TargetTableDescription = targetTable.Description;
                 foreach (TargetField targetField in targetTable.Fields)
                 {
-                    provTableMapping.FieldsMapping.Add(new CreateLegacyDataModel.ProvFieldMapping
+                    provTableMapping.FieldsMapping.Add(new ProvFieldMapping
                     {
                         TargetField = targetField,
                         TargetTableName = targetTable.Name,
@@ -503,8 +502,8 @@ namespace PLM.IXMEBEX.Utility
                 completed = tableElement.Attribute("Completed").Value;
                 complexity = tableElement.Attribute("Complexity").Value;
                 comments = tableElement.Attribute("Comments").Value;
-                CreateLegacyDataModel.ProvTableMapping matchingTableMapping = null;
-                foreach (CreateLegacyDataModel.ProvTableMapping tableMapping in tablesMappingColl)
+                ProvTableMapping matchingTableMapping = null;
+                foreach (ProvTableMapping tableMapping in tablesMappingColl)
                 {
                     if (string.Compare(tableMapping.TargetTableName, targetTableName, ignoreCase: true) == 0)
                     {
@@ -520,7 +519,7 @@ namespace PLM.IXMEBEX.Utility
                 // Field elements are applied only when their table was found.
                 if (matchingTableMapping != null)
                 {
-                    foreach (CreateLegacyDataModel.SourceTable sourceTable in sourceTablesColl)
+                    foreach (SourceTable sourceTable in sourceTablesColl)
                     {
                         // If no source table has this name, SourceBaseTableName is still
                         // recorded but SourceBaseTable stays null.
@@ -536,7 +535,7 @@ namespace PLM.IXMEBEX.Utility
                         string sourceBaseFieldName = null;
                         targetFieldName = fieldElement.Attribute("TargetFieldName").Value;
                         sourceBaseFieldName = fieldElement.Attribute("SourceBaseFieldName").Value;
-                        foreach (CreateLegacyDataModel.ProvFieldMapping fieldMapping in matchingTableMapping.FieldsMapping)
+                        foreach (ProvFieldMapping fieldMapping in matchingTableMapping.FieldsMapping)
                         {
                             if (string.Compare(fieldMapping.TargetFieldName, targetFieldName, ignoreCase: true) == 0)
                             {
@@ -552,16 +551,16 @@ namespace PLM.IXMEBEX.Utility
             }
             // Field objects are resolved only after all XML is applied, and only for tables whose
             // source table was resolved.
-            foreach (CreateLegacyDataModel.ProvTableMapping tableMapping in tablesMappingColl)
+            foreach (ProvTableMapping tableMapping in tablesMappingColl)
             {
                 if (tableMapping.SourceBaseTable == null)
                 {
                     continue;
                 }
-                foreach (CreateLegacyDataModel.ProvFieldMapping fieldMapping in tableMapping.FieldsMapping)
+                foreach (ProvFieldMapping fieldMapping in tableMapping.FieldsMapping)
                 {
                     string baseFieldName = fieldMapping.SourceBaseFieldName;
-                    foreach (CreateLegacyDataModel.SourceField sourceField in tableMapping.SourceBaseTable.Fields)
+                    foreach (SourceField sourceField in tableMapping.SourceBaseTable.Fields)
                     {
                         if (string.Compare(sourceField.Name, baseFieldName, ignoreCase: true) == 0)
                         {
@@ -579,10 +578,10 @@ namespace PLM.IXMEBEX.Utility
         /// </summary>
         public void UpdateCustomTablesMappingColl()
         {
-            foreach (CreateLegacyDataModel.ProvTableMapping customTableMapping in CustomTablesMappingColl)
+            foreach (ProvTableMapping customTableMapping in CustomTablesMappingColl)
             {
-                CreateLegacyDataModel.ProvTableMapping standardTableMapping = null;
-                foreach (CreateLegacyDataModel.ProvTableMapping candidate in StandardTablesMappingColl)
+                ProvTableMapping standardTableMapping = null;
+                foreach (ProvTableMapping candidate in StandardTablesMappingColl)
                 {
                     if (string.Compare(candidate.TargetTableName, customTableMapping.TargetTableName, ignoreCase: true) == 0)
                     {
@@ -609,7 +608,7 @@ namespace PLM.IXMEBEX.Utility
                 {
                     // The standard source table is adopted only if a table with that name exists
                     // among the custom source tables.
-                    foreach (CreateLegacyDataModel.SourceTable sourceTable in CustomSourceTablesColl)
+                    foreach (SourceTable sourceTable in CustomSourceTablesColl)
                     {
                         if (string.Compare(sourceTable.Name, standardTableMapping.SourceBaseTableName, ignoreCase: true) == 0)
                         {
@@ -623,7 +622,7 @@ namespace PLM.IXMEBEX.Utility
                 {
                     continue;
                 }
-                foreach (CreateLegacyDataModel.ProvFieldMapping customFieldMapping in customTableMapping.FieldsMapping)
+                foreach (ProvFieldMapping customFieldMapping in customTableMapping.FieldsMapping)
                 {
                     // Only blank field mappings are filled. Existing custom assignments always
                     // win.
@@ -632,7 +631,7 @@ namespace PLM.IXMEBEX.Utility
                         continue;
                     }
                     string standardSourceFieldName = null;
-                    foreach (CreateLegacyDataModel.ProvFieldMapping standardFieldMapping in standardTableMapping.FieldsMapping)
+                    foreach (ProvFieldMapping standardFieldMapping in standardTableMapping.FieldsMapping)
                     {
                         if (!(string.Compare(standardFieldMapping.TargetFieldName, customFieldMapping.TargetFieldName, ignoreCase: true) == 0))
                         {
@@ -653,7 +652,7 @@ namespace PLM.IXMEBEX.Utility
                     {
                         // The standard field name is applied only if that field exists in the
                         // custom source table, so a missing field leaves the mapping blank.
-                        foreach (CreateLegacyDataModel.SourceField sourceField in customTableMapping.SourceBaseTable.Fields)
+                        foreach (SourceField sourceField in customTableMapping.SourceBaseTable.Fields)
                         {
                             if (string.Compare(sourceField.Name, standardSourceFieldName, ignoreCase: true) == 0)
                             {
@@ -665,7 +664,7 @@ namespace PLM.IXMEBEX.Utility
                     }
                 }
             }
-            SaveTablesMapping(CreateLegacyDataModel.DmDatabaseType.Custom);
+            SaveTablesMapping(DmDatabaseType.Custom);
         }
 
         /// <summary>
@@ -688,12 +687,12 @@ namespace PLM.IXMEBEX.Utility
             rootElement = ((xmlDoc == null) ? new XElement("Dummy") : xmlDoc.Root);
             foreach (XElement infoElement in rootElement.Elements())
             {
-                CreateLegacyDataModel.TCTablesInfo tcTablesInfo = null;
+                TCTablesInfo tcTablesInfo = null;
                 string typeName = null;
                 string table = null;
                 typeName = infoElement.Attribute("TypeName").Value;
                 table = infoElement.Attribute("Table").Value;
-                tcTablesInfo = new CreateLegacyDataModel.TCTablesInfo
+                tcTablesInfo = new TCTablesInfo
                 {
                     TypeName = typeName,
                     Table = table
@@ -722,12 +721,12 @@ namespace PLM.IXMEBEX.Utility
             rootElement = ((xmlDoc == null) ? new XElement("Dummy") : xmlDoc.Root);
             foreach (XElement tabElement in rootElement.Elements())
             {
-                CreateLegacyDataModel.TabInfo tabInfo = null;
+                TabInfo tabInfo = null;
                 string name = null;
                 string description = null;
                 name = tabElement.Attribute("Name").Value;
                 description = tabElement.Attribute("Description").Value;
-                tabInfo = new CreateLegacyDataModel.TabInfo
+                tabInfo = new TabInfo
                 {
                     Name = name,
                     Description = description
@@ -756,7 +755,7 @@ namespace PLM.IXMEBEX.Utility
             rootElement = ((xmlDoc == null) ? new XElement("Dummy") : xmlDoc.Root);
             foreach (XElement componentElement in rootElement.Elements())
             {
-                CreateLegacyDataModel.Component component = null;
+                Component component = null;
                 int order = 0;
                 string type = null;
                 string name = null;
@@ -776,7 +775,7 @@ namespace PLM.IXMEBEX.Utility
                 status = componentElement.Attribute("Status").Value;
                 directory = componentElement.Attribute("Directory").Value;
                 filename = componentElement.Attribute("Filename").Value;
-                component = new CreateLegacyDataModel.Component
+                component = new Component
                 {
                     Order = order,
                     Type = type,
@@ -815,7 +814,7 @@ namespace PLM.IXMEBEX.Utility
             rootElement = ((xmlDoc == null) ? new XElement("Dummy") : xmlDoc.Root);
             foreach (XElement operationElement in rootElement.Elements())
             {
-                CreateLegacyDataModel.PreConvOperation preConvOperation = null;
+                PreConvOperation preConvOperation = null;
                 int order = 0;
                 string operation = null;
                 string details = null;
@@ -826,7 +825,7 @@ namespace PLM.IXMEBEX.Utility
                 details = operationElement.Attribute("Details").Value;
                 status = operationElement.Attribute("Status").Value;
                 storedProcedure = operationElement.Attribute("StoredProcedure").Value;
-                preConvOperation = new CreateLegacyDataModel.PreConvOperation
+                preConvOperation = new PreConvOperation
                 {
                     Order = order,
                     Operation = operation,
@@ -858,7 +857,7 @@ namespace PLM.IXMEBEX.Utility
             rootElement = ((xmlDoc == null) ? new XElement("Dummy") : xmlDoc.Root);
             foreach (XElement queryElement in rootElement.Elements())
             {
-                CreateLegacyDataModel.TextFieldQuery textFieldQuery = null;
+                TextFieldQuery textFieldQuery = null;
                 string id = null;
                 string table = null;
                 string field = null;
@@ -869,7 +868,7 @@ namespace PLM.IXMEBEX.Utility
                 // XElement.Value joins the text of all descendant nodes, so the query is the
                 // element's full text content.
                 sqlQuery = queryElement.Value;
-                textFieldQuery = new CreateLegacyDataModel.TextFieldQuery
+                textFieldQuery = new TextFieldQuery
                 {
                     ID = id,
                     TargetTableName = table,
@@ -900,7 +899,7 @@ namespace PLM.IXMEBEX.Utility
             rootElement = ((xmlDoc == null) ? new XElement("Dummy") : xmlDoc.Root);
             foreach (XElement checkElement in rootElement.Elements())
             {
-                CreateLegacyDataModel.PreCheck preCheck = null;
+                PreCheck preCheck = null;
                 int order = 0;
                 string name = null;
                 string details = null;
@@ -927,7 +926,7 @@ namespace PLM.IXMEBEX.Utility
                 {
                     storedProcedure = storedProcedureAttribute.Value;
                 }
-                preCheck = new CreateLegacyDataModel.PreCheck
+                preCheck = new PreCheck
                 {
                     Order = order,
                     Name = name,
@@ -960,14 +959,14 @@ namespace PLM.IXMEBEX.Utility
             rootElement = ((xmlDoc == null) ? new XElement("Dummy") : xmlDoc.Root);
             foreach (XElement taskElement in rootElement.Elements())
             {
-                CreateLegacyDataModel.TaskToDo taskToDo = null;
+                TaskToDo taskToDo = null;
                 string topic = null;
                 string status = null;
                 string comments = null;
                 topic = taskElement.Attribute("Topic").Value;
                 status = taskElement.Attribute("Status").Value;
                 comments = taskElement.Attribute("Comments").Value;
-                taskToDo = new CreateLegacyDataModel.TaskToDo
+                taskToDo = new TaskToDo
                 {
                     Topic = topic,
                     Status = status,
@@ -981,7 +980,7 @@ namespace PLM.IXMEBEX.Utility
         {
             string path = XmlDataDirectory + TabsInfoFileName;
             XElement rootElement = new XElement("TabsInfo");
-            foreach (CreateLegacyDataModel.TabInfo tabInfo in TabsInfoListColl)
+            foreach (TabInfo tabInfo in TabsInfoListColl)
             {
                 XElement tabElement = null;
                 tabElement = new XElement("TabInfo");
@@ -1002,7 +1001,7 @@ namespace PLM.IXMEBEX.Utility
         /// by TYPE_NAME. The target file depends on whether the database type is Standard or
         /// Custom.
         /// </summary>
-        public void ExportSourceLists(CreateLegacyDataModel.DmDatabaseType databaseType)
+        public void ExportSourceLists(DmDatabaseType databaseType)
         {
             SqlConnection sqlConnection = null;
             List<DbRow> dbRows = new List<DbRow>();
@@ -1065,7 +1064,7 @@ namespace PLM.IXMEBEX.Utility
             string filePath = null;
             // Standard writes to the standard input directory and any other type writes to the
             // custom one, overwriting the file as UTF-16.
-            filePath = ((databaseType == CreateLegacyDataModel.DmDatabaseType.Standard) ? (StandardInputXmlDirectory + StandardSourceListValuesFileName) : (CustomInputXmlDirectory + CustomSourceListValuesFileName));
+            filePath = ((databaseType == DmDatabaseType.Standard) ? (StandardInputXmlDirectory + StandardSourceListValuesFileName) : (CustomInputXmlDirectory + CustomSourceListValuesFileName));
             StreamWriter streamWriter = new StreamWriter(filePath, append: false, Encoding.Unicode);
             rootElement.Save(streamWriter, SaveOptions.None);
             streamWriter.Close();
