@@ -798,14 +798,14 @@ namespace PLM.IXMEBEX.Utility
 
                 foreach (ListValueMapping newListValueMapping in listMapping.ValueMappingsList)
                 {
-                    foreach (ListValueMapping targetList in standardListMapping.ValueMappingsList)
+                    foreach (ListValueMapping standardValueMapping in standardListMapping.ValueMappingsList)
                     {
                         // ConstantID is copied from the first standard value mapping with the same
                         // ValueID. Values absent from the standard mapping keep the default
                         // ConstantID.
-                        if (targetList.ValueID == newListValueMapping.ValueID)
+                        if (standardValueMapping.ValueID == newListValueMapping.ValueID)
                         {
-                            newListValueMapping.ConstantID = targetList.ConstantID;
+                            newListValueMapping.ConstantID = standardValueMapping.ConstantID;
 
                             break;
                         }

@@ -419,7 +419,7 @@ namespace PLM.IXMEBEX.Utility
         {
             // The numbering is gap-free across matched rows only, and it restarts at DOC_TYPE-0 on
             // every run.
-            int ln_user = 0;
+            int ln_doc_type = 0;
             foreach (MigDocType obj in MigDocTypeColl)
             {
                 // The condition reduces to this: the description is empty, the type is not flagged
@@ -430,9 +430,9 @@ namespace PLM.IXMEBEX.Utility
                 if ((!String.IsNullOrEmpty(obj.ShortDescription) && String.Compare(obj.IsPdMasterData, "true", true) != 0)
                     || String.IsNullOrEmpty(obj.ShortDescription) || obj.ShortDescription.Length > 30)
                 {
-                    obj.LnDocumentType = "DOC_TYPE-" + ln_user;
+                    obj.LnDocumentType = "DOC_TYPE-" + ln_doc_type;
                     obj.RecordStatus = RecordStatus.Modified;
-                    ln_user++;
+                    ln_doc_type++;
                 }
             }
         }
@@ -671,7 +671,7 @@ namespace PLM.IXMEBEX.Utility
         /// </summary>
         public void AutoGenerateFolderTypes()
         {
-            int ln_user = 0;
+            int ln_folder_type = 0;
             foreach (MigFolderType obj in MigFolderTypeColl)
             {
                 // The rule is the same as for document types. Only unflagged types, types with an
@@ -679,9 +679,9 @@ namespace PLM.IXMEBEX.Utility
                 // FOLDER_TYPE-n. Numbering restarts at 0 on every run.
                 if ((!String.IsNullOrEmpty(obj.ShortDescription) && String.Compare(obj.IsPdMasterData, "true", true) != 0) || String.IsNullOrEmpty(obj.ShortDescription) || obj.ShortDescription.Length > 30)
                 {
-                    obj.LnFolderType = "FOLDER_TYPE-" + ln_user;
+                    obj.LnFolderType = "FOLDER_TYPE-" + ln_folder_type;
                     obj.RecordStatus = RecordStatus.Modified;
-                    ln_user++;
+                    ln_folder_type++;
                 }
             }
         }
