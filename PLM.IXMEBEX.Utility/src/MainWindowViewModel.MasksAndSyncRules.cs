@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
 using static PLM.IXMEBEX.Utility.FunctionLibrary.ApplicationFunctions;
-using DocumentFormat.OpenXml.Office2010.Word;
 
 namespace PLM.IXMEBEX.Utility
 {

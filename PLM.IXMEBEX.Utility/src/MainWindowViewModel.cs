@@ -94,7 +94,7 @@ namespace PLM.IXMEBEX.Utility
                 int deletedColumns = 0;
                 // A difference in field count alone marks the custom table as Conflict, even when
                 // every field it has matches a standard field.
-                if (Enumerable.Count(customTable.Fields) != Enumerable.Count(matchingStandardTable.Fields))
+                if (customTable.Fields.Count != matchingStandardTable.Fields.Count)
                 {
                     customTable.RecordStatus = RecordStatus.Conflict;
                 }
