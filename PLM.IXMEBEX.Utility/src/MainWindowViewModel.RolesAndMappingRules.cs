@@ -580,7 +580,7 @@ namespace PLM.IXMEBEX.Utility
 		{
 			string filenm = this.ExportDataDumpsDirectory + this.PreferencePermissionsFileName;
 			SqlConnection conn = null;
-			List<DbRow> map_rule_strs = new List<DbRow>();
+			List<DbRow> sys_prop_strs = new List<DbRow>();
 			conn = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom));
 			try
 			{
@@ -588,7 +588,7 @@ namespace PLM.IXMEBEX.Utility
 				SqlTransaction tran = conn.BeginTransaction(IsolationLevel.ReadCommitted);
 				string cmd = string.Empty;
 				cmd = "SELECT     PROP_ID    ,APP_NAME    ,CATEGORY    ,PROP_NAME    ,PROP_VALUE    ,PROP_GUI_TYPE    ,ALLOWED_USER    ,UPDATED_ON FROM SYS_PROPS ORDER BY PROP_ID, APP_NAME";
-				map_rule_strs = this.DBConnMgr.QueryDB(conn, tran, cmd);
+				sys_prop_strs = this.DBConnMgr.QueryDB(conn, tran, cmd);
 				tran.Commit();
 				tran = null;
 				conn.Close();
@@ -604,22 +604,22 @@ namespace PLM.IXMEBEX.Utility
 				if (conn != null)
 					conn.Close();
 			}
-			if (map_rule_strs.Count > 0)
+			if (sys_prop_strs.Count > 0)
 			{
 				XElement PermissionPreferences = new XElement("PermissionPreferences");
-				for (int i = 0; i < map_rule_strs.Count; i++)
+				for (int i = 0; i < sys_prop_strs.Count; i++)
 				{
 					string prop_legacy_app_nm = null;
 					string prop_name = null;
 					string allowed_user = null;
-					string prop_id = map_rule_strs[i].GetValue("PROP_ID", false);
-					prop_legacy_app_nm = map_rule_strs[i].GetValue("APP_NAME", false);
-					string category = map_rule_strs[i].GetValue("CATEGORY", false);
-					prop_name = map_rule_strs[i].GetValue("PROP_NAME", false);
-					string prop_value = map_rule_strs[i].GetValue("PROP_VALUE", false);
-					string prop_gui_type = map_rule_strs[i].GetValue("PROP_GUI_TYPE", false);
-					allowed_user = map_rule_strs[i].GetValue("ALLOWED_USER", false);
-					string updated_on = map_rule_strs[i].GetValue("UPDATED_ON", false);
+					string prop_id = sys_prop_strs[i].GetValue("PROP_ID", false);
+					prop_legacy_app_nm = sys_prop_strs[i].GetValue("APP_NAME", false);
+					string category = sys_prop_strs[i].GetValue("CATEGORY", false);
+					prop_name = sys_prop_strs[i].GetValue("PROP_NAME", false);
+					string prop_value = sys_prop_strs[i].GetValue("PROP_VALUE", false);
+					string prop_gui_type = sys_prop_strs[i].GetValue("PROP_GUI_TYPE", false);
+					allowed_user = sys_prop_strs[i].GetValue("ALLOWED_USER", false);
+					string updated_on = sys_prop_strs[i].GetValue("UPDATED_ON", false);
 					string prop_app_nm = null;
 					// App names are matched ignoring case and mapped to the codes below. For
 					// example, "proe" gives "pdcad008".

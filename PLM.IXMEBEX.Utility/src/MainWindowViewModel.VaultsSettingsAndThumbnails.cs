@@ -159,7 +159,7 @@ MigVaultsColl.Add(item);
 string Filename = string.Empty;
 string CondScriptExportType = string.Empty;
 SqlConnection conn = new SqlConnection(this.DBConnMgr.GetConnectionString(DmDatabaseType.Custom)); 
-SqlCommand CurrentVaultCmd = null;
+SqlCommand cmd = null;
 conn.Open();
 // With both dates, a row matches if either CREATED_ON or UPDATED_ON falls in the range. With no
 // dates, every row is read. With one date, the bound on that side is open-ended.
@@ -187,23 +187,23 @@ else if (fromDate.HasValue && !toDate.HasValue)
 }
 try
 {
-CurrentVaultCmd = new SqlCommand("MIG_FILE_IMAGES_EXPORT_Sp", conn);
-CurrentVaultCmd.CommandType = CommandType.StoredProcedure;
-CurrentVaultCmd.Parameters.Add(new SqlParameter("@Path", this.ThumbnailImagesDirectory));
-CurrentVaultCmd.Parameters.Add(new SqlParameter("@FromDate", fromDate));
-CurrentVaultCmd.Parameters.Add(new SqlParameter("@ToDate", toDate));
-CurrentVaultCmd.Parameters.Add(new SqlParameter("@ReGenerate", overwrite));
-CurrentVaultCmd.ExecuteNonQuery();
+cmd = new SqlCommand("MIG_FILE_IMAGES_EXPORT_Sp", conn);
+cmd.CommandType = CommandType.StoredProcedure;
+cmd.Parameters.Add(new SqlParameter("@Path", this.ThumbnailImagesDirectory));
+cmd.Parameters.Add(new SqlParameter("@FromDate", fromDate));
+cmd.Parameters.Add(new SqlParameter("@ToDate", toDate));
+cmd.Parameters.Add(new SqlParameter("@ReGenerate", overwrite));
+cmd.ExecuteNonQuery();
 SqlDataAdapter adapter = new SqlDataAdapter(); 
 DataTable DocProps = new DataTable();
 
 var Thumbnails = new List<ThumbnailImage>();				
 // The WHERE text is only ever one of the fixed strings above; the dates are passed as parameters.
-CurrentVaultCmd = new SqlCommand("SELECT * FROM MIG_FILE_IMAGES " + CondScriptExportType, conn);
-CurrentVaultCmd.CommandType = CommandType.Text;
-CurrentVaultCmd.Parameters.Add(new SqlParameter("@FromDate", fromDate));
-CurrentVaultCmd.Parameters.Add(new SqlParameter("@ToDate", toDate));
-adapter.SelectCommand = CurrentVaultCmd;
+cmd = new SqlCommand("SELECT * FROM MIG_FILE_IMAGES " + CondScriptExportType, conn);
+cmd.CommandType = CommandType.Text;
+cmd.Parameters.Add(new SqlParameter("@FromDate", fromDate));
+cmd.Parameters.Add(new SqlParameter("@ToDate", toDate));
+adapter.SelectCommand = cmd;
 adapter.Fill(DocProps);
 // A DBNull column gives a null string here. SetAttributeValue with null writes no attribute, so
 // such columns are left out of the Row.
@@ -403,15 +403,15 @@ if (conn != null)
 string fileName = @"C:\tmp\19.03_log\pdpdm200.da2";
 List<string> Expected19_0 = new List<string>();
 string InputLine = null;
-TextReader writer = new StreamReader(fileName);
-while ((InputLine = writer.ReadLine()) != null)
+TextReader reader = new StreamReader(fileName);
+while ((InputLine = reader.ReadLine()) != null)
 {
-	var ItemSeperator = '\u0001'; 
-	InputLine.Split(ItemSeperator);
+	var ItemSeparator = '\u0001'; 
+	InputLine.Split(ItemSeparator);
 	Expected19_0.Add(InputLine);
 }
-writer.Close();
-writer = null;
+reader.Close();
+reader = null;
 }
         /// <summary>
         /// Lists the DSET_KEY of every dataset whose name holds a character outside 7-bit ASCII,
