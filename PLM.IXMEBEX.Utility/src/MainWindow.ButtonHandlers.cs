@@ -18,7 +18,7 @@ using Integration.Controls;
 namespace PLM.IXMEBEX.Utility
 {
     /// <summary>
-    /// Interaction logic for MainWindow.xaml
+    /// Interaction logic for MainWindow
     /// </summary>
     public partial class MainWindow : Window
     {

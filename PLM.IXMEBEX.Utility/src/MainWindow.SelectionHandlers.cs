@@ -12,7 +12,7 @@ using PLM.IXMEBEX.DataStructures.Common.SchemaMappings;
 namespace PLM.IXMEBEX.Utility
 {
     /// <summary>
-    /// Interaction logic for MainWindow.xaml
+    /// Interaction logic for MainWindow
     /// </summary>
     public partial class MainWindow : Window
     {

@@ -8,7 +8,7 @@ using System.Windows.Controls;
 namespace PLM.IXMEBEX.Utility
 {
     /// <summary>
-    /// Interaction logic for MainWindow.xaml
+    /// Interaction logic for MainWindow
     /// </summary>
     public partial class MainWindow : Window
     {
